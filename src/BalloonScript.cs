@@ -29,7 +29,7 @@ public class BalloonScript : GrenadeWeaponScript
 
     public override void WeaponAction(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType)
 	{
-		if (iTouchType == TouchType.Began)
+		if (iTouchType == TouchType.OnBegan)
 		{			
             DoExplosionWithDamage( explosionRadius, explosionForce, explosionUpwardMult, this.transform.position );
         }

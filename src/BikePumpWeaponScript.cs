@@ -50,7 +50,7 @@ public class BikePumpWeaponScript : PointTowardsBossActionMeleeWeapon {
 	private IEnumerator WaitAndAttachToBoss(Collision iCollision) {
 		yield return new WaitForSeconds(bossAttachDelay);
 		// The boss is never attached during the tutorial state.
-		if ( boss != null && boss.bossState != BossScript.BossState.Tutorial ) {
+		if ( boss != null && boss.bossState != BossState.Tutorial ) {
 			Debug.Log ("Attaching to boss");
 			AttachBoss(boss.head.gameObject);	
 		}

@@ -1717,7 +1717,7 @@ public class BossScript
 		BossTextID bossTextID = BossTextID.StartUpComment;
 		
 		// Stage-specific start-up lines are used only in English, 25% of the time.
-		if(GameModel.language == Language.English && selectStageBasedComment < 0.25) {
+		if(GameModel.language == Language.USEnglish && selectStageBasedComment < 0.25) {
 			var currentStageID = PlayScene.instance.GetCurrentStageID();
 			var enumValue = GHTool.GetEnum(typeof(BossTextID),currentStageID.ToString());
 			if(enumValue == null){
@@ -1736,18 +1736,18 @@ public class BossScript
 		}
 	}
 	
-	public void SayCurrentRank(bool iSayLevledUp) {
+	public void SayCurrentRank(bool iFromLevelUp) {
 		
-		if(iSayLevledUp)
+		if(iFromLevelUp)
 		{
-			if(GameModel.language == Language.English)
+			if(GameModel.language == Language.USEnglish)
 			{
 				ShowText(Localization.GetLocalizedString(28) + "\n" + Localization.GetLocalizedString(29) + "\n[#fa0d0d]" + GameModel.instance.playerInfo.GetFullRankTitle() + GHConst.EZ_TEXT_BOSS_TEXT + Localization.GetLocalizedString(119));
 			}
 		}
 		else
 		{
-			if(GameModel.language == Language.English)
+			if(GameModel.language == Language.USEnglish)
 			{
 				ShowText(Localization.GetLocalizedString(30) + "\n[#fa0d0d]" + GameModel.instance.playerInfo.GetFullRankTitle() + GHConst.EZ_TEXT_BOSS_TEXT + Localization.GetLocalizedString(119));
 			}
@@ -4396,7 +4396,7 @@ public class BossScript
 		string coinsPerSecJudgement = "(Good)";
 		
 		WeaponLevel level = GameModel.instance.GetWeaponInfo(PlayScene.instance.GetCurrentWeaponID()).weaponLevel;
-		if(level == WeaponLevel.Level0){
+		if(level == WeaponLevel.None){
 			if(testCoinEarnt <50){
 				coinJudgement = "([#fd3130]Too little[#FFFFFF])";
 				isBad = true;

@@ -78,7 +78,7 @@ public class ChocolateWeaponScript : FoodWeaponScript
 			BodyPart tBodyPart = hit.gameObject.GetComponent<BodyPart>();
 			if (tBodyPart != null)
 			{
-				if (tBodyPart.bodyPartType == BossPartType.Head)
+				if (tBodyPart.bodyPartType == BodyPartType.Head)
 				{
 					ShowFruitRemains
 					(

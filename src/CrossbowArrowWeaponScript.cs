@@ -141,7 +141,7 @@ public class CrossbowArrowWeaponScript : ArrowWeaponScript {
 					
 					if(bodyPart != null)
 					{
-						if(bodyPart.bodyPartType==BodyPartType.Torso)
+						if(bodyPart.bodyPartType==BodyPartType.Body)
 						{
 							// Area damage goes to the torso only; other parts can only be severed.
 							SendBossDamage(bodyPart);

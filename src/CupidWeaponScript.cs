@@ -152,7 +152,7 @@ public class CupidWeaponScript : WeaponScript {
 	
 	public override void WeaponAction (GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType) {
 		// Taps are ignored mid-shot, before Ended, or before the cupid has arrived on screen.
-		if (isPlayAction || iTouchType != TouchType.Ended || canMove == false) return;
+		if (isPlayAction || iTouchType != TouchType.OnEnded || canMove == false) return;
 		
 		isPlayAction = true;
 		arrow.transform.parent = null;

@@ -22,7 +22,7 @@ public class CustomBossButtonScript : MonoBehaviour
     /// </summary>
     public virtual void TouchAction(GameObject iTouchedGO, int index, Vector3 iBeganPos, Vector3 iCurrentPos, TouchType iTouchType)
     {
-        if (iTouchType == TouchType.Began)
+        if (iTouchType == TouchType.OnBegan)
         {
             if (customBossImageCropperScript != null)
             {

@@ -53,7 +53,7 @@ public class DarkMagicWeaponScript : GrenadeWeaponScript {
                     BodyPart bodyPart = col.gameObject.GetComponent<BodyPart>();
                     if (bodyPart != null)
                     {
-                        if (bodyPart.bodyPartType == BodyPartType.FLESH)
+                        if (bodyPart.bodyPartType == BodyPartType.Body)
                         {
                             SendBossDamage(bodyPart);
                             if (Random.value < 0.4f)

@@ -33,8 +33,8 @@ public class FibreWireWeaponScript :PassThroughWeaponScript{
 	public override void OnTriggerStay(Collider iCollider)
 	{
 		if (activateTriggerStay && iCollider.gameObject.tag == GHConst.TAG_BODY_PART && !hasCollidedBoss && iCollider.gameObject.GetComponent<BodyPart>()!=null) {
-			// Spine parts are skipped only for staying contact, not for first entry.
-			if(iCollider.gameObject.GetComponent<BodyPart>().bodyPartType!=BodyPartType.Spine){
+			// The Body part is skipped only for staying contact, not for first entry.
+			if(iCollider.gameObject.GetComponent<BodyPart>().bodyPartType!=BodyPartType.Body){
 				hasCollidedBoss = true;
 			SendBossDamage(iCollider);
 			hasCollidedBoss = true;

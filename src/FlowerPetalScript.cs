@@ -141,7 +141,7 @@ public class FlowerPetalScript : WeaponScript {
 		BossScript theBoss = PlayScene.instance.GetBoss();
 		// The swarm aims at a random spot near the boss head, biased upward (y -0.03 to 0.6), so
 		// petals jitter around it rather than converging.
-		randomPos = (theBoss.head as Transform).gameObject.transform.position;
+		randomPos = theBoss.head.transform.gameObject.transform.position;
 		randomPos += new Vector3(Random.Range(-0.6f,+0.6f),Random.Range(-0.03f,0.6f),0.0f);
 		alignment = randomPos - thePos;
 		alignment.Normalize();

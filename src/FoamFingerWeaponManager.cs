@@ -7,7 +7,7 @@ public class FoamFingerWeaponManager : SlashWeaponManager {
 	public override void WeaponManagerAction(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType){
 		base.WeaponManagerAction(iTouchedGO,iBeganPos,iEndedPos,iTouchType);
 		// Each finished slash gives the foam finger a new colour and hand image.
-		if (iTouchType == TouchType.ENDED && slashWeaponScript != null){
+		if (iTouchType == TouchType.OnEnded && slashWeaponScript != null){
 			(slashWeaponScript as FoamFingerWeaponScript).changeColour();
 		}
 	}

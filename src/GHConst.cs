@@ -101,6 +101,7 @@ public static class GHConst
 	public const float BACK_WALL_Z = 1.0f;
 	//	z = 0
 	public const float DARK_BACKGROUND_Z = -0.3f;
+	public const float BACKGROUND_Z = -0.3f;
 	/// <summary>
 	/// The camera sits at negative z, so more negative values draw closer to the viewer. Each value
 	/// below must stay between its neighbours, or the boss pieces and weapons will overlap in the

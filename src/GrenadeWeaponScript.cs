@@ -80,7 +80,7 @@ public class GrenadeWeaponScript : WeaponScript
 					{
 						// Hits on the upper torso send damage to the boss. Other body parts can
 						// only be severed, and only in rated-R mode.
-						if(bPartScript.bodyPartType == BodyPartType.TorsoUpper)
+						if(bPartScript.bodyPartType == BodyPartType.Body)
 						{
 							SendBossDamage(bPartScript);
 						}

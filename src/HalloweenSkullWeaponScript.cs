@@ -253,7 +253,7 @@ public class HalloweenSkullWeaponScript : MeleeWeaponScript
 			CloseMouth();
 			
 			// A limb is severed only in rated-R mode and only once.
-			if (GameModel.isRatedR && !boss.IsLimbSevered(iLimb))
+			if (GameModel.IsRatedR() && !boss.IsLimbSevered(iLimb))
 			{
 				boss.SeverBossLimb(iLimb);
 			}

@@ -102,7 +102,7 @@ public class NaughtyNiceWeaponManager : WeaponManager
         canFire = false;
         // A tap fires as soon as the cooldown is over and resets the auto-fire delay; a drag fires
         // only after that delay.
-        if (iTouchType == TouchType.OnTouched && coolDownTimer <= 0)
+        if (iTouchType == TouchType.OnBegan && coolDownTimer <= 0)
         {
             canFire = true;
             initialAutoFireTimer = coolDownInitialAutoFire;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One row in the power-up list, filled by InitScript.
 /// </summary>
-public class PowerUpItemScript : MonoBehaviour {
+public class PowerupItemScript : MonoBehaviour {
 
 	PowerUpID powerUpID;
 	public UIButton icon;

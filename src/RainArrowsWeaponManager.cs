@@ -34,7 +34,7 @@ public class RainArrowsWeaponManager : WeaponManager {
 		
 		// A tap fires when the cooldown has expired and restarts the auto-fire delay. A drag fires
 		// only after that delay has also run out.
-		if( iTouchType == TouchType.OnTouchDown && coolDownTimer <= 0.0f) {
+		if( iTouchType == TouchType.OnBegan && coolDownTimer <= 0.0f) {
 			canFire = true;
 			initialAutoFireTimer = coolDownInitialAutoFire;
 			coolDownTimer = coolDownClick[GetWeaponLevel()];

@@ -9,7 +9,7 @@ using System;
  * one place.
  */
 
-public static class TeltaRel  {
+public static class GHTool  {
 
     private const int PANEL_REMOVE_THRESHOLD = 50;
 	public static GameObject confirmationPanelPrefab;
@@ -216,7 +216,7 @@ public static class TeltaRel  {
 		}
 	}
 	
-	public static void SwitchImageTo(GameObject prefab, string name)
+	public static void SwitchImageTo(this GameObject prefab, string name)
 	{
 		tk2dSprite iSprite = prefab.GetComponent<tk2dSprite>();
 		if(iSprite != null)
@@ -532,7 +532,7 @@ public static class TeltaRel  {
 		FadeTo(iSpriteText.gameObject, iOpacity, iDuration);
 	}
 	
-	public static void MoveTo(GameObject iGameObject, Vector3 iPosition, float iDuration)
+	public static void MoveTo(this GameObject iGameObject, Vector3 iPosition, float iDuration)
 	{
 		MoveTo(iGameObject, iPosition, iDuration, 0.0f, EZAnimation.EASING_TYPE.Linear, null, null);
 	}
@@ -540,6 +540,11 @@ public static class TeltaRel  {
 	public static void MoveTo(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay)
 	{
 		MoveTo(iGameObject, iPosition, iDuration, iDelay, EZAnimation.EASING_TYPE.Linear, null, null);
+	}
+
+	public static void MoveTo(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing)
+	{
+		MoveTo(iGameObject, iPosition, iDuration, iDelay, iEasing, null, null);
 	}
 	
 	public static void MoveTo(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing, EZAnimation.CompletionDelegate iStartDel, EZAnimation.CompletionDelegate iEndDel)
@@ -559,7 +564,7 @@ public static class TeltaRel  {
 	}
 	
 	
-	public static void MoveBy(GameObject iGameObject, Vector3 iPosition, float iDuration)
+	public static void MoveBy(this GameObject iGameObject, Vector3 iPosition, float iDuration)
 	{
 		MoveBy(iGameObject, iPosition, iDuration, 0.0f, EZAnimation.EASING_TYPE.Linear, null, null);
 	}
@@ -567,6 +572,11 @@ public static class TeltaRel  {
 	public static void MoveBy(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay)
 	{
 		MoveBy(iGameObject, iPosition, iDuration, iDelay, EZAnimation.EASING_TYPE.Linear, null, null);
+	}
+
+	public static void MoveBy(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing)
+	{
+		MoveBy(iGameObject, iPosition, iDuration, iDelay, iEasing, null, null);
 	}
 	
 	public static void MoveBy(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing, EZAnimation.CompletionDelegate iStartDel, EZAnimation.CompletionDelegate iEndDel)
@@ -608,7 +618,7 @@ public static class TeltaRel  {
 			iEndDel);
 	}
 	
-	public static void ScaleTo(GameObject iGameObject, Vector3 iScale, float iDuration)
+	public static void ScaleTo(this GameObject iGameObject, Vector3 iScale, float iDuration)
 	{
 		ScaleTo(iGameObject, iScale, iDuration, 0.0f, EZAnimation.EASING_TYPE.Linear, null, null);
 	}

@@ -70,7 +70,7 @@ public class WeaponInfo {
 		// still update on every call.
 		if(weaponLevel != WeaponLevel.Maxed)
 		{
-			weaponLevel = WeaponLevel.Unlocked;
+			weaponLevel = WeaponLevel.None;
 			if(updatedWeaponLevelDelegate != null)
 			{
 				updatedWeaponLevelDelegate(weaponLevel);
@@ -148,11 +148,11 @@ public class WeaponInfo {
 		weaponParts[1] = iWeaponPart1;
 		weaponParts[2] = iWeaponPart2;
 
-		// WeaponPartID.Null marks an empty slot. requiresParts is only ever set to true here,
+		// WeaponPartID.None marks an empty slot. requiresParts is only ever set to true here,
 		// never back to false.
-		if(	iWeaponPart0 != WeaponPartID.Null ||
-			iWeaponPart1 != WeaponPartID.Null ||
-			iWeaponPart2 != WeaponPartID.Null)
+		if(	iWeaponPart0 != WeaponPartID.None ||
+			iWeaponPart1 != WeaponPartID.None ||
+			iWeaponPart2 != WeaponPartID.None)
 		{
 			requiresParts = true;
 		}

@@ -135,7 +135,7 @@ public class WeaponManager : MonoBehaviour
         // Locked is treated as Unlocked, so a created manager always fires.
         if (weaponLevel == WeaponLevel.Locked)
         {
-            weaponLevel = WeaponLevel.Unlocked;
+            weaponLevel = WeaponLevel.None;
         }
 
         theTransform.position = GHConst.POS_OFF_SCREEN;

@@ -251,7 +251,7 @@ public class WeaponMenuItemScript : MonoBehaviour {
                             // Entry 94 is the lock text, upper-cased only for English, matching
                             // AddLockedLabel.
                             string str = Localization.GetLocalizedString(94);
-                            if ( GameModel.language == Language.ENGLISH ) {
+                            if ( GameModel.language == Language.USEnglish ) {
                                 lockedLabel.Text = str.ToUpper();
                             }
                             else {
@@ -277,7 +277,7 @@ public class WeaponMenuItemScript : MonoBehaviour {
         lockedLabel = Instantiate(lockedLabelPrefab) as SpriteText;
         lockedLabel.transform.parent = transform;
         string str = Localization.GetLocalizedString(94);
-        if ( GameModel.language == Language.ENGLISH ) {
+        if ( GameModel.language == Language.USEnglish ) {
             lockedLabel.Text = str.ToUpper();
         }
         else {

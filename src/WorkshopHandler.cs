@@ -536,7 +536,7 @@ public class WorkshopHandler : MonoBehaviour {
 						return;
 					}
 	
-					price += partInfo.costDiamond;
+					price += (int)partInfo.costDiamond;
 				}
 				else
 				{
@@ -548,7 +548,7 @@ public class WorkshopHandler : MonoBehaviour {
 		PanelScript panelScript = null;
 		// Chinese uses a separate sentence layout (strings 129/130) rather than splicing in the
 		// weapon name.
-		if(GameModel.language == Language.Chinese)
+		if(GameModel.language == Language.ChineseSimp || GameModel.language == Language.ChineseTrad)
 		{
 			panelScript = GHTool.CreateConfirmationPanel(
 				QuickBuyYesAction, 

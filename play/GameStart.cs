@@ -1,0 +1,302 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+/// <summary>
+/// The host's part: prepares the stand-in engine, loads the scene and turns typed commands into
+/// touches, button taps and game time.
+/// </summary>
+public static class GameStart
+{
+	public static int SCREEN_WIDTH = 480;
+	public static int SCREEN_HEIGHT = 320;
+	// Game time run after each command, so that what it started shows.
+	public static float SETTLE_TIME = 0.2f;
+	// Frames a swipe takes from its first point to its last.
+	public static int SWIPE_FRAMES = 5;
+	public static string GAME_SERVER_HOST = "www.game-server.example";
+
+	// The HUD and its camera sit away from the play field, so that the HUD's colliders never catch
+	// a ray from the main camera.
+	public static Vector3 HUD_POSITION = new Vector3(0f, 100f, 0f);
+
+	// The root objects of the scene, in the order they are made.
+	private static string[] SCENE_ROOTS = { "GameModel", "PlayScene", "HUD" };
+
+	public static void Boot(string iDataFolder)
+	{
+		Directory.CreateDirectory(iDataFolder);
+		EngineHost.DataFolder = iDataFolder;
+		EngineHost.Platform = RuntimePlatform.Android;
+		Screen.width = SCREEN_WIDTH;
+		Screen.height = SCREEN_HEIGHT;
+		string server = System.Environment.GetEnvironmentVariable("GAME_SERVER");
+		EngineHost.HostRedirects[GAME_SERVER_HOST] = string.IsNullOrEmpty(server) ? "127.0.0.1:5123" : server;
+		Placeholders.Init();
+		EngineHost.ResourceProvider = Placeholders.Load;
+		EngineHost.BeforeAwake = Placeholders.BeforeAwake;
+		LoadScene();
+	}
+
+	// The cameras first (PlayScene and CameraScript point at them), then GameModel and PlayScene,
+	// whose handlers HUD.Awake reads.
+	private static void LoadScene()
+	{
+		GameObject mainCamera = MakeCamera("MainCamera", 1f);
+		mainCamera.tag = "MainCamera";
+		mainCamera.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject hudCamera = MakeCamera("HUDCamera", 1f);
+		hudCamera.layer = GHConst.LAYER_HUD;
+		hudCamera.transform.position = HUD_POSITION + new Vector3(0f, 0f, -10f);
+		GameObject fpsCamera = MakeCamera("FPSCamera", 1f);
+		fpsCamera.camera.enabled = false;
+		mainCamera.AddComponent<CameraScript>();
+		foreach (string name in SCENE_ROOTS)
+		{
+			System.Type type = Placeholders.FindGameType(name);
+			if (type == null)
+			{
+				Debug.Log("Scene: no class " + name + " in the build");
+				continue;
+			}
+			GameObject root = new GameObject(name);
+			if (name == "HUD")
+			{
+				root.layer = GHConst.LAYER_HUD;
+				root.transform.position = HUD_POSITION;
+			}
+			Placeholders.AddSceneRoot(root);
+			root.AddComponent(type);
+		}
+		// The narrator's bubbles sit on the HUD.
+		System.Type narrator = Placeholders.FindGameType("Narrator");
+		GameObject hud = GameObject.Find("HUD");
+		if (narrator != null && hud != null)
+		{
+			GameObject go = new GameObject("Narrator");
+			go.layer = hud.layer;
+			go.transform.parent = hud.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.AddComponent(narrator);
+		}
+	}
+
+	private static GameObject MakeCamera(string iName, float iSize)
+	{
+		GameObject go = new GameObject(iName);
+		Camera camera = go.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = iSize;
+		Placeholders.AddSceneRoot(go);
+		return go;
+	}
+
+	// One typed command; false once the game has quit.
+	public static bool Execute(string iLine)
+	{
+		string[] words = iLine.Trim().Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		try
+		{
+			switch (words[0].ToLowerInvariant())
+			{
+			case "tap":
+				Tap(Number(words, 1), Number(words, 2));
+				break;
+			case "swipe":
+				Swipe(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+				break;
+			case "hold":
+				Hold(Number(words, 1), Number(words, 2), Number(words, 3));
+				break;
+			case "button":
+				if (!TapButton(string.Join(" ", words, 1, words.Length - 1)))
+				{
+					System.Console.WriteLine("no button named " + string.Join(" ", words, 1, words.Length - 1));
+				}
+				break;
+			case "wait":
+				Wait(Number(words, 1));
+				break;
+			case "state":
+				System.Console.WriteLine(State());
+				break;
+			case "quit":
+				Quit();
+				return false;
+			default:
+				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 | hold X Y SECONDS | button NAME | wait SECONDS | state | quit");
+				break;
+			}
+		}
+		catch (System.FormatException)
+		{
+			System.Console.WriteLine("bad number in: " + iLine);
+		}
+		catch (System.IndexOutOfRangeException)
+		{
+			System.Console.WriteLine("missing argument in: " + iLine);
+		}
+		return true;
+	}
+
+	private static float Number(string[] iWords, int iIndex)
+	{
+		return float.Parse(iWords[iIndex], CultureInfo.InvariantCulture);
+	}
+
+	// A finger down and up at a screen point (pixels, origin bottom left).
+	public static void Tap(float iX, float iY)
+	{
+		Vector2 pos = new Vector2(iX, iY);
+		Touch(pos, TouchPhase.Began, true);
+		Touch(pos, TouchPhase.Ended, false);
+		EngineHost.ClearTouches();
+		EngineHost.RunFor(SETTLE_TIME);
+	}
+
+	public static void Swipe(float iX1, float iY1, float iX2, float iY2)
+	{
+		Vector2 from = new Vector2(iX1, iY1);
+		Vector2 to = new Vector2(iX2, iY2);
+		Touch(from, TouchPhase.Began, true);
+		for (int i = 1; i <= SWIPE_FRAMES; i++)
+		{
+			Touch(from + (to - from) * ((float)i / SWIPE_FRAMES), TouchPhase.Moved, true);
+		}
+		Touch(to, TouchPhase.Ended, false);
+		EngineHost.ClearTouches();
+		EngineHost.RunFor(SETTLE_TIME);
+	}
+
+	public static void Hold(float iX, float iY, float iSeconds)
+	{
+		Vector2 pos = new Vector2(iX, iY);
+		Touch(pos, TouchPhase.Began, true);
+		for (float t = 0f; t < iSeconds; t += EngineHost.FixedStep)
+		{
+			Touch(pos, TouchPhase.Stationary, true);
+		}
+		Touch(pos, TouchPhase.Ended, false);
+		EngineHost.ClearTouches();
+		EngineHost.RunFor(SETTLE_TIME);
+	}
+
+	// One frame with finger 0 (and the mouse, as a phone reports both) in the given phase.
+	private static void Touch(Vector2 iPos, TouchPhase iPhase, bool iDown)
+	{
+		EngineHost.SetTouch(0, iPos, iPhase);
+		EngineHost.SetMouse(iPos, iDown);
+		EngineHost.Step(EngineHost.FixedStep);
+	}
+
+	// Taps the tk2dButton or EZ GUI control on the GameObject of that name (an active one first;
+	// the exact name before one that differs only in case).
+	public static bool TapButton(string iName)
+	{
+		GameObject target = null;
+		int best = 0;
+		foreach (GameObject go in EngineHost.AllGameObjects())
+		{
+			if (go == null)
+			{
+				continue;
+			}
+			int score = go.name == iName ? 2 : (string.Equals(go.name, iName, System.StringComparison.OrdinalIgnoreCase) ? 1 : 0);
+			if (score == 0 || (go.GetComponent<tk2dButton>() == null && go.GetComponent<AutoSpriteControlBase>() == null))
+			{
+				continue;
+			}
+			if (go.activeInHierarchy)
+			{
+				score += 2;
+			}
+			if (score > best)
+			{
+				best = score;
+				target = go;
+			}
+		}
+		if (target == null)
+		{
+			return false;
+		}
+		// As in the engine, a handler's exception is logged and the game goes on.
+		try
+		{
+			tk2dButton button = target.GetComponent<tk2dButton>();
+			if (button != null)
+			{
+				button.SimulateTap();
+			}
+			else
+			{
+				target.GetComponent<AutoSpriteControlBase>().SimulateTap();
+			}
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+		}
+		EngineHost.RunFor(SETTLE_TIME);
+		return true;
+	}
+
+	// Game time.
+	public static void Wait(float iSeconds)
+	{
+		EngineHost.RunFor(iSeconds);
+	}
+
+	public static string State()
+	{
+		GameModel model = GameModel.instance;
+		PlayScene scene = PlayScene.instance;
+		string state = string.Empty;
+		if (model != null && model.playerInfo != null)
+		{
+			PlayerInfo player = model.playerInfo;
+			state += "coins " + player.coins + " diamonds " + player.diamonds + " hearts " + player.revives + " level " + player.level + " xp " + player.xp;
+		}
+		if (scene != null)
+		{
+			state += " stage " + scene.GetCurrentStageID();
+			BossScript boss = scene.GetCurrentBoss();
+			if (boss != null)
+			{
+				state += " boss " + boss.bossID + " hp " + boss.currentHP;
+			}
+			else
+			{
+				state += " boss none";
+			}
+			state += " weapon " + scene.GetCurrentWeaponID();
+		}
+		return state.Trim();
+	}
+
+	// As on a phone: the game pauses (and saves), then quits.
+	public static void Quit()
+	{
+		List<GameObject> all = new List<GameObject>(EngineHost.AllGameObjects());
+		foreach (GameObject go in all)
+		{
+			if (go != null)
+			{
+				go.SendMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		foreach (GameObject go in all)
+		{
+			if (go != null)
+			{
+				go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+}

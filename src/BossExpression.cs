@@ -1,0 +1,19 @@
+public enum BossExpression
+{
+	Normal,
+	Angry,
+	Rage,
+	Sad,
+	Happy,
+	Laugh,
+	Ehehe,
+	Surprised,
+	Hmm,
+	Taunt,
+	Dizzy,
+	Dazzled,
+	DumbDumb,
+	Puke,
+	Possessed,
+	Dead,
+}

@@ -1,0 +1,5 @@
+public enum BossPurchaseState
+{
+	Locked,
+	Unlocked,
+}

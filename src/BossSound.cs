@@ -1,0 +1,21 @@
+public enum BossSound
+{
+	None,
+	Ah,
+	Ouch0,
+	Ouch1,
+	Ouch2,
+	Ouch3,
+	ShortLaugh0,
+	ShortLaugh1,
+	LongLaugh,
+	DieAww1,
+	Dizzy,
+	Eating,
+	Fart1,
+	Fart2,
+	Possessed,
+	Puke,
+	Sputter,
+	Whacked,
+}

@@ -1,0 +1,8 @@
+public enum BossState
+{
+	Stand,
+	Dead,
+	Recovering,
+	Flatten,
+	Tutorial,
+}

@@ -1,0 +1,6 @@
+public enum FPSWeaponMovementType
+{
+	rotateFromCenter,
+	slideAcrossScreen,
+	slideAcrossScreenInverted,
+}

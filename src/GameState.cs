@@ -1,0 +1,10 @@
+public enum GameState
+{
+	PressPlayToBegin,
+	Shuffling,
+	ChestPicking,
+	ItemRevealing,
+	ItemCollecting,
+	ItemCollected,
+	ContinueCountDown,
+}

@@ -1,0 +1,6 @@
+public enum HUDTab
+{
+	Weapon,
+	Boss,
+	Store,
+}

@@ -1,0 +1,15 @@
+public enum IAPConvertType
+{
+	Bank,
+	Boss,
+	ChestGamePlay,
+	ChestGameContinue,
+	Revive,
+	StageCoinBuy,
+	StageDiamonBuy,
+	WeaopnBuy,
+	WeaopnUpgrade,
+	WeaponAssemble,
+	WeaponPartBuy,
+	itunesFail,
+}

@@ -1,0 +1,8 @@
+public enum IncomeType
+{
+	None,
+	IAP,
+	Crown,
+	ChestGameFreePlay,
+	ChestGamePaidPlay,
+}

@@ -1,0 +1,18 @@
+public enum Language
+{
+	USEnglish,
+	ChineseSimp,
+	ChineseTrad,
+	Japanese,
+	Korean,
+	French,
+	German,
+	Italian,
+	Spanish,
+	Russian,
+	Turkish,
+	Dutch,
+	Danish,
+	Norwegian,
+	Swedish,
+}

@@ -1,0 +1,5 @@
+public enum LocalizedStringID
+{
+	CantLoad,
+	NeedInternetToLoadArea,
+}

@@ -1,0 +1,5 @@
+public enum NarratorMessagePriority
+{
+	LowPriority,
+	HighPriority,
+}

@@ -1,0 +1,5 @@
+public enum NarratorMessageType
+{
+	Tip,
+	Hint,
+}

@@ -1,0 +1,9 @@
+public enum ObjectiveState
+{
+	Hidden,
+	Locked,
+	Unlocked,
+	Showing,
+	Completed,
+	Collected,
+}

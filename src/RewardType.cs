@@ -1,0 +1,10 @@
+public enum RewardType
+{
+	None,
+	Empty,
+	Coins,
+	Diamonds,
+	Heart,
+	Xp,
+	WeaponPart,
+}

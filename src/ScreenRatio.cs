@@ -1,0 +1,8 @@
+public enum ScreenRatio
+{
+	iPhone,
+	iPhone35,
+	iPhoneWide,
+	iPad,
+	Narrow,
+}

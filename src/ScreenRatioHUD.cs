@@ -1,0 +1,6 @@
+public enum ScreenRatioHUD
+{
+	iPhone,
+	iPhoneRetina,
+	iPad,
+}

@@ -1,0 +1,12 @@
+public enum StageID
+{
+	HighSchool,
+	Playground,
+	Hallway,
+	Garage,
+	HauntedHouse,
+	Arcade,
+	Spaceship,
+	CampSite,
+	None,
+}

@@ -1,0 +1,8 @@
+public enum StageSavedVar
+{
+	PlaygroundTestPylonFlicked,
+	PlaygroundSeasawPartCollect,
+	HallwayWeaponPart,
+	HallwayLastGoodBundleVersion,
+	ArcadeLastGoodBundleVersion,
+}

@@ -1,0 +1,7 @@
+public enum StageState
+{
+	Locked,
+	Unavailable,
+	Constructing,
+	Unlocked,
+}

@@ -1,0 +1,7 @@
+public enum TouchType
+{
+	OnBegan,
+	OnMoved,
+	OnStationary,
+	OnEnded,
+}

@@ -1,0 +1,11 @@
+public enum WeaponPartID
+{
+	None,
+	BlunderbussHammer,
+	Bombshell,
+	Buzzsaw,
+	ChaosAlloy,
+	JoeBadge,
+	TheFinger,
+	Truck,
+}

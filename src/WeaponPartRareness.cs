@@ -1,0 +1,6 @@
+public enum WeaponPartRareness
+{
+	Common,
+	Rare,
+	Legendary,
+}

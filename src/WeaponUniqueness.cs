@@ -1,0 +1,5 @@
+public enum WeaponUniqueness
+{
+	None,
+	Unique,
+}

@@ -1,0 +1,4 @@
+// Stand-in for the EZ GUI asset: UIButton.
+public class UIButton : AutoSpriteControlBase
+{
+}

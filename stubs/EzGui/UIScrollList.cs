@@ -1,0 +1,72 @@
+// Stand-in for the EZ GUI asset: UIScrollList (its items kept in order as children, no scrolling view).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIScrollList : MonoBehaviour
+{
+	public bool touchScroll = true;
+
+	protected List<IUIListObject> items = new List<IUIListObject>();
+
+	public void AddItem(GameObject iItem)
+	{
+		IUIListObject item = GetListObject(iItem);
+		if (item == null)
+		{
+			Debug.LogWarning("UIScrollList: " + iItem.name + " has no list item component");
+			return;
+		}
+		InsertItem(item, items.Count);
+	}
+
+	public IUIListObject CreateItem(GameObject iPrefab, int iPosition)
+	{
+		GameObject go = (GameObject)Object.Instantiate(iPrefab);
+		IUIListObject item = GetListObject(go);
+		if (item == null)
+		{
+			Debug.LogWarning("UIScrollList: " + iPrefab.name + " has no list item component");
+			Object.Destroy(go);
+			return null;
+		}
+		InsertItem(item, iPosition);
+		return item;
+	}
+
+	public void InsertItem(IUIListObject iItem, int iPosition)
+	{
+		items.Remove(iItem);
+		items.Insert(Mathf.Clamp(iPosition, 0, items.Count), iItem);
+		iItem.gameObject.transform.parent = transform;
+	}
+
+	public void RemoveItem(IUIListObject iItem, bool iDestroy, bool iDoEasing)
+	{
+		items.Remove(iItem);
+		if (iDestroy)
+		{
+			Object.Destroy(iItem.gameObject);
+		}
+	}
+
+	// There is no view to scroll.
+	public void ScrollToItem(IUIListObject iItem, float iScrollTime)
+	{
+	}
+
+	public void ScrollToItem(int iIndex, float iScrollTime)
+	{
+	}
+
+	private static IUIListObject GetListObject(GameObject iItem)
+	{
+		foreach (MonoBehaviour behaviour in iItem.GetComponents<MonoBehaviour>())
+		{
+			if (behaviour is IUIListObject)
+			{
+				return (IUIListObject)behaviour;
+			}
+		}
+		return null;
+	}
+}

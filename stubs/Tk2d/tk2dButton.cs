@@ -1,0 +1,34 @@
+// Stand-in for the 2D Toolkit asset: tk2dButton (fires its events when the host taps it).
+using UnityEngine;
+
+public class tk2dButton : MonoBehaviour
+{
+	public delegate void ButtonHandlerDelegate(tk2dButton source);
+
+	public Camera viewCamera;
+
+	public event ButtonHandlerDelegate ButtonDownEvent;
+	public event ButtonHandlerDelegate ButtonPressedEvent;
+	public event ButtonHandlerDelegate ButtonUpEvent;
+
+	// The host's tap: press and release over the button. An inactive or disabled button takes no input.
+	public void SimulateTap()
+	{
+		if (!enabled || !gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		if (ButtonDownEvent != null)
+		{
+			ButtonDownEvent(this);
+		}
+		if (ButtonPressedEvent != null)
+		{
+			ButtonPressedEvent(this);
+		}
+		if (ButtonUpEvent != null)
+		{
+			ButtonUpEvent(this);
+		}
+	}
+}

@@ -1,0 +1,260 @@
+// Stand-in for the Unity 4 engine API (UnityEngine): Debug, Random, Application, Screen, SystemInfo, Handheld, PlayerPrefs, Resources, Caching, TextAsset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object iMessage) { EngineHost.Log(iMessage == null ? "Null" : iMessage.ToString()); }
+		public static void Log(object iMessage, Object iContext) { Log(iMessage); }
+		public static void LogWarning(object iMessage) { EngineHost.Log("Warning: " + iMessage); }
+		public static void LogWarning(object iMessage, Object iContext) { LogWarning(iMessage); }
+		public static void LogError(object iMessage) { EngineHost.Log("Error: " + iMessage); }
+		public static void LogError(object iMessage, Object iContext) { LogError(iMessage); }
+		public static void DrawLine(Vector3 iStart, Vector3 iEnd) { }
+		public static void DrawLine(Vector3 iStart, Vector3 iEnd, Color iColor) { }
+		public static void Break() { }
+	}
+
+	public static class Random
+	{
+		static System.Random sRandom = new System.Random();
+		static int sSeed;
+
+		public static int seed
+		{
+			get { return sSeed; }
+			set
+			{
+				sSeed = value;
+				sRandom = new System.Random(value);
+			}
+		}
+
+		public static float value { get { return (float)sRandom.NextDouble(); } }
+		public static float Range(float iMin, float iMax) { return iMin + (float)sRandom.NextDouble() * (iMax - iMin); }
+		public static int Range(int iMin, int iMax) { return iMin >= iMax ? iMin : sRandom.Next(iMin, iMax); }
+
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				while (true)
+				{
+					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+					if (v.sqrMagnitude <= 1f)
+					{
+						return v;
+					}
+				}
+			}
+		}
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				while (true)
+				{
+					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
+					if (v.sqrMagnitude <= 1f)
+					{
+						return v;
+					}
+				}
+			}
+		}
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13
+	}
+
+	public static class Application
+	{
+		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
+		public static bool isEditor { get { return false; } }
+		public static string persistentDataPath { get { return Folder("persistent"); } }
+		public static string dataPath { get { return Folder("Data"); } }
+
+		static string Folder(string iName)
+		{
+			string path = Path.Combine(EngineHost.DataFolder, iName);
+			Directory.CreateDirectory(path);
+			return path;
+		}
+
+		public static void OpenURL(string iUrl) { EngineHost.Log("Application.OpenURL: " + iUrl); }
+		public static void Quit() { EngineHost.Log("Application.Quit"); }
+		public static void LoadLevel(int iIndex) { EngineHost.Log("Application.LoadLevel: " + iIndex); }
+		public static void LoadLevel(string iName) { EngineHost.Log("Application.LoadLevel: " + iName); }
+	}
+
+	public static class Screen
+	{
+		public static int width = 480;
+		public static int height = 320;
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				Directory.CreateDirectory(EngineHost.DataFolder);
+				string path = Path.Combine(EngineHost.DataFolder, "device-id.txt");
+				if (!File.Exists(path))
+				{
+					File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+				}
+				return File.ReadAllText(path).Trim();
+			}
+		}
+	}
+
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+	}
+
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> sValues;
+
+		static string FilePath { get { return Path.Combine(EngineHost.DataFolder, "playerprefs.json"); } }
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (sValues == null)
+				{
+					sValues = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : null;
+					if (sValues == null)
+					{
+						sValues = new Dictionary<string, string>();
+					}
+				}
+				return sValues;
+			}
+		}
+
+		static void Set(string iKey, string iValue)
+		{
+			Values[iKey] = iValue;
+			Save();
+		}
+
+		static string Get(string iKey, string iPrefix)
+		{
+			string v;
+			return Values.TryGetValue(iKey, out v) && v.StartsWith(iPrefix) ? v.Substring(iPrefix.Length) : null;
+		}
+
+		public static void SetInt(string iKey, int iValue) { Set(iKey, "i:" + iValue); }
+		public static void SetFloat(string iKey, float iValue) { Set(iKey, "f:" + iValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+		public static void SetString(string iKey, string iValue) { Set(iKey, "s:" + iValue); }
+		public static int GetInt(string iKey) { return GetInt(iKey, 0); }
+		public static int GetInt(string iKey, int iDefault)
+		{
+			string v = Get(iKey, "i:");
+			return v == null ? iDefault : int.Parse(v);
+		}
+		public static float GetFloat(string iKey) { return GetFloat(iKey, 0f); }
+		public static float GetFloat(string iKey, float iDefault)
+		{
+			string v = Get(iKey, "f:");
+			return v == null ? iDefault : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		public static string GetString(string iKey) { return GetString(iKey, ""); }
+		public static string GetString(string iKey, string iDefault)
+		{
+			string v = Get(iKey, "s:");
+			return v == null ? iDefault : v;
+		}
+		public static bool HasKey(string iKey) { return Values.ContainsKey(iKey); }
+		public static void DeleteKey(string iKey)
+		{
+			Values.Remove(iKey);
+			Save();
+		}
+		public static void DeleteAll()
+		{
+			Values.Clear();
+			Save();
+		}
+		public static void Save()
+		{
+			Directory.CreateDirectory(EngineHost.DataFolder);
+			File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
+		}
+
+		internal static void Reset()
+		{
+			sValues = null;
+		}
+	}
+
+	public static class Resources
+	{
+		public static Object Load(string iPath) { return Load(iPath, typeof(Object)); }
+		public static Object Load(string iPath, Type iType)
+		{
+			Object asset;
+			if (EngineHost.sResources.TryGetValue(iPath, out asset) && !Object.IsNull(asset) && iType.IsInstanceOfType(asset))
+			{
+				return asset;
+			}
+			if (EngineHost.ResourceProvider != null)
+			{
+				asset = EngineHost.ResourceProvider(iPath, iType);
+				if (!Object.IsNull(asset) && iType.IsInstanceOfType(asset))
+				{
+					return asset;
+				}
+			}
+			return null;
+		}
+		public static T Load<T>(string iPath) where T : Object { return (T)Load(iPath, typeof(T)); }
+
+		public static Object[] LoadAll(string iPath) { return LoadAll(iPath, typeof(Object)); }
+		public static Object[] LoadAll(string iPath, Type iType)
+		{
+			List<Object> list = new List<Object>();
+			string prefix = iPath.TrimEnd('/') + "/";
+			foreach (KeyValuePair<string, Object> pair in EngineHost.sResources)
+			{
+				if ((pair.Key == iPath || pair.Key.StartsWith(prefix)) && !Object.IsNull(pair.Value) && iType.IsInstanceOfType(pair.Value))
+				{
+					list.Add(pair.Value);
+				}
+			}
+			return list.ToArray();
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+
+	public static class Caching
+	{
+		public static bool ready { get { return true; } }
+		public static bool IsVersionCached(string iUrl, int iVersion) { return false; }
+		public static bool CleanCache() { return true; }
+	}
+
+	public class TextAsset : Object
+	{
+		public string text = "";
+		public byte[] bytes = new byte[0];
+	}
+}

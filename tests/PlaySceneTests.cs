@@ -1,0 +1,157 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The play field as the start joins it: touches through PlayScene's touch loop, the boss it
+/// spawns, and the items it drops.
+/// </summary>
+public class PlaySceneTests : GameTestBase
+{
+	private PlayScene scene
+	{
+		get { return PlayScene.instance; }
+	}
+
+	private Vector3 ScreenPos(Vector3 iWorldPos)
+	{
+		return scene.mainCamera.WorldToScreenPoint(iWorldPos);
+	}
+
+	private void TapAt(Vector3 iWorldPos)
+	{
+		Vector3 screenPos = ScreenPos(iWorldPos);
+		GameStart.Tap(screenPos.x, screenPos.y);
+	}
+
+	// Selects the dart; its manager takes touches that land on the boss, as an aimed weapon, and
+	// its darts say they are darts, as the dart prefab does.
+	private WeaponManager SelectDart()
+	{
+		scene.SelectWeapon(WeaponID.Dart);
+		EngineHost.RunFor(0.1f);
+		WeaponManager manager = Object.FindObjectOfType(typeof(WeaponManager)) as WeaponManager;
+		Assert.NotNull(manager);
+		manager.disablePlaySceneDragging = true;
+		manager.weaponPrefab.GetComponent<WeaponScript>().weaponID = WeaponID.Dart;
+		return manager;
+	}
+
+	private int CountInScene<T>() where T : Component
+	{
+		int count = 0;
+		foreach (GameObject go in EngineHost.AllGameObjects())
+		{
+			if (go != null && go.GetComponent<T>() != null)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
+	[Fact]
+	public void TheDefaultStageLoadsWithAStandingBoss()
+	{
+		Assert.NotNull(scene);
+		Assert.Equal(StageID.HighSchool, scene.GetCurrentStageID());
+		BossScript boss = scene.GetCurrentBoss();
+		Assert.NotNull(boss);
+		Assert.False(boss.IsBossDead());
+		Assert.Equal(boss.headTransform, scene.GetBossHeadTransform());
+		Assert.Equal(GHConst.TAG_BODY_PART, boss.head.gameObject.tag);
+		Assert.Equal(boss, boss.head.bossScript);
+	}
+
+	[Fact]
+	public void ATapOnTheBossReachesAttackBoss()
+	{
+		BossScript boss = scene.GetCurrentBoss();
+		SelectDart();
+		Assert.NotEqual(WeaponID.Dart, boss.LastAttack);
+
+		TapAt(boss.headTransform.position);
+		EngineHost.RunFor(0.5f);
+
+		Assert.Equal(WeaponID.Dart, boss.LastAttack);
+	}
+
+	[Fact]
+	public void ATapWhileTouchIsDisabledDoesNothing()
+	{
+		BossScript boss = scene.GetCurrentBoss();
+		SelectDart();
+		int weaponsBefore = CountInScene<WeaponScript>();
+
+		PlaySceneController.SetTouchEnabled(false);
+		TapAt(boss.headTransform.position);
+		EngineHost.RunFor(0.5f);
+
+		Assert.Equal(weaponsBefore, CountInScene<WeaponScript>());
+		Assert.NotEqual(WeaponID.Dart, boss.LastAttack);
+		Assert.False(boss.IsBeingDragged());
+
+		PlaySceneController.SetTouchEnabled(true);
+		TapAt(boss.headTransform.position);
+		EngineHost.RunFor(0.5f);
+
+		Assert.Equal(WeaponID.Dart, boss.LastAttack);
+	}
+
+	[Fact]
+	public void AKillPaysAndTheBossWakesAgain()
+	{
+		BossScript boss = scene.GetCurrentBoss();
+		PlayerInfo player = GameModel.instance.playerInfo;
+		int levelBefore = player.level;
+		float xpBefore = player.xp;
+		int coinsOnGroundBefore = CountInScene<CoinScript>();
+
+		boss.AttackBoss(1000f, 0f, WoundID.NoWound, WeaponID.Dart, boss.body);
+		EngineHost.RunFor(0.2f);
+
+		Assert.True(boss.IsBossDead());
+		Assert.True(player.level > levelBefore || player.xp >= xpBefore + 25f);
+		if (GameModel.instance.serverVars.bossKillCoins > 0 || GameModel.instance.serverVars.bossKillDramaticCoins > 0)
+		{
+			Assert.True(CountInScene<CoinScript>() > coinsOnGroundBefore);
+		}
+
+		// The wake-up wait is 15 to 25 seconds, then the boss heals to full and stands.
+		EngineHost.RunFor(40f);
+
+		BossScript current = scene.GetCurrentBoss();
+		Assert.NotNull(current);
+		Assert.False(current.IsBossDead());
+	}
+
+	[Fact]
+	public void PickingADroppedCoinAddsIt()
+	{
+		float coinsBefore = GameModel.instance.playerInfo.coins;
+		scene.DropCoinsOnGround(1f);
+		CoinScript coin = Object.FindObjectOfType(typeof(CoinScript)) as CoinScript;
+		Assert.NotNull(coin);
+		Assert.Equal(1f, coin.coinAmount);
+
+		TapAt(coin.transform.position);
+		EngineHost.RunFor(1.5f);
+
+		Assert.Equal(coinsBefore + 1f, GameModel.instance.playerInfo.coins);
+	}
+
+	[Fact]
+	public void PickingDroppedXPAddsIt()
+	{
+		PlayerInfo player = GameModel.instance.playerInfo;
+		int levelBefore = player.level;
+		float xpBefore = player.xp;
+		scene.DropXPOnGround(1);
+		StageDropItemScript item = Object.FindObjectOfType(typeof(StageDropItemScript)) as StageDropItemScript;
+		Assert.NotNull(item);
+
+		TapAt(item.transform.position);
+		EngineHost.RunFor(1.5f);
+
+		Assert.True(player.level > levelBefore || player.xp >= xpBefore + 1f);
+	}
+}
