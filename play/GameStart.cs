@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// The host's part: prepares the stand-in engine, loads the scene and turns typed commands into
@@ -12,7 +13,7 @@ public static class GameStart
 {
 	public static int SCREEN_WIDTH = 480;
 	public static int SCREEN_HEIGHT = 320;
-	// Game time run after each command, so that what it started shows.
+	// Game time run after a touch or a button, so that what it started shows.
 	public static float SETTLE_TIME = 0.2f;
 	// Frames a swipe takes from its first point to its last.
 	public static int SWIPE_FRAMES = 5;
@@ -22,8 +23,10 @@ public static class GameStart
 	// a ray from the main camera.
 	public static Vector3 HUD_POSITION = new Vector3(0f, 100f, 0f);
 
+	private static Dictionary<System.Reflection.FieldInfo, object> firstStatics;
+
 	// The root objects of the scene, in the order they are made.
-	private static string[] SCENE_ROOTS = { "GameModel", "PlayScene", "HUD" };
+	private static string[] SCENE_ROOTS = { "GameModel", "PlayScene", "HUD", "GHPluginHandler" };
 
 	public static void Boot(string iDataFolder)
 	{
@@ -37,6 +40,7 @@ public static class GameStart
 		Placeholders.Init();
 		EngineHost.ResourceProvider = Placeholders.Load;
 		EngineHost.BeforeAwake = Placeholders.BeforeAwake;
+		AndroidPhotoPicker.Plug();
 		LoadScene();
 	}
 
@@ -83,6 +87,50 @@ public static class GameStart
 		}
 	}
 
+	// As a fresh start of the app: the game's static fields take their first values again (a
+	// game booted before in this process may have left them set), as they were when this was
+	// first called. Tests call it before Boot.
+	public static void ResetStatics()
+	{
+		if (firstStatics == null)
+		{
+			firstStatics = new Dictionary<System.Reflection.FieldInfo, object>();
+			foreach (System.Type type in typeof(GHConst).Assembly.GetTypes())
+			{
+				if (type.IsGenericTypeDefinition)
+				{
+					continue;
+				}
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					if (!field.IsLiteral && !field.IsInitOnly)
+					{
+						firstStatics[field] = Copy(field.GetValue(null));
+					}
+				}
+			}
+			return;
+		}
+		foreach (KeyValuePair<System.Reflection.FieldInfo, object> first in firstStatics)
+		{
+			first.Key.SetValue(null, Copy(first.Value));
+		}
+	}
+
+	// Arrays and lists are copied, so that what the game writes into them is not kept.
+	private static object Copy(object iValue)
+	{
+		if (iValue is System.Array)
+		{
+			return ((System.Array)iValue).Clone();
+		}
+		if (iValue is IList && iValue.GetType().IsGenericType)
+		{
+			return System.Activator.CreateInstance(iValue.GetType(), iValue);
+		}
+		return iValue;
+	}
+
 	private static GameObject MakeCamera(string iName, float iSize)
 	{
 		GameObject go = new GameObject(iName);
@@ -109,7 +157,14 @@ public static class GameStart
 				Tap(Number(words, 1), Number(words, 2));
 				break;
 			case "swipe":
-				Swipe(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+				if (words.Length > 5)
+				{
+					Swipe(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4), Number(words, 5));
+				}
+				else
+				{
+					Swipe(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+				}
 				break;
 			case "hold":
 				Hold(Number(words, 1), Number(words, 2), Number(words, 3));
@@ -118,6 +173,12 @@ public static class GameStart
 				if (!TapButton(string.Join(" ", words, 1, words.Length - 1)))
 				{
 					System.Console.WriteLine("no button named " + string.Join(" ", words, 1, words.Length - 1));
+				}
+				break;
+			case "holdbutton":
+				if (!HoldButton(string.Join(" ", words, 1, words.Length - 2), Number(words, words.Length - 1)))
+				{
+					System.Console.WriteLine("no button named " + string.Join(" ", words, 1, words.Length - 2));
 				}
 				break;
 			case "wait":
@@ -130,7 +191,7 @@ public static class GameStart
 				Quit();
 				return false;
 			default:
-				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 | hold X Y SECONDS | button NAME | wait SECONDS | state | quit");
+				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS | button NAME | holdbutton NAME SECONDS | wait SECONDS | state | quit");
 				break;
 			}
 		}
@@ -138,7 +199,7 @@ public static class GameStart
 		{
 			System.Console.WriteLine("bad number in: " + iLine);
 		}
-		catch (System.IndexOutOfRangeException)
+		catch (System.Exception e) when (e is System.IndexOutOfRangeException || e is System.ArgumentOutOfRangeException)
 		{
 			System.Console.WriteLine("missing argument in: " + iLine);
 		}
@@ -162,12 +223,19 @@ public static class GameStart
 
 	public static void Swipe(float iX1, float iY1, float iX2, float iY2)
 	{
+		Swipe(iX1, iY1, iX2, iY2, SWIPE_FRAMES * EngineHost.FixedStep);
+	}
+
+	// A finger drawn from one point to the other over that much game time.
+	public static void Swipe(float iX1, float iY1, float iX2, float iY2, float iSeconds)
+	{
 		Vector2 from = new Vector2(iX1, iY1);
 		Vector2 to = new Vector2(iX2, iY2);
+		int frames = Mathf.Max(1, Mathf.RoundToInt(iSeconds / EngineHost.FixedStep));
 		Touch(from, TouchPhase.Began, true);
-		for (int i = 1; i <= SWIPE_FRAMES; i++)
+		for (int i = 1; i <= frames; i++)
 		{
-			Touch(from + (to - from) * ((float)i / SWIPE_FRAMES), TouchPhase.Moved, true);
+			Touch(from + (to - from) * ((float)i / frames), TouchPhase.Moved, true);
 		}
 		Touch(to, TouchPhase.Ended, false);
 		EngineHost.ClearTouches();
@@ -195,36 +263,65 @@ public static class GameStart
 		EngineHost.Step(EngineHost.FixedStep);
 	}
 
-	// Taps the tk2dButton or EZ GUI control on the GameObject of that name (an active one first;
-	// the exact name before one that differs only in case).
-	public static bool TapButton(string iName)
+	// The GameObject that a button command names: one with a tk2dButton or EZ GUI control, else
+	// one with a collider (an active one first, a button before a collider, the exact name before
+	// one that differs only in case). A path names children below it
+	// ("WeaponContainer0/WeaponMenuItemPrefab(Clone)[1]/ThumbtackItem": [1] is the second child of
+	// that name).
+	private static GameObject FindButton(string iName)
 	{
+		string[] path = iName.Split('/');
 		GameObject target = null;
-		int best = 0;
+		int best = -1;
 		foreach (GameObject go in EngineHost.AllGameObjects())
 		{
 			if (go == null)
 			{
 				continue;
 			}
-			int score = go.name == iName ? 2 : (string.Equals(go.name, iName, System.StringComparison.OrdinalIgnoreCase) ? 1 : 0);
-			if (score == 0 || (go.GetComponent<tk2dButton>() == null && go.GetComponent<AutoSpriteControlBase>() == null))
+			int score = go.name == path[0] ? 1 : 0;
+			if (!string.Equals(go.name, path[0], System.StringComparison.OrdinalIgnoreCase))
 			{
 				continue;
 			}
-			if (go.activeInHierarchy)
+			GameObject found = FindPath(go, path);
+			if (found == null || (found.GetComponent<tk2dButton>() == null && found.GetComponent<AutoSpriteControlBase>() == null && found.collider == null))
+			{
+				continue;
+			}
+			if (found.activeInHierarchy)
+			{
+				score += 4;
+			}
+			if (found.GetComponent<tk2dButton>() != null || found.GetComponent<AutoSpriteControlBase>() != null)
 			{
 				score += 2;
 			}
-			if (score > best)
+			// Of equal matches the last made: a panel on top is made after the one below.
+			if (score >= best)
 			{
 				best = score;
-				target = go;
+				target = found;
 			}
 		}
+		return target;
+	}
+
+	// Taps the button of that name, or touches a collider of that name where the main camera
+	// shows it.
+	public static bool TapButton(string iName)
+	{
+		GameObject target = FindButton(iName);
 		if (target == null)
 		{
 			return false;
+		}
+		// An object with no button is touched where the main camera shows it.
+		if (target.GetComponent<tk2dButton>() == null && target.GetComponent<AutoSpriteControlBase>() == null)
+		{
+			Vector3 pos = PlayScene.instance.mainCamera.WorldToScreenPoint(target.transform.position);
+			Tap(pos.x, pos.y);
+			return true;
 		}
 		// As in the engine, a handler's exception is logged and the game goes on.
 		try
@@ -245,6 +342,51 @@ public static class GameStart
 		}
 		EngineHost.RunFor(SETTLE_TIME);
 		return true;
+	}
+
+	// A finger held on the tk2dButton of that name (found as TapButton finds it) for that much
+	// game time, then lifted.
+	public static bool HoldButton(string iName, float iSeconds)
+	{
+		GameObject target = FindButton(iName);
+		tk2dButton button = target == null ? null : target.GetComponent<tk2dButton>();
+		if (button == null)
+		{
+			return false;
+		}
+		try
+		{
+			button.SimulateDown();
+			EngineHost.RunFor(iSeconds);
+			button.SimulateRelease();
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+		}
+		EngineHost.RunFor(SETTLE_TIME);
+		return true;
+	}
+
+	private static GameObject FindPath(GameObject iRoot, string[] iPath)
+	{
+		Transform current = iRoot.transform;
+		for (int i = 1; i < iPath.Length && current != null; i++)
+		{
+			Match match = Regex.Match(iPath[i], "^(.*)\\[([0-9]+)\\]$");
+			string name = match.Success ? match.Groups[1].Value : iPath[i];
+			int skip = match.Success ? int.Parse(match.Groups[2].Value) : 0;
+			Transform next = null;
+			for (int j = 0; j < current.childCount && next == null; j++)
+			{
+				if (current.GetChild(j).name == name && skip-- == 0)
+				{
+					next = current.GetChild(j);
+				}
+			}
+			current = next;
+		}
+		return current == null ? null : current.gameObject;
 	}
 
 	// Game time.
@@ -276,6 +418,22 @@ public static class GameStart
 				state += " boss none";
 			}
 			state += " weapon " + scene.GetCurrentWeaponID();
+		}
+		if (model != null)
+		{
+			string parts = string.Empty;
+			foreach (WeaponPartID id in System.Enum.GetValues(typeof(WeaponPartID)))
+			{
+				WeaponPartInfo info = id == WeaponPartID.None ? null : model.GetWeaponPartInfo(id);
+				if (info != null && info.count > 0)
+				{
+					parts += " " + id + " " + info.count;
+				}
+			}
+			if (parts.Length > 0)
+			{
+				state += " parts" + parts;
+			}
 		}
 		return state.Trim();
 	}

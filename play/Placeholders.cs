@@ -24,7 +24,7 @@ public static class Placeholders
 		{ "AK47", new string[] { "GunWeaponManager", "GunWeaponScript" } },
 		{ "Aug", new string[] { "GunWeaponManager", "GunWeaponScript" } },
 		{ "Bazooka", new string[] { "GunWeaponManager", "GunWeaponScript" } },
-		{ "BB", new string[] { "GunWeaponManager", null } },
+		{ "BB", new string[] { "GunWeaponManager", "BBGunWeaponScript" } },
 		{ "Famas", new string[] { "GunWeaponManager", "GunWeaponScript" } },
 		{ "M4", new string[] { "GunWeaponManager", "GunWeaponScript" } },
 		{ "Magnum", new string[] { "GunWeaponManager", "GunWeaponScript" } },
@@ -39,12 +39,14 @@ public static class Placeholders
 		{ "BladesOfChaos", new string[] { null, "BladeOfChaosWeaponScript" } },
 		{ "Spikie", new string[] { null, "MeleeWeaponScript" } },
 		{ "GrappleRoundsaw", new string[] { null, "GrappleChainsawWeaponScript" } },
+		{ "Shuriken", new string[] { null, "ShurikenSlashWeaponScript" } },
 	};
 
 	// Weapon IDs that name no weapon: a manager with no weapon script.
 	private static List<string> NOT_WEAPONS = new List<string> { "Undefined", "None", "Hand" };
 
-	// Fields whose names do not name what they carry: the classes their placeholders carry.
+	// Fields whose names do not name what they carry: the classes their placeholders carry (a
+	// "Class.field" key before a bare field name, for that class and its subclasses).
 	private static Dictionary<string, string[]> FIELD_CLASSES = new Dictionary<string, string[]>
 	{
 		{ "gameDropItemPrefab", new string[] { "StageDropItemWeaponPartScript", "AutoDestroyObject" } },
@@ -52,17 +54,61 @@ public static class Placeholders
 		{ "bossBulletHolePrefab", new string[] { "BulletHoleWeaponScript" } },
 		{ "iceBlockPrefab", new string[] { } },
 		{ "prefabWorkshopPanel", new string[] { "WorkshopHandler" } },
-		{ "hitCounters", new string[] { "SpriteText" } },
-		{ "weaponCategoryButton", new string[] { "tk2dButton", "EnumWeaponCategory" } },
+		{ "prefabLevelUpPanel", new string[] { "LevelUpPanelScript", "PanelScript" } },
+		{ "loadingWindow", new string[] { "LoadingScreenScript" } },
+		{ "constructionPanel", new string[] { "MapStagePanelScript" } },
+		{ "constructingPrefab", new string[] { "ConstructionIconScript" } },
+		{ "CupidWeaponScript.arrowGO", new string[] { "CupidArrowWeaponScript" } },
+		{ "MultiRocketWeaponScript.MissilePrefab", new string[] { "MultiRocketBulletScript" } },
+		{ "TubeManWeaponScript.leftArm", new string[] { "TubeManArmWeaponScript" } },
+		{ "TubeManWeaponScript.rightArm", new string[] { "TubeManArmWeaponScript" } },
+		{ "UFOWeaponScript.beamPrefab", new string[] { "UFOBeamWeaponScript" } },
+		{ "UFOWeaponScript.blackHolePrefab", new string[] { "UFOBlackHolePSScript" } },
+		{ "CerebralBoreFPSWeaponScript.sideCerebralBore", new string[] { "CerebralBoreSidewaysScript" } },
+		{ "LightBulbsWeaponScript.brokenLights", new string[] { "BrokenLightBulbWeaponScript" } },
+		{ "SpinningTurretWeaponScript.prefabToShoot", new string[] { "SpinningTurretBulletWeaponScript" } },
+		{ "SharkWeaponScript.sharkPrefab", new string[] { "SharkAttackWeaponScript" } },
+		{ "MortarWeaponScript.prefabToShoot", new string[] { "MortarBallWeaponScript" } },
+		{ "MortarBallWeaponScript.mortarBreaksIntoPrefab", new string[] { "MortarBallJuniorWeaponScript" } },
+		{ "ShurikenWeaponManagerScript.prefabToSpawn", new string[] { "ShurikenWeaponScript" } },
+	};
+
+	// Fields that the prefab leaves empty ("Class.field"): BGE's and the pumpkin bags' Start take
+	// every child for a bone, so they have no slashing effect to parent under them.
+	private static List<string> EMPTY_FIELDS = new List<string> { "BGEWeaponScript.slashingEffect", "PumpkinBGEWeaponScript.slashingEffect" };
+
+	// Fields whose object the game finds by a scene name that the field's name does not give.
+	private static Dictionary<string, string> SCENE_NAMES = new Dictionary<string, string>
+	{
+		{ "buildNowButton", "Build Now Button" },
+	};
+
+	// Fields that hold a prefab although their names do not say so.
+	private static List<string> PREFAB_FIELDS = new List<string> { "constructionPanel" };
+
+	// Prefabs whose class sits so many levels below the root (it destroys its
+	// transform.parent.parent.parent).
+	private static Dictionary<string, int> NESTING = new Dictionary<string, int>
+	{
+		{ "unavailablePanelPrefab", 3 },
+	};
+
+	// Classes that find their parts among their children, one a value of an enum: the class, the
+	// enum, the children's name before the value and the class each child carries (a button, in a
+	// row in front of the owner, pointing back at it).
+	private static string[][] PARTS_BY_ENUM =
+	{
+		new string[] { "MapPanel", "StageID", "Stage", "MapStageScript" },
+		new string[] { "CustomBossImageCropperScript", "CustomBossButtonScript+ButtonType", "", "CustomBossButtonScript" },
 	};
 
 	// Arrays that the inspector leaves empty unless named here: the length the scene gives them.
 	private static Dictionary<string, int> ARRAY_LENGTHS = new Dictionary<string, int>
 	{
 		{ "fnKillCounters", 8 },
-		{ "hitCounters", 2 },
-		{ "rewardLabel", 4 },
-		{ "rewardIcon", 4 },
+		{ "hitCounters", 3 },
+		{ "rewardLabel", 2 },
+		{ "rewardIcon", 2 },
 		{ "colours", 1 },
 	};
 
@@ -151,7 +197,7 @@ public static class Placeholders
 		else if (iPath.StartsWith("Stages/Stage"))
 		{
 			System.Type stageType = FindGameType(name.Substring("Stage".Length) + "StageScript");
-			asset = MakePrefab(name, stageType != null ? stageType : FindGameType("StageScript"), 0);
+			asset = StagePrefabs.Dress(MakePrefab(name, stageType != null ? stageType : FindGameType("StageScript"), 0));
 		}
 		else if (iType != null && typeof(Component).IsAssignableFrom(iType))
 		{
@@ -189,8 +235,13 @@ public static class Placeholders
 		{
 			scriptType = FindGameType(type.Name.Replace("WeaponManager", "WeaponScript"));
 		}
-		// A weapon is thrown, dragged and hits the boss: a small body with a collider.
+		// The weapon's script carries its WeaponID; the weapon is a small body with a collider even
+		// with no script.
 		GameObject weaponPrefab = MakePrefab(iWeaponName + "Prefab", scriptType, 1);
+		if (scriptType != null && System.Enum.IsDefined(typeof(WeaponID), iWeaponName))
+		{
+			SetField(weaponPrefab.GetComponent(scriptType), "weaponID", System.Enum.Parse(typeof(WeaponID), iWeaponName));
+		}
 		if (weaponPrefab.rigidbody == null)
 		{
 			weaponPrefab.AddComponent<Rigidbody>();
@@ -200,10 +251,12 @@ public static class Placeholders
 			weaponPrefab.AddComponent<SphereCollider>().radius = 0.05f;
 		}
 		GameObject manager = CreateAsset(iWeaponName + "WeaponManagerPrefab", 0);
+		AddAsked(manager, managerType, 0);
 		Component managerComponent = manager.AddComponent(managerType);
 		SetField(managerComponent, "weaponPrefab", weaponPrefab);
 		SetField(managerComponent, "weaponPrefabs", new GameObject[] { weaponPrefab });
 		FillFields(managerComponent);
+		WeaponPrefabs.Dress(iWeaponName, manager);
 		return manager;
 	}
 
@@ -355,6 +408,8 @@ public static class Placeholders
 	public static void BeforeAwake(MonoBehaviour iBehaviour)
 	{
 		FillFields(iBehaviour);
+		HudPrefabs.Dress(iBehaviour);
+		WorkshopPrefabs.Dress(iBehaviour);
 	}
 
 	public static void FillFields(Component iComponent)
@@ -368,6 +423,10 @@ public static class Placeholders
 		bool canMake = depth < MAX_DEPTH;
 		foreach (FieldInfo field in InspectorFields(iComponent.GetType()))
 		{
+			if (IsEmptyField(iComponent.GetType(), field.Name))
+			{
+				continue;
+			}
 			object value = field.GetValue(iComponent);
 			System.Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType() : null;
 			if (elementType != null && typeof(Object).IsAssignableFrom(elementType))
@@ -384,7 +443,7 @@ public static class Placeholders
 				{
 					if (canMake && (array.GetValue(i) as Object) == null)
 					{
-						array.SetValue(MakeFor(owner, field.Name, field.Name + i, elementType, depth, i), i);
+						array.SetValue(MakeFor(owner, iComponent.GetType(), field.Name, field.Name + i, elementType, depth, i), i);
 					}
 				}
 			}
@@ -392,7 +451,7 @@ public static class Placeholders
 			{
 				if (canMake && (value as Object) == null)
 				{
-					Object made = MakeFor(owner, field.Name, field.Name, field.FieldType, depth, -1);
+					Object made = MakeFor(owner, iComponent.GetType(), field.Name, field.Name, field.FieldType, depth, -1);
 					if (made != null)
 					{
 						field.SetValue(iComponent, made);
@@ -418,6 +477,18 @@ public static class Placeholders
 				}
 			}
 		}
+	}
+
+	private static bool IsEmptyField(System.Type iClass, string iField)
+	{
+		for (System.Type type = iClass; type != null; type = type.BaseType)
+		{
+			if (EMPTY_FIELDS.Contains(type.Name + "." + iField))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	// The fields of the project's classes that hold engine objects and that the inspector sets.
@@ -468,11 +539,16 @@ public static class Placeholders
 	}
 
 	// The value for one field: a scene object of that name, an asset for a prefab, a child of the
-	// owner named after the field, or a plain instance.
-	private static Object MakeFor(GameObject iOwner, string iFieldName, string iName, System.Type iType, int iDepth, int iIndex)
+	// owner named after the field (carrying what the owner's code asks of it), or a plain
+	// instance.
+	private static Object MakeFor(GameObject iOwner, System.Type iOwnerClass, string iFieldName, string iName, System.Type iType, int iDepth, int iIndex)
 	{
-		bool isPrefab = iFieldName.ToLowerInvariant().Contains("prefab");
-		string childName = char.ToUpperInvariant(iName[0]) + iName.Substring(1);
+		bool isPrefab = iFieldName.ToLowerInvariant().Contains("prefab") || PREFAB_FIELDS.Contains(iFieldName);
+		string childName;
+		if (!SCENE_NAMES.TryGetValue(iName, out childName))
+		{
+			childName = char.ToUpperInvariant(iName[0]) + iName.Substring(1);
+		}
 		if (iType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(iType))
 		{
 			return MakePlainAsset(iType, childName);
@@ -480,6 +556,11 @@ public static class Placeholders
 		if (!isPrefab)
 		{
 			Object inScene = FindInScene(childName, iType);
+			// A part of a panel points back at the panel that holds it.
+			for (Transform up = iOwner.transform.parent; inScene == null && up != null && iType.Assembly == gameAssembly; up = up.parent)
+			{
+				inScene = up.GetComponent(iType);
+			}
 			if (inScene == null && iType.Assembly == gameAssembly)
 			{
 				inScene = FindOnlyOne(iType);
@@ -490,8 +571,12 @@ public static class Placeholders
 			}
 		}
 		System.Type componentType = iType;
-		string[] classes;
-		if (FIELD_CLASSES.TryGetValue(iFieldName, out classes))
+		string[] classes = null;
+		for (System.Type type = iOwnerClass; type != null && classes == null; type = type.BaseType)
+		{
+			FIELD_CLASSES.TryGetValue(type.Name + "." + iFieldName, out classes);
+		}
+		if (classes != null || FIELD_CLASSES.TryGetValue(iFieldName, out classes))
 		{
 			componentType = classes.Length > 0 ? FindAnyType(classes[0]) : null;
 		}
@@ -514,7 +599,7 @@ public static class Placeholders
 		GameObject placeholder;
 		if (isPrefab || IsAsset(iOwner))
 		{
-			placeholder = CreateAsset(isPrefab ? Regex.Replace(childName, "^Prefab", string.Empty) + "Prefab" : childName, iDepth + 1);
+			placeholder = CreateAsset(isPrefab ? Regex.Replace(childName, "^Prefab|Prefab$", string.Empty) + "Prefab" : childName, iDepth + 1);
 		}
 		else
 		{
@@ -528,14 +613,25 @@ public static class Placeholders
 			// On the HUD, only what the HUD's code moves in is on the screen.
 			placeholder.transform.localPosition = placeholder.layer == GHConst.LAYER_HUD ? GHConst.POS_OFF_SCREEN : Vector3.zero;
 		}
-		Component component = Dress(placeholder, componentType, iFieldName);
+		GameObject carrier = placeholder;
+		int nesting;
+		NESTING.TryGetValue(iFieldName, out nesting);
+		for (int i = 0; i < nesting; i++)
+		{
+			GameObject inner = CreateAsset(childName + "Level" + (i + 1), iDepth + 1);
+			inner.transform.parent = carrier.transform;
+			carrier = inner;
+		}
+		Component component = Dress(carrier, componentType, iFieldName);
 		for (int i = 1; classes != null && i < classes.Length; i++)
 		{
-			placeholder.AddComponent(FindAnyType(classes[i]));
+			carrier.AddComponent(FindAnyType(classes[i]));
 		}
+		// What the owner's code asks of the object in this field.
+		AddAsked(carrier, Asked.ComponentsOf(iOwnerClass, iFieldName), 0);
 		if (iIndex >= 0)
 		{
-			NameByIndex(placeholder, iFieldName, iIndex);
+			NameByIndex(carrier, iFieldName, iIndex);
 		}
 		if (iType == typeof(GameObject))
 		{
@@ -548,16 +644,20 @@ public static class Placeholders
 		return component;
 	}
 
-	// A blank object is a sprite with no art (a tk2d button one with a collider, a menu item one that
-	// a scroll list takes, a wall or a box a collider), then the class it carries, its fields filled if it is
-	// an asset.
+	// A blank object is a sprite with no art, drawn by a renderer (a button one with a collider, a
+	// menu item one that a scroll list takes, a wall or a box a collider), then what its class asks
+	// of it and the class, its fields filled if it is an asset.
 	private static Component Dress(GameObject iPlaceholder, System.Type iClass, string iName)
 	{
 		if (iClass == null || !typeof(tk2dBaseSprite).IsAssignableFrom(iClass))
 		{
 			iPlaceholder.AddComponent<tk2dSprite>();
 		}
-		if (iClass == typeof(tk2dButton))
+		if (iPlaceholder.renderer == null)
+		{
+			iPlaceholder.AddComponent<Renderer>();
+		}
+		if (iClass != null && (iClass == typeof(tk2dButton) || typeof(AutoSpriteControlBase).IsAssignableFrom(iClass) || (iClass.Assembly == gameAssembly && iClass.Name.EndsWith("Button"))))
 		{
 			iPlaceholder.AddComponent<BoxCollider>().size = BUTTON_SIZE;
 		}
@@ -569,6 +669,12 @@ public static class Placeholders
 		{
 			MakeWall(iPlaceholder, iName);
 		}
+		// A weapon is thrown, dragged and hits the boss: a small body with a collider.
+		if (iClass != null && IsA(iClass, "WeaponScript") && iPlaceholder.collider == null)
+		{
+			iPlaceholder.AddComponent<Rigidbody>();
+			iPlaceholder.AddComponent<SphereCollider>().radius = 0.05f;
+		}
 		else if (iName.EndsWith("Box") && iPlaceholder.collider == null)
 		{
 			iPlaceholder.AddComponent<BoxCollider>();
@@ -577,12 +683,93 @@ public static class Placeholders
 		{
 			return null;
 		}
+		AddAsked(iPlaceholder, iClass, 0);
 		Component component = iPlaceholder.AddComponent(iClass);
 		if (IsAsset(iPlaceholder))
 		{
 			FillFields(component);
 		}
+		foreach (string[] parts in PARTS_BY_ENUM)
+		{
+			if (iClass.Name == parts[0])
+			{
+				MakeParts(iPlaceholder, FindGameType(parts[1]), parts[2], FindAnyType(parts[3]));
+			}
+		}
 		return component;
+	}
+
+	// What the class asks of its own GameObject, as its prefab would carry it (a collider: a box of
+	// a button's size).
+	private static void AddAsked(GameObject iPlaceholder, System.Type iClass, int iDepth)
+	{
+		AddAsked(iPlaceholder, Asked.ComponentsOf(iClass), iDepth);
+	}
+
+	private static void AddAsked(GameObject iPlaceholder, List<System.Type> iTypes, int iDepth)
+	{
+		foreach (System.Type type in iTypes)
+		{
+			if (iPlaceholder.GetComponent(type) != null || type.IsInterface || !typeof(Component).IsAssignableFrom(type))
+			{
+				continue;
+			}
+			if (type == typeof(Collider))
+			{
+				iPlaceholder.AddComponent<BoxCollider>().size = BUTTON_SIZE;
+				continue;
+			}
+			if (type.IsAbstract || NEVER_PLACEHOLDERS.Contains(type.Name) || type.Name.EndsWith("Handler") || IsA(type, "WeaponManager") || IsA(type, "StageScript"))
+			{
+				continue;
+			}
+			if (type.Assembly == gameAssembly && iDepth < MAX_DEPTH)
+			{
+				AddAsked(iPlaceholder, type, iDepth + 1);
+			}
+			Component component = iPlaceholder.AddComponent(type);
+			if (IsAsset(iPlaceholder))
+			{
+				FillFields(component);
+			}
+		}
+	}
+
+	// A child for each value of the enum but None, named after it, carrying iClass (with that
+	// value) and a button.
+	private static void MakeParts(GameObject iOwner, System.Type iEnum, string iPrefix, System.Type iClass)
+	{
+		foreach (object value in System.Enum.GetValues(iEnum))
+		{
+			if (value.ToString() == "None")
+			{
+				continue;
+			}
+			GameObject part = IsAsset(iOwner) ? CreateAsset(iPrefix + value, DepthOf(iOwner) + 1) : new GameObject(iPrefix + value);
+			depthOf[part] = DepthOf(iOwner) + 1;
+			part.layer = iOwner.layer;
+			part.transform.parent = iOwner.transform;
+			part.transform.localPosition = Vector3.zero;
+			// A part is a button: a tk2d one unless its class is the button itself.
+			part.AddComponent<BoxCollider>().size = BUTTON_SIZE;
+			if (!iClass.Name.Contains("Button"))
+			{
+				part.AddComponent<tk2dButton>();
+			}
+			Component component = Dress(part, iClass, part.name);
+			foreach (FieldInfo field in iClass.GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (field.FieldType == iEnum)
+				{
+					field.SetValue(component, value);
+				}
+				else if (typeof(Component).IsAssignableFrom(field.FieldType) && iOwner.GetComponent(field.FieldType) != null)
+				{
+					field.SetValue(component, iOwner.GetComponent(field.FieldType));
+				}
+			}
+			part.transform.localPosition = new Vector3(-1.2f + 0.4f * System.Convert.ToInt32(value), -0.8f, -3f);
+		}
 	}
 
 	// Element i of an array named after an enum (weaponCategoryButton) stands for that enum's
@@ -607,7 +794,7 @@ public static class Placeholders
 
 	// A wall: a box collider tagged and layered as the code compares them; a bottom, top, left or
 	// right wall frames the main camera's view (orthographic size 1, 3:2), the floor a fifth above
-	// the bottom edge.
+	// the bottom edge; the top and side walls carry HitBossBox.
 	private static void MakeWall(GameObject iWall, string iName)
 	{
 		BoxCollider box = iWall.GetComponent<BoxCollider>();
@@ -627,6 +814,11 @@ public static class Placeholders
 		{
 			box.size = new Vector3(0.5f, 4f, 10f);
 			iWall.transform.localPosition = new Vector3(name.StartsWith("left") ? -1.75f : 1.75f, 0f, 0f);
+		}
+		// The boss flung against the top and side walls is hurt by them.
+		if ((name.StartsWith("top") || name.StartsWith("left") || name.StartsWith("right")) && iWall.GetComponent<HitBossBox>() == null)
+		{
+			iWall.AddComponent<HitBossBox>();
 		}
 	}
 

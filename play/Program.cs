@@ -17,6 +17,12 @@ public static class Program
 		EngineHost.Reset();
 		EngineHost.Log = System.Console.WriteLine;
 		GameStart.Boot(Path.GetFullPath(dataFolder));
+		// The game server's stand-in answers where GAME_SERVER points on loopback, unless GAME_SERVER_STANDIN is off.
+		System.Uri server = new System.Uri("http://" + EngineHost.HostRedirects[GameStart.GAME_SERVER_HOST]);
+		if (server.IsLoopback && System.Environment.GetEnvironmentVariable("GAME_SERVER_STANDIN") != "off")
+		{
+			GameServerStandIn.Start(server.Port);
+		}
 		EngineHost.RunFor(GameStart.SETTLE_TIME);
 		string line;
 		while ((line = System.Console.ReadLine()) != null)

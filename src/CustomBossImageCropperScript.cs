@@ -61,21 +61,44 @@ public class CustomBossImageCropperScript : MonoBehaviour
 		playerInfo.customBossFace = playerInfo.CUSTOM_FACE_PATH;
 		GameModel.instance.SaveGame();
 
-		if (costumePrefab != null)
-		{
-			// The costume switches the boss in its Start and moves the face onto it when destroyed.
-			GameObject costumeGO = Instantiate(costumePrefab) as GameObject;
-			CustomBossCostumeScript costume = costumeGO.GetComponent<CustomBossCostumeScript>();
-			if (costume != null && costume.face != null)
-			{
-				costume.face.name = "CustomFace";
-				if (costume.face.renderer != null)
-				{
-					costume.face.renderer.material.mainTexture = photo;
-				}
-			}
-			Destroy(costumeGO, COSTUME_WAIT);
-		}
+		WearFace(photo);
 		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// Puts the saved face on the boss, as the custom boss is chosen: false when no face is saved.
+	/// </summary>
+	public static bool WearSavedFace()
+	{
+		string path = GameModel.instance.playerInfo.CUSTOM_FACE_PATH;
+		GameObject prefab = PlayScene.instance.customBossImageCropperPrefab;
+		if (!File.Exists(path) || prefab == null)
+		{
+			return false;
+		}
+		Texture2D face = new Texture2D(2, 2);
+		face.LoadImage(File.ReadAllBytes(path));
+		return prefab.GetComponent<CustomBossImageCropperScript>().WearFace(face);
+	}
+
+	private bool WearFace(Texture2D iFace)
+	{
+		if (costumePrefab == null)
+		{
+			return false;
+		}
+		// The costume switches the boss in its Start and moves the face onto it when destroyed.
+		GameObject costumeGO = Instantiate(costumePrefab) as GameObject;
+		CustomBossCostumeScript costume = costumeGO.GetComponent<CustomBossCostumeScript>();
+		if (costume != null && costume.face != null)
+		{
+			costume.face.name = "CustomFace";
+			if (costume.face.renderer != null)
+			{
+				costume.face.renderer.material.mainTexture = iFace;
+			}
+		}
+		Destroy(costumeGO, COSTUME_WAIT);
+		return true;
 	}
 }

@@ -88,6 +88,7 @@ public partial class GameModel : MonoBehaviour
 	private System.DateTime startDateTime;
 	private float timerCheckTime;
 	private float lastSaveTime;
+	private const float SERVER_CHECK_WAIT = 10f;
 #endregion
 
 #region Unity
@@ -114,12 +115,26 @@ public partial class GameModel : MonoBehaviour
 	{
 		serverHandler.SetBaseServerURL();
 		serverHandler.SetDeviceID();
-		serverHandler.CheckGHServer();
+		StartCoroutine(CheckGHServerEnum());
 
 		if(isNewGame && narrator != null)
 		{
 			narrator.DoIntroTutroialSequence();
 		}
+	}
+
+	/// <summary>
+	/// CheckGHServer loads the server vars only when the connection is already known, so the
+	/// connection is checked first; without an answer the game goes on offline after the wait.
+	/// </summary>
+	IEnumerator CheckGHServerEnum()
+	{
+		serverHandler.CheckConnectionToGHServer();
+		for(float waited = 0; !HasInternet() && waited < SERVER_CHECK_WAIT; waited += Time.deltaTime)
+		{
+			yield return null;
+		}
+		serverHandler.CheckGHServer();
 	}
 
 	void Update()
@@ -663,12 +678,13 @@ public partial class GameModel : MonoBehaviour
 		objectiveExMarkCount++;
 	}
 
+	/// <summary>
+	/// The HUD hides the mark when the objective panel closes, the player having seen everything in
+	/// it, so nothing new is left (a start with something new shows the mark and counts it again).
+	/// </summary>
 	public void DecrementObjectiveExMarkCount()
 	{
-		if(objectiveExMarkCount > 0)
-		{
-			objectiveExMarkCount--;
-		}
+		objectiveExMarkCount = 0;
 	}
 #endregion
 

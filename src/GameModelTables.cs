@@ -11,6 +11,27 @@ public partial class GameModel
 	// weapons that are owned from the first start; BGE is the weapon of the intro tutorial
 	private static WeaponID[] STARTER_WEAPONS = { WeaponID.BGE, WeaponID.Thumbtack };
 
+	// the weapon menu's categories follow the classes of each weapon's manager and script: a gun's
+	// derives from GunWeaponManager or GunWeaponScript, then a melee weapon's from MeleeWeaponScript,
+	// a slash weapon's from SlashWeaponManager or SlashWeaponScript, a grenade's from
+	// GrenadeWeaponScript; every other weapon is in Office, and so is BGE, which the intro tutorial
+	// looks for in the Office list's first row
+	private static WeaponID[] GUN_WEAPONS = { WeaponID.AA12, WeaponID.AK47, WeaponID.Aug, WeaponID.Bazooka, WeaponID.BB, WeaponID.BloodGun,
+		WeaponID.ChainGun, WeaponID.Crossbow, WeaponID.Dredd, WeaponID.Famas, WeaponID.Flakcannon, WeaponID.IceGun, WeaponID.M4,
+		WeaponID.Magnum, WeaponID.MirroredGun, WeaponID.MP5, WeaponID.NerfGun, WeaponID.Nutcracker, WeaponID.P90, WeaponID.PumpkinSeedGun,
+		WeaponID.RPG, WeaponID.Shotgun1, WeaponID.Shotgun2, WeaponID.SoundGun, WeaponID.Spinfuser, WeaponID.Uzi, WeaponID.VampireStake,
+		WeaponID.WaterGun };
+	private static WeaponID[] MELEE_WEAPONS = { WeaponID.ArabianKnife, WeaponID.Auger, WeaponID.Bens, WeaponID.BikePump, WeaponID.Blunderbuss,
+		WeaponID.Chainsaw, WeaponID.ChainsawGrenadeLauncher, WeaponID.Crowbar, WeaponID.Cub, WeaponID.EnergySword, WeaponID.Flowers,
+		WeaponID.GrappleRoundsaw, WeaponID.HalloweenSkull, WeaponID.HandAxe, WeaponID.HeroSword, WeaponID.Machete, WeaponID.Menorah,
+		WeaponID.Pipe, WeaponID.Pitchfork, WeaponID.Plank, WeaponID.ScytheSword, WeaponID.Spikie, WeaponID.Taser, WeaponID.ThorsHammer,
+		WeaponID.VikingSword };
+	private static WeaponID[] SLASH_WEAPONS = { WeaponID.Claw, WeaponID.ExactoKnife, WeaponID.FoamFinger, WeaponID.FruitNinja,
+		WeaponID.PepperSpray, WeaponID.PumpkinBGE, WeaponID.Shuriken, WeaponID.SmashHammer };
+	private static WeaponID[] GRENADE_WEAPONS = { WeaponID.BombBomb, WeaponID.DarkMagic, WeaponID.Grenade, WeaponID.GrenadeLauncher,
+		WeaponID.Landmine, WeaponID.Nuclear, WeaponID.PumpkinGrenade, WeaponID.RandomWeaponGrenade, WeaponID.Snowman, WeaponID.StickyBomb,
+		WeaponID.VortexGrenade };
+
 	// weapons that are assembled from three parts in the workshop, and their parts
 	private static WeaponID[] PART_WEAPONS = { WeaponID.WaterGun, WeaponID.Blunderbuss, WeaponID.BladesOfChaos };
 	private static WeaponPartID[,] PART_WEAPON_PARTS = {
@@ -115,7 +136,25 @@ public partial class GameModel
 			WeaponLevel level = (WeaponLevel)SavedInt(iSaveFile.weaponLevel, i, (int)(isStarter ? WeaponLevel.None : WeaponLevel.Locked));
 			bool isNew = iSaveFile.weaponIsNew != null && i < iSaveFile.weaponIsNew.Length && iSaveFile.weaponIsNew[i];
 
-			weaponInfos[i] = new WeaponInfo(id, WeaponCategory.Office, costCoin, false, 100 + 2 * costCoin, level, partWeaponIndex >= 0 ? WeaponUniqueness.Unique : WeaponUniqueness.None,
+			WeaponCategory category = WeaponCategory.Office;
+			if(System.Array.IndexOf(GUN_WEAPONS, id) >= 0)
+			{
+				category = WeaponCategory.Gun;
+			}
+			else if(System.Array.IndexOf(MELEE_WEAPONS, id) >= 0)
+			{
+				category = WeaponCategory.Melee;
+			}
+			else if(System.Array.IndexOf(SLASH_WEAPONS, id) >= 0)
+			{
+				category = WeaponCategory.Slash;
+			}
+			else if(System.Array.IndexOf(GRENADE_WEAPONS, id) >= 0)
+			{
+				category = WeaponCategory.Grenade;
+			}
+
+			weaponInfos[i] = new WeaponInfo(id, category, costCoin, false, 100 + 2 * costCoin, level, partWeaponIndex >= 0 ? WeaponUniqueness.Unique : WeaponUniqueness.None,
 				assembleTime, Names(id.ToString()), SavedTime(iSaveFile.weaponAssembleStartTime, i), isNew);
 			if(partWeaponIndex >= 0)
 			{

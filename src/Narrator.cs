@@ -168,8 +168,7 @@ public class Narrator : MonoBehaviour
 		{
 			return;
 		}
-		// This reads currentMessage.messageID without a null check, so callers rely on
-		// currentMessage having been set.
+		// Before any message has been shown currentMessage is the empty value (ID None).
 		narratorMessages.Remove(currentMessage);
 		messageStayTimer = 0f;
 		// Messages queued from raw strings have ID None and no info entry, so they are never

@@ -330,6 +330,11 @@ public class PlayScene : MonoBehaviour
 
 	public void SwitchBoss(BossID iBossID)
 	{
+		// The custom boss is the costume boss wearing the saved face; the costume switches the boss.
+		if (iBossID == BossID.BossCustom && CustomBossImageCropperScript.WearSavedFace())
+		{
+			return;
+		}
 		bossHandler.SwitchBoss(iBossID, GetBossSpawnPos());
 	}
 

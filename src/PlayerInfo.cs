@@ -30,7 +30,25 @@ public class PlayerInfo {
 	/// </summary>
 	public double multiplier = 1.0;
 	
-	public int pirateTokens;
+	/// <summary>
+	/// A free token is there again once serverVars.hoursToNextFreePirateToken have passed since one
+	/// was last used (at once in a new game), while the game server is reached.
+	/// </summary>
+	public int pirateTokens
+	{
+		get
+		{
+			GameModel model = GameModel.instance;
+			if(pirateTokenCount == 0 && model != null && model.serverHandler != null && model.serverHandler.isConnectedToGHServer
+				&& model.GetCurrentDateTime() - freePirateTokenUsedTime >= TimeSpan.FromHours(model.serverVars.hoursToNextFreePirateToken))
+			{
+				pirateTokenCount = 1;
+			}
+			return pirateTokenCount;
+		}
+		set { pirateTokenCount = value; }
+	}
+	private int pirateTokenCount;
 	public int freePirateContinueLeft;
 	public DateTime freePirateTokenUsedTime;
 	

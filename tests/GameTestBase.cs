@@ -13,6 +13,7 @@ public abstract class GameTestBase : System.IDisposable
 	protected GameTestBase()
 	{
 		EngineHost.Reset();
+		GameStart.ResetStatics();
 		tempFolder = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
 		dataFolder = Path.Combine(tempFolder, "data");
 		GameStart.Boot(dataFolder);

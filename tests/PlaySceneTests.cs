@@ -98,6 +98,30 @@ public class PlaySceneTests : GameTestBase
 	}
 
 	[Fact]
+	public void DraggingTheBossMovesItAndLetsItGo()
+	{
+		BossScript boss = scene.GetCurrentBoss();
+		Vector3 bodyBefore = boss.bodyTransform.position;
+		Vector3 from = ScreenPos(boss.headTransform.position);
+
+		GameStart.Swipe(from.x, from.y, from.x + 100f, from.y + 50f);
+
+		Assert.True(boss.bodyTransform.position.x > bodyBefore.x + 0.5f);
+		Assert.False(boss.IsBeingDragged());
+	}
+
+	[Fact]
+	public void TheBossFlungAgainstAWallIsHurt()
+	{
+		BossScript boss = scene.GetCurrentBoss();
+		Vector3 from = ScreenPos(boss.headTransform.position);
+
+		GameStart.Swipe(from.x, from.y, 5f, from.y, 0.1f);
+
+		Assert.True(boss.currentHP < 200f);
+	}
+
+	[Fact]
 	public void AKillPaysAndTheBossWakesAgain()
 	{
 		BossScript boss = scene.GetCurrentBoss();

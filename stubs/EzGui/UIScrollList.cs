@@ -1,4 +1,4 @@
-// Stand-in for the EZ GUI asset: UIScrollList (its items kept in order as children, no scrolling view).
+// Stand-in for the EZ GUI asset: UIScrollList (its items kept in order under its child "Mover", no scrolling view).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -37,7 +37,17 @@ public class UIScrollList : MonoBehaviour
 	{
 		items.Remove(iItem);
 		items.Insert(Mathf.Clamp(iPosition, 0, items.Count), iItem);
-		iItem.gameObject.transform.parent = transform;
+		// As in EZ GUI, the items sit under the list's "Mover" (the narrator finds them there).
+		Transform mover = transform.FindChild("Mover");
+		if (mover == null)
+		{
+			GameObject go = new GameObject("Mover");
+			go.layer = gameObject.layer;
+			mover = go.transform;
+			mover.parent = transform;
+			mover.localPosition = Vector3.zero;
+		}
+		iItem.gameObject.transform.parent = mover;
 	}
 
 	public void RemoveItem(IUIListObject iItem, bool iDestroy, bool iDoEasing)

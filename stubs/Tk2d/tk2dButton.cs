@@ -31,4 +31,34 @@ public class tk2dButton : MonoBehaviour
 			ButtonUpEvent(this);
 		}
 	}
+
+	// The host's hold: the finger goes down on the button and stays (SimulateRelease lifts it).
+	public void SimulateDown()
+	{
+		if (!enabled || !gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		if (ButtonDownEvent != null)
+		{
+			ButtonDownEvent(this);
+		}
+	}
+
+	// The finger that SimulateDown put down is lifted over the button.
+	public void SimulateRelease()
+	{
+		if (!enabled || !gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		if (ButtonPressedEvent != null)
+		{
+			ButtonPressedEvent(this);
+		}
+		if (ButtonUpEvent != null)
+		{
+			ButtonUpEvent(this);
+		}
+	}
 }

@@ -188,12 +188,25 @@ namespace UnityEngine
 	{
 		internal bool mEnabled = true;
 		public bool isTrigger;
-		public PhysicMaterial material;
+		PhysicMaterial mMaterial;
 
 		public bool enabled
 		{
 			get { return mEnabled; }
 			set { mEnabled = value; }
+		}
+
+		public PhysicMaterial material
+		{
+			get
+			{
+				if (mMaterial == null)
+				{
+					mMaterial = new PhysicMaterial();
+				}
+				return mMaterial;
+			}
+			set { mMaterial = value; }
 		}
 
 		public Rigidbody attachedRigidbody

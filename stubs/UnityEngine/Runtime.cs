@@ -188,11 +188,6 @@ namespace UnityEngine
 			Values.Remove(iKey);
 			Save();
 		}
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 		public static void Save()
 		{
 			Directory.CreateDirectory(EngineHost.DataFolder);

@@ -1,0 +1,131 @@
+using UnityEngine;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The custom boss from a photo as the start joins it: the boss tab's banner (there from level 8 as
+/// the game starts) asks the Android photo picker's stand-in, which hands back the picture that
+/// GAME_PHOTO names.
+/// </summary>
+public class PhotoTests : GameTestBase
+{
+	private PlayerInfo player
+	{
+		get { return GameModel.instance.playerInfo; }
+	}
+
+	public override void Dispose()
+	{
+		System.Environment.SetEnvironmentVariable(AndroidPhotoPicker.SETTING, null);
+		base.Dispose();
+	}
+
+	private static T Find<T>() where T : Component
+	{
+		return Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	// As the player quits and starts the game again on the same data.
+	private void Restart()
+	{
+		GameStart.Quit();
+		foreach (GameObject go in EngineHost.AllGameObjects())
+		{
+			if (go != null && go.transform.parent == null)
+			{
+				Object.DestroyImmediate(go);
+			}
+		}
+		EngineHost.Reset();
+		GameStart.ResetStatics();
+		GameStart.Boot(dataFolder);
+		EngineHost.RunFor(1f);
+	}
+
+	private BossMenuBannerScript BannerAtLevel8()
+	{
+		player.level = 8;
+		Restart();
+		BossMenuBannerScript banner = Find<BossMenuBannerScript>();
+		Assert.NotNull(banner);
+		return banner;
+	}
+
+	private static Color32 PixelAt(int iX, int iY)
+	{
+		return new Color32((byte)(40 * iX), (byte)(60 * iY), 0, 255);
+	}
+
+	// A 6x4 picture whose every pixel tells where it came from.
+	private string WritePicture()
+	{
+		Texture2D picture = new Texture2D(6, 4);
+		for (int y = 0; y < 4; y++)
+		{
+			for (int x = 0; x < 6; x++)
+			{
+				picture.SetPixel(x, y, PixelAt(x, y));
+			}
+		}
+		string path = Path.Combine(dataFolder, "picture.png");
+		File.WriteAllBytes(path, picture.EncodeToPNG());
+		return path;
+	}
+
+	private Texture2D FaceOnBoss()
+	{
+		BossScript boss = PlayScene.instance.GetCurrentBoss();
+		Assert.Equal(BossID.BossCustom, boss.bossID);
+		Transform face = boss.head.transform.Find("CustomFace");
+		Assert.NotNull(face);
+		return face.renderer.material.mainTexture as Texture2D;
+	}
+
+	[Fact]
+	public void APickedPictureIsCroppedToTheFaceThatTheBossWearsAfterARestart()
+	{
+		BossMenuBannerScript banner = BannerAtLevel8();
+		System.Environment.SetEnvironmentVariable(AndroidPhotoPicker.SETTING, WritePicture());
+
+		banner.editButton.SimulateTap();
+		EngineHost.RunFor(0.5f);
+		CustomBossImageCropperScript cropper = Find<CustomBossImageCropperScript>();
+		Assert.NotNull(cropper);
+		cropper.Crop();
+		EngineHost.RunFor(1f);
+
+		// The centre square: 4x4 from x 1.
+		Texture2D saved = new Texture2D(2, 2);
+		Assert.True(saved.LoadImage(File.ReadAllBytes(player.CUSTOM_FACE_PATH)));
+		Assert.Equal(4, saved.width);
+		Assert.Equal(4, saved.height);
+		Assert.Equal(PixelAt(1, 0), (Color32)saved.GetPixel(0, 0));
+		Assert.Equal(PixelAt(4, 3), (Color32)saved.GetPixel(3, 3));
+		Assert.Equal(4, FaceOnBoss().width);
+
+		Restart();
+		Assert.NotEqual(BossID.BossCustom, PlayScene.instance.GetCurrentBoss().bossID);
+		Find<BossMenuBannerScript>().playButton.SimulateTap();
+		EngineHost.RunFor(1f);
+
+		Texture2D worn = FaceOnBoss();
+		Assert.Equal(4, worn.width);
+		Assert.Equal(PixelAt(1, 0), (Color32)worn.GetPixel(0, 0));
+	}
+
+	[Fact]
+	public void WithNoPictureSetThePickerFailsCleanly()
+	{
+		BossMenuBannerScript banner = BannerAtLevel8();
+
+		banner.editButton.SimulateTap();
+		Assert.NotNull(Find<LoadingScreenScript>());
+		EngineHost.RunFor(0.5f);
+
+		Assert.Null(Find<LoadingScreenScript>());
+		Assert.Null(Find<CustomBossImageCropperScript>());
+		Assert.False(File.Exists(player.CUSTOM_FACE_PATH));
+		Assert.Null(player.customBossFace);
+		Assert.NotEqual(BossID.BossCustom, PlayScene.instance.GetCurrentBoss().bossID);
+	}
+}

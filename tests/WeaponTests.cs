@@ -1,0 +1,181 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The weapons as the start joins them: each picked through PlayScene (WeaponManagerHandler loads
+/// its manager from the start's placeholder) and used on the boss by a tap, swipe or hold; and the
+/// rules that the weapon managers rest on.
+/// </summary>
+public class WeaponTests : GameTestBase
+{
+	// The permanent pool's slots (WeaponManagerHandler.MAX_PERMANENT_GO_COUNT).
+	private const int PERMANENT_POOL_SIZE = 15;
+
+	private PlayScene scene
+	{
+		get { return PlayScene.instance; }
+	}
+
+	private BossScript boss
+	{
+		get { return scene.GetCurrentBoss(); }
+	}
+
+	private Vector3 ScreenPos(Vector3 iWorldPos)
+	{
+		return scene.mainCamera.WorldToScreenPoint(iWorldPos);
+	}
+
+	private WeaponManager Select(WeaponID iWeaponID)
+	{
+		scene.SelectWeapon(iWeaponID);
+		EngineHost.RunFor(0.1f);
+		Assert.Equal(iWeaponID, scene.GetCurrentWeaponID());
+		WeaponManager manager = Object.FindObjectOfType(typeof(WeaponManager)) as WeaponManager;
+		Assert.NotNull(manager);
+		return manager;
+	}
+
+	// Runs the game after a use of the weapon until the boss has lost HP and the hit has paid
+	// coins, or iSeconds have passed.
+	private bool HurtsBoss(float iHPBefore, float iCoinsBefore, float iSeconds)
+	{
+		for (float t = 0f; t <= iSeconds; t += EngineHost.FixedStep)
+		{
+			if (boss.currentHP < iHPBefore && GameModel.instance.playerInfo.coins > iCoinsBefore)
+			{
+				return true;
+			}
+			EngineHost.Step(EngineHost.FixedStep);
+		}
+		return false;
+	}
+
+	private void AssertUseHurtsBoss(WeaponID iWeaponID, System.Action<Vector3, Vector3> iUse)
+	{
+		Select(iWeaponID);
+		float hp = boss.currentHP;
+		float coins = GameModel.instance.playerInfo.coins;
+
+		iUse(ScreenPos(boss.headTransform.position), ScreenPos(boss.bodyTransform.position));
+
+		Assert.True(HurtsBoss(hp, coins, 2f), iWeaponID + " did not hurt the boss");
+		Assert.Equal(iWeaponID, boss.LastAttack);
+	}
+
+	private int CountInScene<T>() where T : Component
+	{
+		int count = 0;
+		foreach (GameObject go in EngineHost.AllGameObjects())
+		{
+			if (go != null && go.GetComponent<T>() != null)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
+	// A swipe that ends on the boss throws the dart from there along the swipe.
+	[Fact]
+	public void AThrownDartSwipedAtTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.Dart, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
+	}
+
+	// A finger held and drawn back from beside the boss fires the gun at it once the auto-fire
+	// wait is over.
+	[Fact]
+	public void AGunHeldAndDrawnBackBesideTheBossShootsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.AK47, (head, body) => GameStart.Swipe(body.x - 60f, body.y, body.x - 150f, body.y, 1.5f));
+	}
+
+	// A tap drops the axe on the floor beside the boss; a quick drag swings it into the boss.
+	[Fact]
+	public void AMeleeAxeDraggedIntoTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.HandAxe, (head, body) =>
+		{
+			GameStart.Tap(body.x - 100f, body.y);
+			GameStart.Wait(1.5f);
+			Vector3 axe = ScreenPos((Object.FindObjectOfType(typeof(HandAxeWeaponScript)) as HandAxeWeaponScript).transform.position);
+			GameStart.Swipe(axe.x, axe.y, body.x + 30f, body.y, 0.3f);
+		});
+	}
+
+	// A mine dropped onto the boss's head goes off and its blast hurts the boss.
+	[Fact]
+	public void AnExplosiveMineDroppedOnTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.Landmine, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+	}
+
+	// The FPS weapon attacks what lies under the end of the swipe.
+	[Fact]
+	public void AnFPSWeaponSwipedAtTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.CerebralBore, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
+	}
+
+	// A tap above the boss makes the earth fist that punches up under it.
+	[Fact]
+	public void APlacedEarthFistTappedAboveTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.EarthSpell, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+	}
+
+	[Fact]
+	public void AFullWeaponPoolDestroysItsOldestWeapon()
+	{
+		GameObject prefab = EngineHost.CreateAsset("LastingWeaponPrefab");
+		prefab.AddComponent<WeaponScript>().destroyTime = 0f;
+		GameObject[] weapons = new GameObject[PERMANENT_POOL_SIZE + 1];
+		for (int i = 0; i < weapons.Length; i++)
+		{
+			weapons[i] = WeaponManagerHandler.InstantiateWeapon(prefab);
+		}
+		EngineHost.Step(EngineHost.FixedStep);
+
+		Assert.True(weapons[0] == null);
+		for (int i = 1; i < weapons.Length; i++)
+		{
+			Assert.True(weapons[i] != null);
+		}
+	}
+
+	// A hit of a maxed dart pays its second coinsPerHit.
+	[Fact]
+	public void AMaxedWeaponUsesItsSecondLevelsValues()
+	{
+		GameModel.instance.GetWeaponInfo(WeaponID.Dart).UpgradeWeapon();
+		WeaponManager manager = Select(WeaponID.Dart);
+		float[] coinsPerHit = manager.weaponPrefab.GetComponent<WeaponScript>().coinsPerHit;
+		Assert.NotEqual(coinsPerHit[0], coinsPerHit[1]);
+		float coins = GameModel.instance.playerInfo.coins;
+		Vector3 body = ScreenPos(boss.bodyTransform.position);
+
+		GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y);
+
+		Assert.Equal(coins + coinsPerHit[1] * GameModel.instance.playerInfo.GetMultiplierAsInt() / 100f, GameModel.instance.playerInfo.coins, 3);
+	}
+
+	// Mines placed away from the boss lie on the floor; the second tap places none, where a manager
+	// without the flag would replace the first.
+	[Fact]
+	public void AManagerAtItsMaximumCountThatPreventsCreationMakesNoMore()
+	{
+		WeaponManager manager = Select(WeaponID.Landmine);
+		manager.maximumCount = new int[] { 1, 1 };
+		manager.maxCountPreventsCreation = true;
+
+		GameStart.Tap(60f, 100f);
+		LandmineWeaponScript first = Object.FindObjectOfType(typeof(LandmineWeaponScript)) as LandmineWeaponScript;
+		GameStart.Tap(420f, 100f);
+		GameStart.Wait(1f);
+
+		Assert.True(first != null);
+		Assert.Equal(1, manager.GetWeaponCount());
+		Assert.Equal(1, CountInScene<LandmineWeaponScript>());
+	}
+}
