@@ -14,6 +14,8 @@ public abstract class GameTestBase : System.IDisposable
 	{
 		EngineHost.Reset();
 		GameStart.ResetStatics();
+		// The same random draws on every run, whatever ran before.
+		Random.seed = 1;
 		tempFolder = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
 		dataFolder = Path.Combine(tempFolder, "data");
 		GameStart.Boot(dataFolder);
