@@ -6,11 +6,6 @@ using Xunit;
 /// </summary>
 public class GameModelTests : GameTestBase
 {
-	private GameModel model
-	{
-		get { return GameModel.instance; }
-	}
-
 	[Fact]
 	public void NewGameIsSavedAndTheNextStartLoadsIt()
 	{
@@ -32,10 +27,7 @@ public class GameModelTests : GameTestBase
 		int level = model.playerInfo.level;
 		float xp = model.playerInfo.xp;
 
-		GameStart.Quit();
-		EngineHost.Reset();
-		GameStart.Boot(dataFolder);
-		EngineHost.RunFor(1f);
+		Restart();
 
 		Assert.False(model.isNewGame);
 		Assert.Equal(coins, model.playerInfo.coins);

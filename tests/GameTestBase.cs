@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using Xunit;
 
 /// <summary>
 /// For tests that need the booted game: a reset engine, a fresh data folder and the scene that the
@@ -12,19 +13,40 @@ public abstract class GameTestBase : System.IDisposable
 
 	protected GameTestBase()
 	{
+		tempFolder = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		dataFolder = Path.Combine(tempFolder, "data");
+		Start();
+	}
+
+	protected GameModel model
+	{
+		get { return GameModel.instance; }
+	}
+
+	protected PlayerInfo player
+	{
+		get { return GameModel.instance.playerInfo; }
+	}
+
+	protected HUD hud
+	{
+		get { return GameObject.Find("HUD").GetComponent<HUD>(); }
+	}
+
+	// The engine and the game's statics start afresh, as in a new process.
+	private void Start()
+	{
 		EngineHost.Reset();
 		GameStart.ResetStatics();
 		// The same random draws on every run, whatever ran before.
 		Random.seed = 1;
-		tempFolder = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
-		dataFolder = Path.Combine(tempFolder, "data");
 		GameStart.Boot(dataFolder);
 		EngineHost.RunFor(1f);
 	}
 
 	// The scene is destroyed first, so that OnDestroy drops the handlers that the game hung on
 	// static delegates.
-	public virtual void Dispose()
+	private void DestroyScene()
 	{
 		foreach (GameObject go in EngineHost.AllGameObjects())
 		{
@@ -33,6 +55,54 @@ public abstract class GameTestBase : System.IDisposable
 				Object.DestroyImmediate(go);
 			}
 		}
+	}
+
+	// As the player quits and starts the game again on the same data.
+	protected void Restart()
+	{
+		GameStart.Quit();
+		DestroyScene();
+		Start();
+		Assert.False(model.isNewGame);
+	}
+
+	protected static T Find<T>(System.Predicate<T> iMatch) where T : Component
+	{
+		foreach (Object found in Object.FindObjectsOfType(typeof(T)))
+		{
+			if (iMatch((T)found))
+			{
+				return (T)found;
+			}
+		}
+		return null;
+	}
+
+	protected static T Find<T>() where T : Component
+	{
+		return Find<T>(t => true);
+	}
+
+	protected static void Tap(string iButtonName)
+	{
+		Assert.True(GameStart.TapButton(iButtonName), "no button " + iButtonName);
+	}
+
+	protected void ReachLevel(int iLevel)
+	{
+		float xp = -player.xp;
+		for (int level = player.level; level < iLevel; level++)
+		{
+			xp += model.GetRankInfo(level).xpToLevelUp;
+		}
+		model.AddXP(xp);
+		EngineHost.RunFor(GameStart.SETTLE_TIME);
+		Assert.Equal(iLevel, player.level);
+	}
+
+	public virtual void Dispose()
+	{
+		DestroyScene();
 		EngineHost.Reset();
 		if (Directory.Exists(tempFolder))
 		{

@@ -8,33 +8,6 @@ using Xunit;
 /// </summary>
 public class HudTests : GameTestBase
 {
-	private HUD hud
-	{
-		get { return GameObject.Find("HUD").GetComponent<HUD>(); }
-	}
-
-	private GameModel model
-	{
-		get { return GameModel.instance; }
-	}
-
-	private PlayerInfo player
-	{
-		get { return GameModel.instance.playerInfo; }
-	}
-
-	private static T Find<T>(System.Predicate<T> iMatch) where T : Component
-	{
-		foreach (Object found in Object.FindObjectsOfType(typeof(T)))
-		{
-			if (iMatch((T)found))
-			{
-				return (T)found;
-			}
-		}
-		return null;
-	}
-
 	// A menu item's click area is named after the weapon (play/HudPrefabs.cs).
 	private void TapWeaponItem(WeaponID iWeaponID)
 	{
@@ -47,18 +20,6 @@ public class HudTests : GameTestBase
 		WeaponInfo weapon = System.Array.Find(model.GetWeaponList(WeaponCategory.Office), w => w.weaponLevel == WeaponLevel.Locked && !w.requiresParts && w.weaponID != WeaponID.FruitNinja);
 		Assert.NotNull(weapon);
 		return weapon;
-	}
-
-	private void ReachLevel(int iLevel)
-	{
-		float xp = -player.xp;
-		for (int level = player.level; level < iLevel; level++)
-		{
-			xp += model.GetRankInfo(level).xpToLevelUp;
-		}
-		model.AddXP(xp);
-		EngineHost.RunFor(GameStart.SETTLE_TIME);
-		Assert.Equal(iLevel, player.level);
 	}
 
 	[Fact]

@@ -9,37 +9,10 @@ using Xunit;
 /// </summary>
 public class PhotoTests : GameTestBase
 {
-	private PlayerInfo player
-	{
-		get { return GameModel.instance.playerInfo; }
-	}
-
 	public override void Dispose()
 	{
 		System.Environment.SetEnvironmentVariable(AndroidPhotoPicker.SETTING, null);
 		base.Dispose();
-	}
-
-	private static T Find<T>() where T : Component
-	{
-		return Object.FindObjectOfType(typeof(T)) as T;
-	}
-
-	// As the player quits and starts the game again on the same data.
-	private void Restart()
-	{
-		GameStart.Quit();
-		foreach (GameObject go in EngineHost.AllGameObjects())
-		{
-			if (go != null && go.transform.parent == null)
-			{
-				Object.DestroyImmediate(go);
-			}
-		}
-		EngineHost.Reset();
-		GameStart.ResetStatics();
-		GameStart.Boot(dataFolder);
-		EngineHost.RunFor(1f);
 	}
 
 	private BossMenuBannerScript BannerAtLevel8()

@@ -17,21 +17,6 @@ public class ProgressTests : GameTestBase
 		EngineHost.Log = delegate(string iLine) { log.Add(iLine); };
 	}
 
-	private GameModel model
-	{
-		get { return GameModel.instance; }
-	}
-
-	private PlayerInfo player
-	{
-		get { return GameModel.instance.playerInfo; }
-	}
-
-	private HUD hud
-	{
-		get { return GameObject.Find("HUD").GetComponent<HUD>(); }
-	}
-
 	private Narrator narrator
 	{
 		get { return GameModel.instance.narrator; }
@@ -40,28 +25,6 @@ public class ProgressTests : GameTestBase
 	private BossScript boss
 	{
 		get { return PlayScene.instance.GetCurrentBoss(); }
-	}
-
-	private static T Find<T>(System.Predicate<T> iMatch) where T : Component
-	{
-		foreach (Object found in Object.FindObjectsOfType(typeof(T)))
-		{
-			if (iMatch((T)found))
-			{
-				return (T)found;
-			}
-		}
-		return null;
-	}
-
-	private static T Find<T>() where T : Component
-	{
-		return Find<T>(t => true);
-	}
-
-	private static void Tap(string iButtonName)
-	{
-		Assert.True(GameStart.TapButton(iButtonName), "no button " + iButtonName);
 	}
 
 	private void AssertNoErrors()
@@ -85,18 +48,6 @@ public class ProgressTests : GameTestBase
 		Tap("CloseMenuButton");
 	}
 
-	private void ReachLevel(int iLevel)
-	{
-		float xp = -player.xp;
-		for (int level = player.level; level < iLevel; level++)
-		{
-			xp += model.GetRankInfo(level).xpToLevelUp;
-		}
-		model.AddXP(xp);
-		EngineHost.RunFor(GameStart.SETTLE_TIME);
-		Assert.Equal(iLevel, player.level);
-	}
-
 	// The message in the narrator's bubble, once it is typed out: GameModel's texts say their
 	// message's name.
 	private string Bubble()
@@ -107,27 +58,6 @@ public class ProgressTests : GameTestBase
 			return "(hidden)";
 		}
 		return narrator.bubbleText.Text.Replace(GHConst.COLOR_HEX_BROWN, string.Empty);
-	}
-
-	// As a save and a new start: the game quits, its scene goes (OnDestroy drops the handlers hung
-	// on statics), the engine and the statics start afresh as in a new process, and the game boots
-	// again from the same data folder.
-	private void Restart()
-	{
-		GameStart.Quit();
-		foreach (GameObject go in EngineHost.AllGameObjects())
-		{
-			if (go != null && go.transform.parent == null)
-			{
-				Object.DestroyImmediate(go);
-			}
-		}
-		EngineHost.Reset();
-		GameStart.ResetStatics();
-		EngineHost.Log = delegate(string iLine) { log.Add(iLine); };
-		GameStart.Boot(dataFolder);
-		EngineHost.RunFor(1f);
-		Assert.False(model.isNewGame);
 	}
 
 	// The boss's speech bubble follows its head.

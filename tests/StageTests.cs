@@ -7,11 +7,6 @@ using Xunit;
 /// </summary>
 public class StageTests : GameTestBase
 {
-	private GameModel model
-	{
-		get { return GameModel.instance; }
-	}
-
 	private PlayScene scene
 	{
 		get { return PlayScene.instance; }
@@ -164,10 +159,7 @@ public class StageTests : GameTestBase
 		System.DateTime started = model.GetStageInfo(StageID.Playground).constructionStartTime;
 		model.SaveGame();
 
-		GameStart.Quit();
-		EngineHost.Reset();
-		GameStart.Boot(dataFolder);
-		EngineHost.RunFor(1f);
+		Restart();
 
 		Assert.Equal(3, GameModel.instance.GetStageSavedVar(StageID.Hallway, StageSavedVar.PlaygroundSeasawPartCollect));
 		Assert.Equal(StageState.Constructing, GameModel.instance.GetStageInfo(StageID.Playground).stageState);

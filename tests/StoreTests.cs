@@ -7,11 +7,6 @@ using Xunit;
 /// </summary>
 public class StoreTests : GameTestBase
 {
-	private GameModel model
-	{
-		get { return GameModel.instance; }
-	}
-
 	public override void Dispose()
 	{
 		AppStoreBilling.SetAnswerPaidForTest(false);

@@ -7,50 +7,6 @@ using Xunit;
 /// </summary>
 public class WorkshopTests : GameTestBase
 {
-	private GameModel model
-	{
-		get { return GameModel.instance; }
-	}
-
-	private PlayerInfo player
-	{
-		get { return GameModel.instance.playerInfo; }
-	}
-
-	private static T Find<T>(System.Predicate<T> iMatch) where T : Component
-	{
-		foreach (Object found in Object.FindObjectsOfType(typeof(T)))
-		{
-			if (iMatch((T)found))
-			{
-				return (T)found;
-			}
-		}
-		return null;
-	}
-
-	private static T Find<T>() where T : Component
-	{
-		return Find<T>(t => true);
-	}
-
-	private static void Tap(string iButtonName)
-	{
-		Assert.True(GameStart.TapButton(iButtonName), "no button " + iButtonName);
-	}
-
-	private void ReachLevel(int iLevel)
-	{
-		float xp = -player.xp;
-		for (int level = player.level; level < iLevel; level++)
-		{
-			xp += model.GetRankInfo(level).xpToLevelUp;
-		}
-		model.AddXP(xp);
-		EngineHost.RunFor(GameStart.SETTLE_TIME);
-		Assert.Equal(iLevel, player.level);
-	}
-
 	// The narrator's workshop tutorial unlocks the workshop; then its HUD button opens it (made
 	// after 0.2 s, its close buttons live after a second).
 	private WorkshopHandler OpenWorkshop()
@@ -67,17 +23,6 @@ public class WorkshopTests : GameTestBase
 	private PanelScript Panel(string iPrefabName)
 	{
 		return Find<PanelScript>(p => p.name == iPrefabName + "(Clone)");
-	}
-
-	// As a save and a new start: the game quits, the engine is emptied and the game boots again
-	// from the same data folder.
-	private void Restart()
-	{
-		GameStart.Quit();
-		EngineHost.Reset();
-		GameStart.Boot(dataFolder);
-		EngineHost.RunFor(1f);
-		Assert.False(model.isNewGame);
 	}
 
 	#region workshop
