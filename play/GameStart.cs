@@ -50,7 +50,9 @@ public static class GameStart
 	{
 		GameObject mainCamera = MakeCamera("MainCamera", 1f);
 		mainCamera.tag = "MainCamera";
-		mainCamera.transform.position = new Vector3(0f, 0f, -10f);
+		// At the origin, where CameraScript puts it back after a zoom; an orthographic camera
+		// there sees the layers in front of it (GHConst's z values) from CAMERA_Z on.
+		mainCamera.camera.nearClipPlane = GHConst.CAMERA_Z;
 		GameObject hudCamera = MakeCamera("HUDCamera", 1f);
 		hudCamera.layer = GHConst.LAYER_HUD;
 		hudCamera.transform.position = HUD_POSITION + new Vector3(0f, 0f, -10f);
