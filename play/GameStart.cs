@@ -15,6 +15,8 @@ public static class GameStart
 	public static int SCREEN_HEIGHT = 320;
 	// Game time run after a touch or a button, so that what it started shows.
 	public static float SETTLE_TIME = 0.2f;
+	// Game time run once the scene is loaded: the narrator starts its first tip after half a second.
+	public static float START_TIME = 1f;
 	// Frames a swipe takes from its first point to its last.
 	public static int SWIPE_FRAMES = 5;
 	public static string GAME_SERVER_HOST = "www.game-server.example";
@@ -189,11 +191,17 @@ public static class GameStart
 			case "state":
 				System.Console.WriteLine(State());
 				break;
+			case "screen":
+				foreach (string text in ScreenTexts())
+				{
+					System.Console.WriteLine(text);
+				}
+				break;
 			case "quit":
 				Quit();
 				return false;
 			default:
-				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS | button NAME | holdbutton NAME SECONDS | wait SECONDS | state | quit");
+				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS | button NAME | holdbutton NAME SECONDS | wait SECONDS | state | screen | quit");
 				break;
 			}
 		}
@@ -438,6 +446,29 @@ public static class GameStart
 			}
 		}
 		return state.Trim();
+	}
+
+	// What the screen says: each active SpriteText with a text, inside the view of the camera
+	// that draws its layer; a line each, its object's name then its text (without its colour tags).
+	public static List<string> ScreenTexts()
+	{
+		List<string> texts = new List<string>();
+		Camera hudCamera = GameObject.Find("HUDCamera").camera;
+		foreach (GameObject go in EngineHost.AllGameObjects())
+		{
+			SpriteText text = go == null ? null : go.GetComponent<SpriteText>();
+			if (text == null || !go.activeInHierarchy || text.text.Trim().Length == 0)
+			{
+				continue;
+			}
+			Camera camera = go.layer == GHConst.LAYER_HUD ? hudCamera : PlayScene.instance.mainCamera;
+			Vector3 view = camera.WorldToViewportPoint(go.transform.position);
+			if (view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f)
+			{
+				texts.Add(go.name + " " + Regex.Replace(text.text, "\\[#[0-9A-Fa-f]{6}\\]", string.Empty).Replace('\n', ' '));
+			}
+		}
+		return texts;
 	}
 
 	// As on a phone: the game pauses (and saves), then quits.

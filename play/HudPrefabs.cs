@@ -53,16 +53,30 @@ public static class HudPrefabs
 		AddCounters(iHUD);
 	}
 
-	// Narrator.Start keeps these positions as where it shows the bubble and the icon.
+	// Narrator.Start keeps these positions as where it shows the bubble and the icon; the bubble's
+	// sprite, button and text, and the icon's sprite and button, move with them. The bubble shows
+	// near the top of the HUD camera's view, as Narrator.Start puts it on an iPad.
 	private static void DressNarrator(Narrator iNarrator)
 	{
-		if (iNarrator.bubbleGO != null)
+		Hold(iNarrator.bubbleGO, iNarrator.bubbleSprite, iNarrator.bubbleButton, iNarrator.bubbleText);
+		Hold(iNarrator.iconGO, iNarrator.iconSprite, iNarrator.iconButton);
+		iNarrator.normalY = 0.86f;
+	}
+
+	private static void Hold(GameObject iHolder, params Component[] iParts)
+	{
+		if (iHolder == null)
 		{
-			iNarrator.bubbleGO.transform.localPosition = Vector3.zero;
+			return;
 		}
-		if (iNarrator.iconGO != null)
+		iHolder.transform.localPosition = Vector3.zero;
+		foreach (Component part in iParts)
 		{
-			iNarrator.iconGO.transform.localPosition = Vector3.zero;
+			if (part != null)
+			{
+				part.transform.parent = iHolder.transform;
+				part.transform.localPosition = Vector3.zero;
+			}
 		}
 	}
 

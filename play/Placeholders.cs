@@ -606,12 +606,18 @@ public static class Placeholders
 			placeholder = new GameObject(childName);
 			depthOf[placeholder] = iDepth + 1;
 		}
+		// What the HUD makes from its prefabs is drawn by the HUD camera.
+		if (isPrefab && iOwner.layer == GHConst.LAYER_HUD)
+		{
+			placeholder.layer = iOwner.layer;
+		}
 		if (!isPrefab)
 		{
 			placeholder.layer = iOwner.layer;
 			placeholder.transform.parent = iOwner.transform;
-			// On the HUD, only what the HUD's code moves in is on the screen.
-			placeholder.transform.localPosition = placeholder.layer == GHConst.LAYER_HUD ? GHConst.POS_OFF_SCREEN : Vector3.zero;
+			// On the HUD, only what the HUD's code moves in is on the screen; a prefab's parts sit
+			// on the prefab.
+			placeholder.transform.localPosition = placeholder.layer == GHConst.LAYER_HUD && !IsAsset(placeholder) ? GHConst.POS_OFF_SCREEN : Vector3.zero;
 		}
 		GameObject carrier = placeholder;
 		int nesting;

@@ -23,7 +23,7 @@ public static class Program
 		{
 			GameServerStandIn.Start(server.Port);
 		}
-		EngineHost.RunFor(GameStart.SETTLE_TIME);
+		EngineHost.RunFor(GameStart.START_TIME);
 		string line;
 		while ((line = System.Console.ReadLine()) != null)
 		{

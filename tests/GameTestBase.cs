@@ -41,7 +41,7 @@ public abstract class GameTestBase : System.IDisposable
 		// The same random draws on every run, whatever ran before.
 		Random.seed = 1;
 		GameStart.Boot(dataFolder);
-		EngineHost.RunFor(1f);
+		EngineHost.RunFor(GameStart.START_TIME);
 	}
 
 	// The scene is destroyed first, so that OnDestroy drops the handlers that the game hung on

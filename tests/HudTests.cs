@@ -220,6 +220,21 @@ public class HudTests : GameTestBase
 	}
 
 	[Fact]
+	public void TheScreenListsATextOnlyWhileItIsInView()
+	{
+		Assert.Contains("BubbleText IntroDrag", GameStart.ScreenTexts());
+		Assert.DoesNotContain("DiamondText 0", GameStart.ScreenTexts());
+
+		Tap("OpenMenuButton");
+		GameStart.Wait(0.5f);
+		Assert.Contains("DiamondText 0", GameStart.ScreenTexts());
+
+		Tap("CloseMenuButton");
+		GameStart.Wait(0.5f);
+		Assert.DoesNotContain("DiamondText 0", GameStart.ScreenTexts());
+	}
+
+	[Fact]
 	public void TheLevelAndTheXPBarFollowGameModel()
 	{
 		float total = player.GetCurrentXPTotal();
