@@ -53,23 +53,6 @@ public class PlayScene : MonoBehaviour
 	{
 		instance = this;
 
-		if (mainCamera == null)
-		{
-			mainCamera = Camera.main;
-		}
-		if (mainCameraScript == null)
-		{
-			mainCameraScript = mainCamera.GetComponent<CameraScript>();
-			if (mainCameraScript == null)
-			{
-				mainCameraScript = mainCamera.gameObject.AddComponent<CameraScript>();
-			}
-		}
-		if (whiteLightController == null)
-		{
-			whiteLightController = new GameObject("WhiteLight").AddComponent<WhiteLightController>();
-		}
-
 		stageHandler = AddHandler<StageHandler>();
 		bundleHandler = AddHandler<BundleHandler>();
 		weaponManagerHandler = AddHandler<WeaponManagerHandler>();
@@ -463,14 +446,6 @@ public class PlayScene : MonoBehaviour
 				AddDropItemToArray(dropItemScript);
 			}
 
-			if (item.collider == null)
-			{
-				item.AddComponent<SphereCollider>().radius = 0.05f;
-			}
-			if (item.rigidbody == null)
-			{
-				item.AddComponent<Rigidbody>();
-			}
 			item.rigidbody.AddForce(new Vector3(Random.Range(-60f, 60f), Random.Range(120f, 200f), 0), ForceMode.Acceleration);
 		}
 	}

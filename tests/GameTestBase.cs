@@ -10,6 +10,8 @@ public abstract class GameTestBase : System.IDisposable
 {
 	protected string dataFolder;
 	private string tempFolder;
+	// Where the game's server requests go from the next start on; 0: where the start sends them.
+	private int serverPort;
 
 	protected GameTestBase()
 	{
@@ -41,6 +43,10 @@ public abstract class GameTestBase : System.IDisposable
 		// The same random draws on every run, whatever ran before.
 		Random.seed = 1;
 		GameStart.Boot(dataFolder);
+		if (serverPort != 0)
+		{
+			EngineHost.HostRedirects[GameStart.GAME_SERVER_HOST] = "127.0.0.1:" + serverPort;
+		}
 		EngineHost.RunFor(GameStart.START_TIME);
 	}
 
@@ -64,6 +70,16 @@ public abstract class GameTestBase : System.IDisposable
 		DestroyScene();
 		Start();
 		Assert.False(model.isNewGame);
+	}
+
+	// As the player starts the game again, its server requests now sent to that loopback port
+	// (where the game server's stand-in may answer).
+	protected void RestartWithServerAt(int iPort)
+	{
+		GameStart.Quit();
+		DestroyScene();
+		serverPort = iPort;
+		Start();
 	}
 
 	protected static T Find<T>(System.Predicate<T> iMatch) where T : Component
@@ -102,6 +118,7 @@ public abstract class GameTestBase : System.IDisposable
 
 	public virtual void Dispose()
 	{
+		GameServerStandIn.Stop();
 		DestroyScene();
 		EngineHost.Reset();
 		if (Directory.Exists(tempFolder))

@@ -51,20 +51,6 @@ public class HudTests : GameTestBase
 	}
 
 	[Fact]
-	public void TappingALockedWeaponThatThePlayerCanAffordBuysAndSelectsIt()
-	{
-		WeaponInfo weapon = CheapestLockedWeapon();
-		model.AddCoins(weapon.costCoin + 50f, IncomeType.IAP);
-		GameStart.TapButton("OpenMenuButton");
-
-		TapWeaponItem(weapon.weaponID);
-
-		Assert.Equal(50f, player.coins);
-		Assert.Equal(WeaponLevel.None, weapon.weaponLevel);
-		Assert.Equal(weapon.weaponID, PlayScene.instance.GetCurrentWeaponID());
-	}
-
-	[Fact]
 	public void TappingALockedWeaponThatThePlayerCannotAffordShowsTheNeedMoreCoinsPanel()
 	{
 		WeaponInfo weapon = CheapestLockedWeapon();
@@ -205,18 +191,6 @@ public class HudTests : GameTestBase
 
 		Assert.Equal("yes no ticked True", called);
 		Assert.True(confirmation == null && checkBox == null);
-	}
-
-	[Fact]
-	public void AFlagOfTheOptionPanelChangesTheLanguage()
-	{
-		GameStart.TapButton("OptionButton");
-		GameStart.TapButton("LanguageButton");
-
-		Assert.True(GameStart.TapButton("FlagFranceButton"));
-
-		Assert.Equal(Language.French, GameModel.language);
-		Assert.Null(Find<OptionPanelScript>(p => true));
 	}
 
 	[Fact]

@@ -33,13 +33,12 @@ public class PhotoTests : GameTestBase
 	private string WritePicture()
 	{
 		Texture2D picture = new Texture2D(6, 4);
-		for (int y = 0; y < 4; y++)
+		Color[] pixels = new Color[6 * 4];
+		for (int i = 0; i < pixels.Length; i++)
 		{
-			for (int x = 0; x < 6; x++)
-			{
-				picture.SetPixel(x, y, PixelAt(x, y));
-			}
+			pixels[i] = PixelAt(i % 6, i / 6);
 		}
+		picture.SetPixels(pixels);
 		string path = Path.Combine(dataFolder, "picture.png");
 		File.WriteAllBytes(path, picture.EncodeToPNG());
 		return path;
@@ -72,8 +71,8 @@ public class PhotoTests : GameTestBase
 		Assert.True(saved.LoadImage(File.ReadAllBytes(player.CUSTOM_FACE_PATH)));
 		Assert.Equal(4, saved.width);
 		Assert.Equal(4, saved.height);
-		Assert.Equal(PixelAt(1, 0), (Color32)saved.GetPixel(0, 0));
-		Assert.Equal(PixelAt(4, 3), (Color32)saved.GetPixel(3, 3));
+		Assert.Equal(PixelAt(1, 0), (Color32)saved.GetPixels()[0]);
+		Assert.Equal(PixelAt(4, 3), (Color32)saved.GetPixels()[3 * 4 + 3]);
 		Assert.Equal(4, FaceOnBoss().width);
 
 		Restart();
@@ -83,7 +82,7 @@ public class PhotoTests : GameTestBase
 
 		Texture2D worn = FaceOnBoss();
 		Assert.Equal(4, worn.width);
-		Assert.Equal(PixelAt(1, 0), (Color32)worn.GetPixel(0, 0));
+		Assert.Equal(PixelAt(1, 0), (Color32)worn.GetPixels()[0]);
 	}
 
 	[Fact]
@@ -100,5 +99,85 @@ public class PhotoTests : GameTestBase
 		Assert.False(File.Exists(player.CUSTOM_FACE_PATH));
 		Assert.Null(player.customBossFace);
 		Assert.NotEqual(BossID.BossCustom, PlayScene.instance.GetCurrentBoss().bossID);
+	}
+}
+
+/// <summary>
+/// CropImage on a small picture whose every pixel tells where it came from.
+/// </summary>
+public class CropImageTests
+{
+	private static Color PixelAt(int iX, int iY)
+	{
+		return new Color(iX / 4f, iY / 4f, 0f, 1f);
+	}
+
+	private static Texture2D MakePicture(int iWidth, int iHeight)
+	{
+		Texture2D texture = new Texture2D(iWidth, iHeight);
+		Color[] pixels = new Color[iWidth * iHeight];
+		for (int i = 0; i < pixels.Length; i++)
+		{
+			pixels[i] = PixelAt(i % iWidth, i / iWidth);
+		}
+		texture.SetPixels(pixels);
+		texture.Apply();
+		return texture;
+	}
+
+	// Rows from the bottom, as GetPixels gives them.
+	private static Color Pixel(Texture2D iTexture, int iX, int iY)
+	{
+		return iTexture.GetPixels()[iY * iTexture.width + iX];
+	}
+
+	[Fact]
+	public void CropKeepsTheChosenBlock()
+	{
+		Texture2D texture = MakePicture(4, 3);
+
+		CropImage.Crop(texture, 2, 2, 1, 1);
+
+		Assert.Equal(2, texture.width);
+		Assert.Equal(2, texture.height);
+		Assert.Equal(PixelAt(1, 1), Pixel(texture, 0, 0));
+		Assert.Equal(PixelAt(2, 1), Pixel(texture, 1, 0));
+		Assert.Equal(PixelAt(1, 2), Pixel(texture, 0, 1));
+		Assert.Equal(PixelAt(2, 2), Pixel(texture, 1, 1));
+	}
+
+	[Fact]
+	public void CropOutsideThePictureLeavesItUnchanged()
+	{
+		Texture2D texture = MakePicture(4, 3);
+
+		CropImage.Crop(texture, 3, 3, 2, 0);
+
+		Assert.Equal(4, texture.width);
+		Assert.Equal(3, texture.height);
+		Assert.Equal(PixelAt(3, 2), Pixel(texture, 3, 2));
+	}
+
+	[Fact]
+	public void RotateTurnsASquarePictureByQuarterTurns()
+	{
+		const int n = 3;
+		Texture2D once = MakePicture(n, n);
+		Texture2D twice = MakePicture(n, n);
+		Texture2D fourTimes = MakePicture(n, n);
+
+		CropImage.Rotate(once, 1);
+		CropImage.Rotate(twice, 2);
+		CropImage.Rotate(fourTimes, 4);
+
+		for (int y = 0; y < n; y++)
+		{
+			for (int x = 0; x < n; x++)
+			{
+				Assert.Equal(PixelAt(n - 1 - y, x), Pixel(once, x, y));
+				Assert.Equal(PixelAt(n - 1 - x, n - 1 - y), Pixel(twice, x, y));
+				Assert.Equal(PixelAt(x, y), Pixel(fourTimes, x, y));
+			}
+		}
 	}
 }

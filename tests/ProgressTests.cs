@@ -32,13 +32,10 @@ public class ProgressTests : GameTestBase
 		Assert.DoesNotContain(log, l => l.Contains("Exception"));
 	}
 
-	// The weapon menu's item is known by its icon, named after the weapon.
+	// A menu item's click area is named after the weapon (play/HudPrefabs.cs).
 	private void TapWeaponItem(WeaponID iWeaponID)
 	{
-		WeaponMenuItemScript item = Find<WeaponMenuItemScript>(m => m.weaponIcon.CurrentSprite.name == "iconWeapon" + iWeaponID);
-		Assert.NotNull(item);
-		item.clickArea.SimulateTap();
-		EngineHost.RunFor(GameStart.SETTLE_TIME);
+		Tap(iWeaponID + "Item");
 	}
 
 	private void SelectWeapon(WeaponID iWeaponID)
@@ -341,6 +338,7 @@ public class ProgressTests : GameTestBase
 		TapWeaponItem(weapon.weaponID);
 
 		Assert.Equal(WeaponLevel.None, weapon.weaponLevel);
+		Assert.Equal(weapon.weaponID, PlayScene.instance.GetCurrentWeaponID());
 		Assert.Equal(102, player.GetMultiplierAsInt());
 		Assert.Equal("102%", bar.percentageText.Text);
 	}
@@ -493,36 +491,16 @@ public class ProgressTests : GameTestBase
 	public void AFreePirateTokenComesWhileTheServerIsReachedAndAgainAfterItsHours()
 	{
 		Assert.Equal(0, player.pirateTokens);
-		int port = GameServerStandIn.Start(0);
-		try
-		{
-			GameStart.Quit();
-			foreach (GameObject go in EngineHost.AllGameObjects())
-			{
-				if (go != null && go.transform.parent == null)
-				{
-					Object.DestroyImmediate(go);
-				}
-			}
-			EngineHost.Reset();
-			GameStart.ResetStatics();
-			GameStart.Boot(dataFolder);
-			EngineHost.HostRedirects[GameStart.GAME_SERVER_HOST] = "127.0.0.1:" + port;
-			EngineHost.RunFor(1f);
-			Assert.True(model.HasInternet());
-			Assert.Equal(1, player.pirateTokens);
+		RestartWithServerAt(GameServerStandIn.Start(0));
+		Assert.True(model.HasInternet());
+		Assert.Equal(1, player.pirateTokens);
 
-			player.DecrementPirateTokens();
-			model.serverVars.hoursToNextFreePirateToken = 10f / 3600f;
-			GameStart.Wait(5f);
-			Assert.Equal(0, player.pirateTokens);
-			GameStart.Wait(6f);
-			Assert.Equal(1, player.pirateTokens);
-		}
-		finally
-		{
-			GameServerStandIn.Stop();
-		}
+		player.DecrementPirateTokens();
+		model.serverVars.hoursToNextFreePirateToken = 10f / 3600f;
+		GameStart.Wait(5f);
+		Assert.Equal(0, player.pirateTokens);
+		GameStart.Wait(6f);
+		Assert.Equal(1, player.pirateTokens);
 	}
 
 	#endregion

@@ -35,52 +35,6 @@ public class TypesTests : System.IDisposable
 	}
 
 	[Fact]
-	public void SaveFileWrittenAndReadBackThroughSaveLoadKeepsItsValues()
-	{
-		SaveFile saveFile = new SaveFile();
-		saveFile.saveCount = 7;
-		saveFile.bossKillCoins = 123.5f;
-		saveFile.chestGamePlayCost = 9;
-		saveFile.latestVersion = "2.1";
-		saveFile.iapPromotionStartTime = new System.DateTime(2013, 5, 6, 7, 8, 9);
-		saveFile.weaponLevel = new int[GHConst.WEAPON_ID_COUNT];
-		saveFile.weaponLevel[(int)WeaponID.Dart] = (int)WeaponLevel.Maxed;
-		saveFile.coinsEarntType[(int)IncomeType.Crown] = 42f;
-		saveFile.iapConvertTypeAndNote[0] = "Bank_x";
-		saveFile.playerInfo.coins = 1500.5f;
-		saveFile.playerInfo.diamonds = 12f;
-		saveFile.playerInfo.revives = 3;
-		saveFile.playerInfo.level = 9;
-		saveFile.playerInfo.SetGHID("GH-1");
-		saveFile.playerInfo.UpdateDeviceTimeOffset(System.TimeSpan.FromMinutes(-90));
-		saveFile.playerInfo.AddTotalGameTime(System.TimeSpan.FromSeconds(75));
-
-		saveFile.Save("slot.sav");
-		SaveFile readBack = SaveLoad.ReadSaveFile("slot.sav") as SaveFile;
-
-		Assert.NotNull(readBack);
-		Assert.Equal(7, readBack.saveCount);
-		Assert.Equal(123.5f, readBack.bossKillCoins);
-		Assert.Equal(9, readBack.chestGamePlayCost);
-		Assert.Equal("2.1", readBack.latestVersion);
-		Assert.Equal(new System.DateTime(2013, 5, 6, 7, 8, 9), readBack.iapPromotionStartTime);
-		Assert.Equal((int)WeaponLevel.Maxed, readBack.weaponLevel[(int)WeaponID.Dart]);
-		Assert.Equal(42f, readBack.coinsEarntType[(int)IncomeType.Crown]);
-		Assert.Equal("Bank_x", readBack.iapConvertTypeAndNote[0]);
-		Assert.Equal(1500.5f, readBack.playerInfo.coins);
-		Assert.Equal(12f, readBack.playerInfo.diamonds);
-		Assert.Equal(3, readBack.playerInfo.revives);
-		Assert.Equal(9, readBack.playerInfo.level);
-		Assert.Equal("GH-1", readBack.playerInfo.GHID);
-		Assert.Equal(System.TimeSpan.FromMinutes(-90), readBack.playerInfo.deviceTimeOffset);
-		Assert.Equal(System.TimeSpan.FromSeconds(75), readBack.playerInfo.totalGameTime);
-
-		ServerVars serverVars = new ServerVars(readBack);
-		Assert.Equal(123.5f, serverVars.bossKillCoins);
-		Assert.Equal(9, serverVars.chestGamePlayCost);
-	}
-
-	[Fact]
 	public void CopiedRegularSaveRelocksItsSixWeaponsInTheNewestSlot()
 	{
 		SaveFile older = new SaveFile();

@@ -57,13 +57,6 @@ namespace UnityEngine
 		public void SendMessage(string iMethodName, object iValue) { mGameObject.SendMessage(iMethodName, iValue); }
 		public void SendMessage(string iMethodName, SendMessageOptions iOptions) { mGameObject.SendMessage(iMethodName, iOptions); }
 		public void SendMessage(string iMethodName, object iValue, SendMessageOptions iOptions) { mGameObject.SendMessage(iMethodName, iValue, iOptions); }
-		public void SendMessageUpwards(string iMethodName) { mGameObject.SendMessageUpwards(iMethodName); }
-		public void SendMessageUpwards(string iMethodName, object iValue) { mGameObject.SendMessageUpwards(iMethodName, iValue); }
-		public void SendMessageUpwards(string iMethodName, object iValue, SendMessageOptions iOptions) { mGameObject.SendMessageUpwards(iMethodName, iValue, iOptions); }
-		public void BroadcastMessage(string iMethodName) { mGameObject.BroadcastMessage(iMethodName); }
-		public void BroadcastMessage(string iMethodName, object iValue) { mGameObject.BroadcastMessage(iMethodName, iValue); }
-		public void BroadcastMessage(string iMethodName, SendMessageOptions iOptions) { mGameObject.BroadcastMessage(iMethodName, iOptions); }
-		public void BroadcastMessage(string iMethodName, object iValue, SendMessageOptions iOptions) { mGameObject.BroadcastMessage(iMethodName, iValue, iOptions); }
 	}
 
 	public class Behaviour : Component

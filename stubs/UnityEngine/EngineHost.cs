@@ -67,7 +67,6 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
-			PlayerPrefs.Reset();
 		}
 
 		public static void RunFor(float iSeconds)
@@ -498,18 +497,6 @@ namespace UnityEngine
 				}
 			}
 			sInvokes.RemoveAll(e => e.cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour iOwner, string iName)
-		{
-			foreach (InvokeEntry e in sInvokes)
-			{
-				if (e.owner == (object)iOwner && e.name == iName && !e.cancelled)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static void RunInvokes()

@@ -85,19 +85,6 @@ namespace UnityEngine
 			EngineHost.ChangeActivation(this, () => mActiveSelf = iValue);
 		}
 
-		public void SetActiveRecursively(bool iValue)
-		{
-			EngineHost.ChangeActivation(this, () => SetActiveFlags(this, iValue));
-		}
-
-		static void SetActiveFlags(GameObject iGo, bool iValue)
-		{
-			iGo.mActiveSelf = iValue;
-			foreach (Transform child in iGo.mTransform.mChildren)
-			{
-				SetActiveFlags(child.mGameObject, iValue);
-			}
-		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -279,47 +266,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessageUpwards(string iMethodName) { SendMessageUpwards(iMethodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string iMethodName, object iValue) { SendMessageUpwards(iMethodName, iValue, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string iMethodName, object iValue, SendMessageOptions iOptions)
-		{
-			bool received = false;
-			for (Transform t = mTransform; (object)t != null; t = t.mParent)
-			{
-				received |= Messages.SendToObject(t.mGameObject, iMethodName, iValue, true);
-			}
-			if (!received && iOptions == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + iMethodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string iMethodName) { BroadcastMessage(iMethodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string iMethodName, object iValue) { BroadcastMessage(iMethodName, iValue, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string iMethodName, SendMessageOptions iOptions) { BroadcastMessage(iMethodName, null, iOptions); }
-		public void BroadcastMessage(string iMethodName, object iValue, SendMessageOptions iOptions)
-		{
-			bool received = Broadcast(this, iMethodName, iValue);
-			if (!received && iOptions == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("BroadcastMessage " + iMethodName + " has no receiver!");
-			}
-		}
-
-		static bool Broadcast(GameObject iGo, string iMethodName, object iValue)
-		{
-			if (!iGo.activeInHierarchy)
-			{
-				return false;
-			}
-			bool received = Messages.SendToObject(iGo, iMethodName, iValue, true);
-			foreach (Transform child in iGo.mTransform.mChildren.ToArray())
-			{
-				received |= Broadcast(child.mGameObject, iMethodName, iValue);
-			}
-			return received;
-		}
-
 		public static GameObject Find(string iName)
 		{
 			if (iName == null)
@@ -347,25 +293,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string iTag) { return FindGameObjectWithTag(iTag); }
-		public static GameObject FindGameObjectWithTag(string iTag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(iTag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string iTag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in EngineHost.AllGameObjects())
-			{
-				if (go.mTag == iTag && go.activeInHierarchy)
-				{
-					list.Add(go);
-				}
-			}
-			return list.ToArray();
 		}
 	}
 }

@@ -78,6 +78,5 @@ namespace UnityEngine
 		public void InvokeRepeating(string iMethodName, float iTime, float iRepeatRate) { EngineHost.AddInvoke(this, iMethodName, iTime, iRepeatRate); }
 		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
 		public void CancelInvoke(string iMethodName) { EngineHost.CancelInvoke(this, iMethodName); }
-		public bool IsInvoking(string iMethodName) { return EngineHost.IsInvoking(this, iMethodName); }
 	}
 }

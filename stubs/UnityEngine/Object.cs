@@ -12,7 +12,6 @@ namespace UnityEngine
 		[NonSerialized] string mName = "";
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-		public int GetInstanceID() { return mID; }
 
 		internal static bool IsNull(Object o) { return (object)o == null || o.mDestroyed; }
 
@@ -55,7 +54,6 @@ namespace UnityEngine
 				EngineHost.DestroyNow(iObj);
 			}
 		}
-		public static void DontDestroyOnLoad(Object iObj) { }
 
 		public static Object Instantiate(Object iOriginal)
 		{

@@ -1,8 +1,6 @@
-// Stand-in for the Unity 4 engine API (UnityEngine): Debug, Random, Application, Screen, SystemInfo, Handheld, PlayerPrefs, Resources, Caching, TextAsset.
+// Stand-in for the Unity 4 engine API (UnityEngine): Debug, Random, Application, Screen, SystemInfo, Handheld, Resources, Caching, TextAsset.
 using System;
-using System.Collections.Generic;
 using System.IO;
-using Newtonsoft.Json;
 
 namespace UnityEngine
 {
@@ -14,9 +12,6 @@ namespace UnityEngine
 		public static void LogWarning(object iMessage, Object iContext) { LogWarning(iMessage); }
 		public static void LogError(object iMessage) { EngineHost.Log("Error: " + iMessage); }
 		public static void LogError(object iMessage, Object iContext) { LogError(iMessage); }
-		public static void DrawLine(Vector3 iStart, Vector3 iEnd) { }
-		public static void DrawLine(Vector3 iStart, Vector3 iEnd, Color iColor) { }
-		public static void Break() { }
 	}
 
 	public static class Random
@@ -45,20 +40,6 @@ namespace UnityEngine
 				while (true)
 				{
 					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-					if (v.sqrMagnitude <= 1f)
-					{
-						return v;
-					}
-				}
-			}
-		}
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
 					if (v.sqrMagnitude <= 1f)
 					{
 						return v;
@@ -95,8 +76,6 @@ namespace UnityEngine
 
 		public static void OpenURL(string iUrl) { EngineHost.Log("Application.OpenURL: " + iUrl); }
 		public static void Quit() { EngineHost.Log("Application.Quit"); }
-		public static void LoadLevel(int iIndex) { EngineHost.Log("Application.LoadLevel: " + iIndex); }
-		public static void LoadLevel(string iName) { EngineHost.Log("Application.LoadLevel: " + iName); }
 	}
 
 	public static class Screen
@@ -127,79 +106,6 @@ namespace UnityEngine
 		public static void Vibrate() { }
 	}
 
-	public static class PlayerPrefs
-	{
-		static Dictionary<string, string> sValues;
-
-		static string FilePath { get { return Path.Combine(EngineHost.DataFolder, "playerprefs.json"); } }
-
-		static Dictionary<string, string> Values
-		{
-			get
-			{
-				if (sValues == null)
-				{
-					sValues = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : null;
-					if (sValues == null)
-					{
-						sValues = new Dictionary<string, string>();
-					}
-				}
-				return sValues;
-			}
-		}
-
-		static void Set(string iKey, string iValue)
-		{
-			Values[iKey] = iValue;
-			Save();
-		}
-
-		static string Get(string iKey, string iPrefix)
-		{
-			string v;
-			return Values.TryGetValue(iKey, out v) && v.StartsWith(iPrefix) ? v.Substring(iPrefix.Length) : null;
-		}
-
-		public static void SetInt(string iKey, int iValue) { Set(iKey, "i:" + iValue); }
-		public static void SetFloat(string iKey, float iValue) { Set(iKey, "f:" + iValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-		public static void SetString(string iKey, string iValue) { Set(iKey, "s:" + iValue); }
-		public static int GetInt(string iKey) { return GetInt(iKey, 0); }
-		public static int GetInt(string iKey, int iDefault)
-		{
-			string v = Get(iKey, "i:");
-			return v == null ? iDefault : int.Parse(v);
-		}
-		public static float GetFloat(string iKey) { return GetFloat(iKey, 0f); }
-		public static float GetFloat(string iKey, float iDefault)
-		{
-			string v = Get(iKey, "f:");
-			return v == null ? iDefault : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-		}
-		public static string GetString(string iKey) { return GetString(iKey, ""); }
-		public static string GetString(string iKey, string iDefault)
-		{
-			string v = Get(iKey, "s:");
-			return v == null ? iDefault : v;
-		}
-		public static bool HasKey(string iKey) { return Values.ContainsKey(iKey); }
-		public static void DeleteKey(string iKey)
-		{
-			Values.Remove(iKey);
-			Save();
-		}
-		public static void Save()
-		{
-			Directory.CreateDirectory(EngineHost.DataFolder);
-			File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
-		}
-
-		internal static void Reset()
-		{
-			sValues = null;
-		}
-	}
-
 	public static class Resources
 	{
 		public static Object Load(string iPath) { return Load(iPath, typeof(Object)); }
@@ -221,21 +127,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static T Load<T>(string iPath) where T : Object { return (T)Load(iPath, typeof(T)); }
-
-		public static Object[] LoadAll(string iPath) { return LoadAll(iPath, typeof(Object)); }
-		public static Object[] LoadAll(string iPath, Type iType)
-		{
-			List<Object> list = new List<Object>();
-			string prefix = iPath.TrimEnd('/') + "/";
-			foreach (KeyValuePair<string, Object> pair in EngineHost.sResources)
-			{
-				if ((pair.Key == iPath || pair.Key.StartsWith(prefix)) && !Object.IsNull(pair.Value) && iType.IsInstanceOfType(pair.Value))
-				{
-					list.Add(pair.Value);
-				}
-			}
-			return list.ToArray();
-		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}

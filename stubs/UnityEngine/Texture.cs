@@ -25,39 +25,7 @@ namespace UnityEngine
 			mPixels = new Color[iWidth * iHeight];
 		}
 
-		public Color GetPixel(int iX, int iY)
-		{
-			if (mWidth == 0 || mHeight == 0)
-			{
-				return Color.clear;
-			}
-			iX = Mathf.Clamp(iX, 0, mWidth - 1);
-			iY = Mathf.Clamp(iY, 0, mHeight - 1);
-			return mPixels[iY * mWidth + iX];
-		}
-
-		public void SetPixel(int iX, int iY, Color iColor)
-		{
-			if (iX >= 0 && iY >= 0 && iX < mWidth && iY < mHeight)
-			{
-				mPixels[iY * mWidth + iX] = iColor;
-			}
-		}
-
 		public Color[] GetPixels() { return (Color[])mPixels.Clone(); }
-
-		public Color[] GetPixels(int iX, int iY, int iBlockWidth, int iBlockHeight)
-		{
-			Color[] result = new Color[iBlockWidth * iBlockHeight];
-			for (int y = 0; y < iBlockHeight; y++)
-			{
-				for (int x = 0; x < iBlockWidth; x++)
-				{
-					result[y * iBlockWidth + x] = GetPixel(iX + x, iY + y);
-				}
-			}
-			return result;
-		}
 
 		public void SetPixels(Color[] iColors)
 		{
@@ -66,17 +34,6 @@ namespace UnityEngine
 				throw new System.ArgumentException("Texture2D.SetPixels: array size is too small");
 			}
 			System.Array.Copy(iColors, mPixels, mPixels.Length);
-		}
-
-		public void SetPixels(int iX, int iY, int iBlockWidth, int iBlockHeight, Color[] iColors)
-		{
-			for (int y = 0; y < iBlockHeight; y++)
-			{
-				for (int x = 0; x < iBlockWidth; x++)
-				{
-					SetPixel(iX + x, iY + y, iColors[y * iBlockWidth + x]);
-				}
-			}
 		}
 
 		public void Apply() { }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return sFixedDeltaTime; } set { sFixedDeltaTime = value; } }
 		public static float timeScale { get { return sTimeScale; } set { sTimeScale = value; } }
 		public static float realtimeSinceStartup { get { return (float)sRealtime; } }
-		public static int frameCount { get { return sFrameCount; } }
 
 		internal static void Reset()
 		{

@@ -162,29 +162,6 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string iName) { return Find(iName); }
 
-		public bool IsChildOf(Transform iParent)
-		{
-			for (Transform t = this; (object)t != null; t = t.mParent)
-			{
-				if (t == iParent)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in mChildren.ToArray())
-			{
-				child.parent = null;
-			}
-		}
-
-		public void Translate(Vector3 iTranslation) { position += TransformDirection(iTranslation); }
-		public void Translate(float iX, float iY, float iZ) { Translate(new Vector3(iX, iY, iZ)); }
-
 		public void Rotate(Vector3 iEulerAngles) { localRotation = mLocalRotation * Quaternion.Euler(iEulerAngles); }
 		public void Rotate(float iX, float iY, float iZ) { Rotate(new Vector3(iX, iY, iZ)); }
 		public void Rotate(Vector3 iAxis, float iAngle) { localRotation = mLocalRotation * Quaternion.AngleAxis(iAngle, iAxis); }

@@ -151,19 +151,8 @@ namespace UnityEngine
 		public bool isDone { get { return mDone; } }
 		public float progress { get { return mDone ? 1f : 0f; } }
 		public string error { get { return mDone ? mError : null; } }
-		public byte[] bytes { get { return mDone ? mBytes : new byte[0]; } }
 		public string text { get { return mDone ? Encoding.UTF8.GetString(mBytes) : ""; } }
 		public AssetBundle assetBundle { get { return null; } }
-
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(bytes);
-				return t;
-			}
-		}
 
 		public void Dispose()
 		{
