@@ -2150,6 +2150,11 @@ public class HUD : MonoBehaviour
 		// 25.
 		float num = iXP / (float)playerInfo.GetCurrentXPTotal() * 100f;
 		XPBar.transform.localScale = new Vector3(num, 1f, 1f);
+		// Reaching level 8 in play adds the custom boss banner that LoadBossTab adds at start.
+		if (!showingBanner && playerInfo.level >= 8 && GameModel.instance.serverVars.canDoPhoto)
+		{
+			LoadBanner();
+		}
 		// A new rank opens the level-up panel, and every close path makes the boss say the rank. A
 		// plain level-up only plays a sound and speech.
 		if (iHasNewRank)

@@ -148,6 +148,19 @@ public class HudTests : GameTestBase
 	}
 
 	[Fact]
+	public void ReachingLevel8InPlayAddsTheCustomBossBannerOnceToTheBossTab()
+	{
+		ReachLevel(8);
+		ReachLevel(9);
+		GameStart.TapButton("OpenMenuButton");
+		GameStart.TapButton("BossTab");
+
+		Object[] banners = Object.FindObjectsOfType(typeof(BossMenuBannerScript));
+		Assert.Single(banners);
+		Assert.True(((BossMenuBannerScript)banners[0]).transform.IsChildOf(hud.bossScrollList.transform));
+	}
+
+	[Fact]
 	public void AHeartRevivesTheDeadBoss()
 	{
 		BossScript boss = PlayScene.instance.GetCurrentBoss();
