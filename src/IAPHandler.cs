@@ -187,8 +187,9 @@ public class IAPHandler : MonoBehaviour
 	#region Promotions
 
 	/// <summary>
-	/// Opening the store starts the first-time bonus for a player who has never bought anything,
-	/// unless the timed promotion is already on.
+	/// Opening the store from LEVEL_TO_SHOW_FIRST_TIME_PURCHASE starts the first-time bonus for a
+	/// player who has never bought anything, unless the timed promotion is already on. The server
+	/// vars, which read its percentage while it is on, are asked for then; it shows once they answer.
 	/// </summary>
 	public void StartFirstTimeIAPPromotion()
 	{
@@ -197,21 +198,26 @@ public class IAPHandler : MonoBehaviour
 		{
 			return;
 		}
-		if (model.playerInfo.totalIAPBought == 0 && model.serverVars.firstTimeBonusPercentage > 0f)
+		if (model.playerInfo.totalIAPBought == 0 && model.playerInfo.level >= GHConst.LEVEL_TO_SHOW_FIRST_TIME_PURCHASE)
 		{
 			isDoingFirstTimeBonus = true;
-			SendPromotionStateChange(true);
+			model.serverHandler.LoadServerVarsFromServer();
 		}
 	}
 
 	/// <summary>
-	/// After the server vars load: the timed promotion runs from iapPromotionStartTime for
+	/// After the server vars load (or fail to): a first-time bonus shows with the percentage they
+	/// gave; else the timed promotion runs from iapPromotionStartTime for
 	/// iapPromotionDurationInHours, for at most iapPromotionMaxCount purchases.
 	/// </summary>
 	public void CheckAndStartRunningIAPPromotionTimer()
 	{
 		GameModel model = GameModel.instance;
 		ServerVars sv = model.serverVars;
+		if (isDoingFirstTimeBonus)
+		{
+			SendPromotionStateChange(true);
+		}
 		if (isDoingFirstTimeBonus || isDoingIAPPromotion)
 		{
 			return;

@@ -61,6 +61,22 @@ public class StoreTests : GameTestBase
 		Assert.Equal(1, model.playerInfo.totalIAPBought);
 		Assert.Equal(1, model.statsHandler.totalIAPConvert);
 	}
+
+	[Fact]
+	public void FromItsLevelOpeningTheStoreStartsTheFirstTimeBonus()
+	{
+		ReachLevel(GHConst.LEVEL_TO_SHOW_FIRST_TIME_PURCHASE - 1);
+		Tap("OpenMenuButton");
+		Tap("StoreTab");
+		Assert.False(model.iAPHandler.isDoingFirstTimeBonus);
+
+		ReachLevel(GHConst.LEVEL_TO_SHOW_FIRST_TIME_PURCHASE);
+		Tap("WeaponTab");
+		Tap("StoreTab");
+
+		Assert.True(model.iAPHandler.isDoingFirstTimeBonus);
+		Assert.NotNull(Find<IAPPromotionPanelScript>());
+	}
 }
 
 /// <summary>
