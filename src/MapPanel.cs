@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The map that the HUD's map button opens after the play scene is emptied. Each stage button
+/// The map that the HUD's map button opens over the play scene. Each stage button
 /// (a MapStageScript with a tk2dButton) opens the panel for its stage's state; an Unlocked stage
 /// is chosen at once and the map closes. The close button brings back the stage the map was
 /// opened from.
@@ -29,7 +29,7 @@ public class MapPanel : MonoBehaviour
 	{
 		// The narrator finds the map by this name.
 		gameObject.name = "Map Panel";
-		// The stage that was showing is destroyed at the end of this frame, so it is read now.
+		// The stage that was showing, which the close button brings back.
 		previousStageID = PlayScene.instance.GetCurrentStageID();
 	}
 

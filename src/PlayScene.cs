@@ -611,17 +611,12 @@ public class PlayScene : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Empties the field before the map opens; the next stage chosen brings the boss back.
+	/// Clears the weapons before the map opens. The boss stays, as the game's code asks for it
+	/// while the map shows, and so does the stage under it, until the stage chosen replaces it.
 	/// </summary>
 	public void UnloadPlayScene()
 	{
 		weaponManagerHandler.ResetWeapons();
-		BossScript boss = GetCurrentBoss();
-		if (boss != null)
-		{
-			bossHandler.RemoveBoss(boss, true);
-		}
-		stageHandler.RemoveCurrentStage();
 		StopDraggingDots();
 		isInsertingCoin = false;
 	}

@@ -238,6 +238,23 @@ public class ProgressTests : GameTestBase
 	}
 
 	[Fact]
+	public void TheMapOpenedWhileTheWorkshopTipWaitsForAKillLeavesTheBossToKill()
+	{
+		SelectWeapon(WeaponID.BGE);
+		model.serverVars.dramaticKillChance = 0f;
+		ReachLevel(GHConst.LEVEL_TO_UNLOCK_WORKSHOP);
+		Tap("OpenMenuButton");
+		GameStart.Wait(0.5f);
+		Tap("MapButton");
+		GameStart.Wait(1f);
+		Tap("Map Panel/CloseButton");
+
+		boss.KillBoss();
+		Assert.Equal("PartsPickUp", Bubble());
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void AtTheMapLevelTheNarratorLeadsThroughBuildingThePlayground()
 	{
 		Restart();
