@@ -84,7 +84,7 @@ public static class Placeholders
 	};
 
 	// Fields that hold a prefab although their names do not say so.
-	private static List<string> PREFAB_FIELDS = new List<string> { "constructionPanel" };
+	private static List<string> PREFAB_FIELDS = new List<string> { "constructionPanel", "loadingWindow" };
 
 	// Prefabs whose class sits so many levels below the root (it destroys its
 	// transform.parent.parent.parent).
