@@ -24,6 +24,8 @@ public static class GameServerStandIn
 	public static Dictionary<string, object> testLoginAnswer = new Dictionary<string, object>();
 	// The fields each device posted at its last login, by device id, with the GHID it was given.
 	public static Dictionary<string, Dictionary<string, string>> players = new Dictionary<string, Dictionary<string, string>>();
+	// The pushed rewards paid to each player id (GHID), as "key=amount": a push is paid once.
+	private static Dictionary<string, HashSet<string>> paidPushes = new Dictionary<string, HashSet<string>>();
 
 	public static int port { get; private set; }
 
@@ -75,6 +77,7 @@ public static class GameServerStandIn
 		lock (playersLock)
 		{
 			players.Clear();
+			paidPushes.Clear();
 		}
 	}
 
@@ -155,7 +158,8 @@ public static class GameServerStandIn
 		return null;
 	}
 
-	// A device keeps its GHID; a new device keeps the GHID it posts, else gets a new one.
+	// A device keeps its GHID; a new device keeps the GHID it posts, else gets a new one. Each
+	// pushed reward is paid once to a GHID; a later login answers 0 for it.
 	private static Dictionary<string, object> Login(Dictionary<string, string> iFields)
 	{
 		string deviceID;
@@ -179,6 +183,19 @@ public static class GameServerStandIn
 			foreach (KeyValuePair<string, object> pair in testLoginAnswer)
 			{
 				answer[pair.Key] = pair.Value;
+			}
+			HashSet<string> paid;
+			if (!paidPushes.TryGetValue(ghid, out paid))
+			{
+				paid = new HashSet<string>();
+				paidPushes[ghid] = paid;
+			}
+			foreach (string reward in new string[] { "CoinRewardAmount", "DiamondRewardAmount" })
+			{
+				if (answer.ContainsKey(reward) && !paid.Add(reward + "=" + answer[reward]))
+				{
+					answer[reward] = 0;
+				}
 			}
 			answer["GHID"] = ghid;
 		}
