@@ -42,8 +42,11 @@ public static class Placeholders
 		{ "Shuriken", new string[] { null, "ShurikenSlashWeaponScript" } },
 	};
 
+	// Weapon IDs that no weapon has: Resources holds no manager for them.
+	private static List<string> NO_MANAGERS = new List<string> { "Undefined", "None" };
+
 	// Weapon IDs that name no weapon: a manager with no weapon script.
-	private static List<string> NOT_WEAPONS = new List<string> { "Undefined", "None", "Hand" };
+	private static List<string> NOT_WEAPONS = new List<string> { "Hand" };
 
 	// Fields whose names do not name what they carry: the classes their placeholders carry (a
 	// "Class.field" key before a bare field name, for that class and its subclasses).
@@ -192,7 +195,8 @@ public static class Placeholders
 		}
 		else if (iPath.StartsWith("Weapons/") && name.EndsWith("WeaponManagerPrefab"))
 		{
-			asset = MakeWeaponManagerAsset(name.Substring(0, name.Length - "WeaponManagerPrefab".Length));
+			string weaponName = name.Substring(0, name.Length - "WeaponManagerPrefab".Length);
+			asset = NO_MANAGERS.Contains(weaponName) ? null : MakeWeaponManagerAsset(weaponName);
 		}
 		else if (iPath.StartsWith("Stages/Stage"))
 		{

@@ -201,6 +201,11 @@ public class WeaponManagerHandler : MonoBehaviour
 					PlayScene.instance.FPSCamera.enabled = false;
 					currentSceneWeaponManager.ReselectWeaponManager();
 				}
+				else if(iWeaponID == WeaponID.Undefined)
+				{
+					// No weapon has this ID: as before any weapon is chosen, touches drag the boss.
+					currentSceneWeaponManager = null;
+				}
 				else
 				{
 					// Throws if no prefab exists at the resource path built by
