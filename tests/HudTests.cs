@@ -134,6 +134,19 @@ public class HudTests : GameTestBase
 	}
 
 	[Fact]
+	public void ReachingLevel8InPlayAddsTheCustomBossBannerOnceToTheBossTab()
+	{
+		ReachLevel(8);
+		ReachLevel(9);
+		GameStart.TapButton("OpenMenuButton");
+		GameStart.TapButton("BossTab");
+
+		Object[] banners = Object.FindObjectsOfType(typeof(BossMenuBannerScript));
+		Assert.Single(banners);
+		Assert.Same(hud.bossScrollList, ((BossMenuBannerScript)banners[0]).GetComponentInParent<UIScrollList>());
+	}
+
+	[Fact]
 	public void AHeartRevivesTheDeadBoss()
 	{
 		BossScript boss = PlayScene.instance.GetCurrentBoss();
