@@ -169,7 +169,14 @@ public static class GameStart
 				}
 				break;
 			case "hold":
-				Hold(Number(words, 1), Number(words, 2), Number(words, 3));
+				if (words.Length > 6)
+				{
+					Hold(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4), Number(words, 5), Number(words, 6));
+				}
+				else
+				{
+					Hold(Number(words, 1), Number(words, 2), Number(words, 3));
+				}
 				break;
 			case "button":
 				if (!TapButton(string.Join(" ", words, 1, words.Length - 1)))
@@ -193,7 +200,7 @@ public static class GameStart
 				Quit();
 				return false;
 			default:
-				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS | button NAME | holdbutton NAME SECONDS | wait SECONDS | state | quit");
+				System.Console.WriteLine("commands: tap X Y | swipe X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS [X2 Y2 SECONDS2] | button NAME | holdbutton NAME SECONDS | wait SECONDS | state | quit");
 				break;
 			}
 		}
@@ -246,13 +253,26 @@ public static class GameStart
 
 	public static void Hold(float iX, float iY, float iSeconds)
 	{
+		Hold(iX, iY, iSeconds, iX, iY, 0f);
+	}
+
+	// A finger held at a point for that much game time, then drawn to another point over that
+	// much more (none: lifted where it was held).
+	public static void Hold(float iX, float iY, float iSeconds, float iX2, float iY2, float iDrawSeconds)
+	{
 		Vector2 pos = new Vector2(iX, iY);
+		Vector2 to = new Vector2(iX2, iY2);
 		Touch(pos, TouchPhase.Began, true);
 		for (float t = 0f; t < iSeconds; t += EngineHost.FixedStep)
 		{
 			Touch(pos, TouchPhase.Stationary, true);
 		}
-		Touch(pos, TouchPhase.Ended, false);
+		int frames = Mathf.RoundToInt(iDrawSeconds / EngineHost.FixedStep);
+		for (int i = 1; i <= frames; i++)
+		{
+			Touch(pos + (to - pos) * ((float)i / frames), TouchPhase.Moved, true);
+		}
+		Touch(to, TouchPhase.Ended, false);
 		EngineHost.ClearTouches();
 		EngineHost.RunFor(SETTLE_TIME);
 	}
