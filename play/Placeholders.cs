@@ -665,7 +665,8 @@ public static class Placeholders
 		{
 			iPlaceholder.AddComponent<UIListItemContainer>();
 		}
-		if (iName.Contains("Wall"))
+		// A prefab named after walls (an explosion on a wall) is no wall.
+		if (iName.Contains("Wall") && !iName.Contains("Prefab"))
 		{
 			MakeWall(iPlaceholder, iName);
 		}
