@@ -9,7 +9,8 @@ using System.Reflection;
 /// weapon that the finger drags by itself, a slash weapon's trigger, the boxing gloves' springs,
 /// the children and components that a weapon's code finds, the particle systems of the prefabs it
 /// makes, the paths it flies along, the fireball's charging cluster, and the weapon's ID on the
-/// parts it makes.
+/// parts it makes. The weapons that fly, that the code moves or that meet the boss through a
+/// trigger get the bodies, inspector values and prefabs that their own prefabs hold.
 /// </summary>
 public static class WeaponPrefabs
 {
@@ -74,6 +75,14 @@ public static class WeaponPrefabs
 		{ "BladePathL_1", 4 },
 		{ "BladePathR_2", 4 },
 		{ "BladePathL_2", 4 },
+		{ "BladePathR_3", 4 },
+		{ "BladePathL_3", 4 },
+		{ "BladePathR_4", 4 },
+		{ "BladePathL_4", 4 },
+		{ "BladePathR_5", 4 },
+		{ "BladePathL_5", 4 },
+		{ "dualBladePathR_1", 4 },
+		{ "dualBladePathL_1", 4 },
 		{ "DragonFlyPathRight", 12 },
 		{ "DragonFlyPathLeft", 12 },
 		{ "attackPathRight", 10 },
@@ -104,6 +113,78 @@ public static class WeaponPrefabs
 		new string[] { "GrappleChainsawWeaponScript", "Blades", "AutoRotateScript" },
 		new string[] { "ChainsawGrenadeLauncherWeaponScript", "Blades", "tk2dSprite,SpriteAnimationScript" },
 		new string[] { "SpinningTurretWeaponScript", "SpinningTurretSpinner", "Rigidbody" },
+	};
+
+	// The bodies of weapons that the code moves or that fly, and of those that meet the boss in
+	// OnTriggerEnter or OnTriggerStay: the class and its body ("Kinematic": the code moves it;
+	// "Trigger": its colliders are triggers; "Floating": no gravity; "Flat": it keeps its depth,
+	// where the boss is, whatever its aim; "SolidAndTrigger": a trigger beside its solid collider,
+	// which meets the floor; "Heavy": the mass that its throw's forces are made for).
+	private static string[][] BODIES =
+	{
+		new string[] { "CupidWeaponScript", "Kinematic" },
+		new string[] { "CupidArrowWeaponScript", "Trigger" },
+		new string[] { "UFOWeaponScript", "Kinematic,Trigger" },
+		new string[] { "BeeWeaponScript", "Floating" },
+		new string[] { "DragonScript", "Kinematic,Trigger" },
+		new string[] { "DragonBulletScript", "Flat" },
+		new string[] { "GiantBuddhaPassthroughDamageScript", "Trigger" },
+		new string[] { "BatsWeaponScript", "Trigger,Floating" },
+		new string[] { "BadgerLegWeaponScript", "Trigger" },
+		new string[] { "SantaSleighWeaponScript", "Trigger,Floating" },
+		new string[] { "NemeanCestusWeaponScript", "Kinematic,Trigger" },
+		new string[] { "ThorsHammerWeaponScript", "SolidAndTrigger" },
+		new string[] { "BladeOfChaosWeaponScript", "Kinematic,Trigger" },
+		new string[] { "BagOfBallsWeaponScript", "Heavy" },
+	};
+
+	// A heavy body's mass.
+	public static float HEAVY_MASS = 6f;
+
+	// The inspector's values of those weapons where the class's own would never hurt the boss
+	// ("Class.field"): a force or a rate left at zero, the auto-fire of a held finger, the bees'
+	// push out of the hive, bats that fly in through the walls, and the bag that throws from below
+	// the play field.
+	private static Dictionary<string, object> VALUES = new Dictionary<string, object>
+	{
+		{ "CupidWeaponScript.arrowForce", 200f },
+		{ "DragonScript.bulletVelocity", 300f },
+		{ "DragonScript.bulletRate", 0.25f },
+		{ "BatsWeaponScript.willAttachToWall", false },
+		{ "BatsWeaponScript.destroyAfterExplosion", false },
+		{ "SpeakersWeaponScript.explosionForce", EXPLOSION_FORCE },
+		{ "BeeWeaponManager.canAutoFire", true },
+		{ "BeeWeaponManager.coolDownAutoFire", GUN_COOL_DOWN_AUTO_FIRE },
+		{ "BeeWeaponManager.launchForce", 1f },
+		{ "BlizzardWeaponManager.canAutoFire", true },
+		{ "BlizzardWeaponManager.coolDownAutoFire", new float[] { 0.5f, 0.4f } },
+		{ "BagOfBallsWeaponManager.initialPosition", new Vector3(0f, -0.5f, 0f) },
+	};
+
+	// Fields of those weapons that hold prefabs, not children ("Class.field"): the child made for
+	// one becomes a prefab of its own, and an array holds the weapon's own prefab (the balls that
+	// are thrown, the objects that a blizzard blows).
+	private static List<string> PREFAB_FIELDS = new List<string> { "CupidWeaponScript.arrowGO", "SportBallsWeaponManager.sportBalls", "BagOfBallsWeaponManager.sportBalls", "BlizzardWeaponManager.FlyingObjectPrefabs" };
+
+	// Paths that are not an arc from left to right over the play field: their width (negative:
+	// from right to left), height (negative: dipping into the play field) and depth, as the dragon
+	// flies low enough to breathe at the boss and the blades sweep through it, in front of it.
+	private static Dictionary<string, Vector3> PATH_SHAPES = new Dictionary<string, Vector3>
+	{
+		{ "DragonFlyPathRight", new Vector3(4f, -0.8f, 0f) },
+		{ "DragonFlyPathLeft", new Vector3(-4f, -0.8f, 0f) },
+		{ "BladePathR_1", new Vector3(4f, -0.5f, -0.54f) },
+		{ "BladePathL_1", new Vector3(4f, -0.5f, -0.54f) },
+		{ "BladePathR_2", new Vector3(4f, 1f, -0.54f) },
+		{ "BladePathL_2", new Vector3(4f, 1f, -0.54f) },
+		{ "BladePathR_3", new Vector3(4f, 1f, -0.54f) },
+		{ "BladePathL_3", new Vector3(4f, 1f, -0.54f) },
+		{ "BladePathR_4", new Vector3(4f, 1f, -0.54f) },
+		{ "BladePathL_4", new Vector3(4f, 1f, -0.54f) },
+		{ "BladePathR_5", new Vector3(4f, 0.5f, -0.54f) },
+		{ "BladePathL_5", new Vector3(4f, 0.5f, -0.54f) },
+		{ "dualBladePathR_1", new Vector3(4f, 1f, -0.54f) },
+		{ "dualBladePathL_1", new Vector3(4f, 1f, -0.54f) },
 	};
 
 	// A boxing glove's spring: its bones, named with five letters, their number and P, between the
@@ -174,11 +255,12 @@ public static class WeaponPrefabs
 				MakePart(manager.weaponPrefab.GetComponent(owner), part[1], part[2]);
 			}
 		}
+		DressBodies(iManager, manager.weaponPrefab, new HashSet<GameObject>());
 		foreach (KeyValuePair<string, int> path in PATHS)
 		{
 			if (!iTweenPath.paths.ContainsKey(path.Key.ToLower()))
 			{
-				iTweenPath.paths[path.Key.ToLower()] = new iTween.Path(PathNodes(path.Value));
+				iTweenPath.paths[path.Key.ToLower()] = new iTween.Path(PathNodes(path.Key, path.Value));
 			}
 		}
 		string[] cluster;
@@ -365,16 +447,112 @@ public static class WeaponPrefabs
 		}
 	}
 
-	// A path's nodes, from left to right in an arc over the play field.
-	private static Vector3[] PathNodes(int iCount)
+	// A path's nodes, from left to right in an arc over the play field, or as its shape says.
+	private static Vector3[] PathNodes(string iName, int iCount)
 	{
+		Vector3 shape;
+		if (!PATH_SHAPES.TryGetValue(iName, out shape))
+		{
+			shape = new Vector3(PATH_WIDTH, PATH_HEIGHT, 0f);
+		}
 		Vector3[] nodes = new Vector3[iCount];
 		for (int i = 0; i < iCount; i++)
 		{
 			float t = (float)i / (iCount - 1);
-			nodes[i] = new Vector3((t - 0.5f) * PATH_WIDTH, Mathf.Sin(t * Mathf.PI) * PATH_HEIGHT, 0f);
+			nodes[i] = new Vector3((t - 0.5f) * shape.x, Mathf.Sin(t * Mathf.PI) * shape.y, shape.z);
 		}
 		return nodes;
+	}
+
+	// The bodies, values and prefab fields of a prefab's classes, then of the prefabs they make.
+	private static void DressBodies(GameObject iPrefab, GameObject iWeaponPrefab, HashSet<GameObject> iSeen)
+	{
+		if (iPrefab == null || !iSeen.Add(iPrefab))
+		{
+			return;
+		}
+		foreach (MonoBehaviour behaviour in iPrefab.GetComponentsInChildren<MonoBehaviour>(true))
+		{
+			// A placeholder that an array's prefab replaced is gone.
+			if (behaviour == null)
+			{
+				continue;
+			}
+			foreach (string[] body in BODIES)
+			{
+				if (behaviour.GetType().Name == body[0])
+				{
+					DressBody(behaviour.gameObject, body[1]);
+				}
+			}
+			foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				string name = behaviour.GetType().Name + "." + field.Name;
+				object value;
+				if (VALUES.TryGetValue(name, out value))
+				{
+					field.SetValue(behaviour, value is System.Array ? ((System.Array)value).Clone() : value);
+				}
+				GameObject prefab = field.GetValue(behaviour) as GameObject;
+				GameObject[] prefabs = field.GetValue(behaviour) as GameObject[];
+				if (PREFAB_FIELDS.Contains(name) && prefab != null)
+				{
+					prefab.transform.parent = null;
+				}
+				else if (PREFAB_FIELDS.Contains(name) && prefabs != null)
+				{
+					for (int i = 0; i < prefabs.Length; i++)
+					{
+						if (prefabs[i] != null && prefabs[i] != iWeaponPrefab)
+						{
+							Object.DestroyImmediate(prefabs[i]);
+						}
+						prefabs[i] = iWeaponPrefab;
+					}
+				}
+				DressBodies(prefab, iWeaponPrefab, iSeen);
+				for (int i = 0; prefabs != null && i < prefabs.Length; i++)
+				{
+					DressBodies(prefabs[i], iWeaponPrefab, iSeen);
+				}
+			}
+		}
+	}
+
+	private static void DressBody(GameObject iBody, string iKinds)
+	{
+		foreach (string kind in iKinds.Split(','))
+		{
+			if (kind == "Kinematic" && iBody.rigidbody != null)
+			{
+				iBody.rigidbody.isKinematic = true;
+			}
+			else if (kind == "Floating" && iBody.rigidbody != null)
+			{
+				iBody.rigidbody.useGravity = false;
+			}
+			else if (kind == "Heavy" && iBody.rigidbody != null)
+			{
+				iBody.rigidbody.mass = HEAVY_MASS;
+			}
+			else if (kind == "Flat" && iBody.rigidbody != null)
+			{
+				iBody.rigidbody.constraints |= RigidbodyConstraints.FreezePositionZ;
+			}
+			else if (kind == "Trigger")
+			{
+				foreach (Collider collider in iBody.GetComponents<Collider>())
+				{
+					collider.isTrigger = true;
+				}
+			}
+			else if (kind == "SolidAndTrigger")
+			{
+				SphereCollider trigger = iBody.AddComponent<SphereCollider>();
+				trigger.radius = iBody.GetComponent<SphereCollider>().radius;
+				trigger.isTrigger = true;
+			}
+		}
 	}
 
 	// A slash weapon hits in OnTriggerEnter, through a trigger, unless its class meets the boss

@@ -125,6 +125,75 @@ public class WeaponTests : GameTestBase
 		AssertUseHurtsBoss(WeaponID.EarthSpell, (head, body) => GameStart.Tap(head.x, head.y + 60f));
 	}
 
+	// The weapons that fly in with the main camera, tapped once they are there: the UFO beams
+	// down on the boss, the cupid shoots an arrow that sticks in it.
+	[Fact]
+	public void ACameraParentedWeaponTappedShootsTheBoss()
+	{
+		AssertUseHurtsBoss(WeaponID.UFO, (head, body) => TapOnceArrived<UFOWeaponScript>());
+		AssertUseHurtsBoss(WeaponID.Cupid, (head, body) => TapOnceArrived<CupidWeaponScript>());
+	}
+
+	// A tap away from the boss, wherever the last weapon flung it.
+	private void TapOnceArrived<T>() where T : WeaponScript
+	{
+		GameStart.Tap(440f, 280f);
+		GameStart.Wait(1.5f);
+		Vector3 weapon = ScreenPos((Object.FindObjectOfType(typeof(T)) as T).transform.position);
+		GameStart.Tap(weapon.x, weapon.y);
+	}
+
+	// Weapons that meet the boss through a trigger: the badger leg and the flying sleigh swiped
+	// at it, the fist and the falling buddha tapped beside and above it.
+	[Fact]
+	public void AWeaponThatMeetsTheBossThroughATriggerHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.BadgerLeg, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
+		AssertUseHurtsBoss(WeaponID.SantaSleigh, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
+		AssertUseHurtsBoss(WeaponID.NemeanCestus, (head, body) => GameStart.Tap(body.x - 100f, body.y + 30f));
+		AssertUseHurtsBoss(WeaponID.GiantBuddha, (head, body) => GameStart.Tap(head.x, head.y + 80f));
+	}
+
+	// A finger held beside the boss, then drawn back: the blizzard blows, the dragon that has flown
+	// in breathes at the finger, the hive sends its bees.
+	[Fact]
+	public void AWeaponHeldBesideTheBossThenDrawnBackHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.Blizzard, (head, body) => GameStart.Hold(head.x, head.y + 80f, 0.5f));
+		AssertUseHurtsBoss(WeaponID.Dragon, (head, body) =>
+		{
+			GameStart.Wait(4f);
+			GameStart.Hold(head.x, head.y + 80f, 0.5f, body.x, body.y, 0.3f);
+		});
+		AssertUseHurtsBoss(WeaponID.Bee, (head, body) => GameStart.Hold(body.x - 80f, body.y + 30f, 0.7f, body.x - 140f, body.y + 30f, 1f));
+	}
+
+	// The hammer that drops in and the speaker that plays once dragged, each dragged at the boss.
+	[Fact]
+	public void AHammerOrSpeakerDraggedAtTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.ThorsHammer, (head, body) => DragOnceLanded<ThorsHammerWeaponScript>(body));
+		AssertUseHurtsBoss(WeaponID.Speakers, (head, body) => DragOnceLanded<SpeakersWeaponScript>(body));
+	}
+
+	private void DragOnceLanded<T>(Vector3 iBody) where T : WeaponScript
+	{
+		GameStart.Tap(iBody.x - 100f, iBody.y + 30f);
+		GameStart.Wait(1.5f);
+		Vector3 weapon = ScreenPos((Object.FindObjectOfType(typeof(T)) as T).transform.position);
+		GameStart.Swipe(weapon.x, weapon.y, iBody.x + 60f, iBody.y, 0.2f);
+	}
+
+	// The FPS weapons that throw or slash across the play field: the balls are thrown at the boss,
+	// the blades sweep through it.
+	[Fact]
+	public void AnFPSWeaponThatThrowsOrSlashesAcrossThePlayFieldHurtsTheBoss()
+	{
+		AssertUseHurtsBoss(WeaponID.SportBalls, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
+		AssertUseHurtsBoss(WeaponID.BagOfBalls, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
+		AssertUseHurtsBoss(WeaponID.BladesOfChaos, (head, body) => GameStart.Tap(head.x, head.y + 80f));
+	}
+
 	[Fact]
 	public void AFullWeaponPoolDestroysItsOldestWeapon()
 	{
