@@ -554,6 +554,12 @@ public partial class GameModel : MonoBehaviour
 		}
 		playerInfo.IncrementKillCount();
 		statsHandler.LogFlurryKillCount(playerInfo.totalKillCount);
+		// The boss may drop a part, in the drop item the narrator's tutorial uses; its part is picked on collection.
+		if(Random.value < serverVars.bossWeaponPartDropChance)
+		{
+			GameObject dropItem = Instantiate(PlayScene.instance.gameDropItemPrefab, PlayScene.instance.GetBossHeadTransform().position + Vector3.up * 0.4f, Quaternion.identity) as GameObject;
+			PlayScene.instance.AddDropItemToArray(dropItem.GetComponent<StageDropItemWeaponPartScript>());
+		}
 	}
 #endregion
 

@@ -228,28 +228,26 @@ public class WorkshopTests : GameTestBase
 		Assert.Null(Find<WeaponPartItemScript>());
 	}
 
+	// At the server's chance of 1 every kill drops a part above the boss's head; the part is
+	// picked when it is collected.
 	[Fact]
 	public void APartTheBossDropsIsOpenedByTheFirstTapAndTakenAndSavedByTheSecond()
 	{
-		// Dropped as the narrator's workshop tutorial drops it above the boss's head.
 		PlayScene scene = PlayScene.instance;
-		Vector3 dropPos = scene.GetBossHeadTransform().position + Vector3.up * 0.4f;
-		GameObject drop = (GameObject)Object.Instantiate(scene.gameDropItemPrefab, dropPos, Quaternion.identity);
-		StageDropItemWeaponPartScript dropScript = drop.GetComponent<StageDropItemWeaponPartScript>();
-		dropScript.SetContents(WeaponPartID.JoeBadge);
-		drop.GetComponent<AutoDestroyObject>().enabled = false;
-		scene.AddDropItemToArray(dropScript);
+		model.serverVars.bossWeaponPartDropChance = 1f;
+		scene.GetCurrentBoss().KillBoss();
 		GameStart.Wait(1f);
-		Assert.True(drop != null);
+		GameObject drop = Find<StageDropItemWeaponPartScript>().gameObject;
 
 		Vector3 screenPos = scene.mainCamera.WorldToScreenPoint(drop.transform.position);
 		GameStart.Tap(screenPos.x, screenPos.y);
 		GameStart.Wait(0.5f);
 		Assert.True(drop == null);
-		OpenAndTakePartBox(WeaponPartID.JoeBadge, 0);
+		WeaponPartID part = Find<WeaponPartItemScript>().weaponPartID;
+		OpenAndTakePartBox(part, 0);
 
 		Restart();
-		Assert.Equal(1, model.GetWeaponPartInfo(WeaponPartID.JoeBadge).count);
+		Assert.Equal(1, model.GetWeaponPartInfo(part).count);
 	}
 
 	[Fact]
