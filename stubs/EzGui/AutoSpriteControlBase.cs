@@ -10,10 +10,10 @@ public class AutoSpriteControlBase : MonoBehaviour
 		inputDelegate += iDelegate;
 	}
 
-	// The host's tap: the input delegates get a pointer whose event is TAP. An inactive control takes no input.
+	// The host's tap: the input delegates get a pointer whose event is TAP. An inactive control, or one whose collider is off, takes no input (one with no collider gets one on from the kit).
 	public void SimulateTap()
 	{
-		if (!gameObject.activeInHierarchy || inputDelegate == null)
+		if (!gameObject.activeInHierarchy || (collider != null && !collider.enabled) || inputDelegate == null)
 		{
 			return;
 		}

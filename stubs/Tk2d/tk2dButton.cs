@@ -11,10 +11,10 @@ public class tk2dButton : MonoBehaviour
 	public event ButtonHandlerDelegate ButtonPressedEvent;
 	public event ButtonHandlerDelegate ButtonUpEvent;
 
-	// The host's tap: press and release over the button. An inactive or disabled button takes no input.
+	// The host's tap: press and release over the button. An inactive or disabled button, or one whose collider is off, takes no input (one with no collider gets one on from the kit).
 	public void SimulateTap()
 	{
-		if (!enabled || !gameObject.activeInHierarchy)
+		if (!enabled || !gameObject.activeInHierarchy || (collider != null && !collider.enabled))
 		{
 			return;
 		}
@@ -35,7 +35,7 @@ public class tk2dButton : MonoBehaviour
 	// The host's hold: the finger goes down on the button and stays (SimulateRelease lifts it).
 	public void SimulateDown()
 	{
-		if (!enabled || !gameObject.activeInHierarchy)
+		if (!enabled || !gameObject.activeInHierarchy || (collider != null && !collider.enabled))
 		{
 			return;
 		}
@@ -48,7 +48,7 @@ public class tk2dButton : MonoBehaviour
 	// The finger that SimulateDown put down is lifted over the button.
 	public void SimulateRelease()
 	{
-		if (!enabled || !gameObject.activeInHierarchy)
+		if (!enabled || !gameObject.activeInHierarchy || (collider != null && !collider.enabled))
 		{
 			return;
 		}
