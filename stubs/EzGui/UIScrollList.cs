@@ -1,4 +1,4 @@
-// Stand-in for the EZ GUI asset: UIScrollList (its items kept in order under its child "Mover", no scrolling view).
+// Stand-in for the EZ GUI asset: UIScrollList (its items kept in order under its child "Mover", each at the list's place, no scrolling view).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,6 +48,7 @@ public class UIScrollList : MonoBehaviour
 			mover.localPosition = Vector3.zero;
 		}
 		iItem.gameObject.transform.parent = mover;
+		iItem.gameObject.transform.localPosition = Vector3.zero;
 	}
 
 	public void RemoveItem(IUIListObject iItem, bool iDestroy, bool iDoEasing)
