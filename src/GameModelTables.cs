@@ -42,9 +42,10 @@ public partial class GameModel
 	private static WeaponPartID[] RARE_PARTS = { WeaponPartID.Bombshell, WeaponPartID.Truck };
 	private static WeaponPartID[] PIRATE_ONLY_PARTS = { WeaponPartID.BlunderbussHammer, WeaponPartID.ChaosAlloy };
 
-	// objectives that wait for UnlockObjective (Hidden or Locked); every other one starts Unlocked
-	private static ObjectiveID[] LOCKED_OBJECTIVES = { ObjectiveID.Objective9, ObjectiveID.Objective59, ObjectiveID.Objective60,
-		ObjectiveID.Objective63, ObjectiveID.Objective64, ObjectiveID.Objective72 };
+	// objectives that the boss or the HUD completes on any stage with any weapon start Unlocked; those that need a
+	// stage's object or a weapon start Locked (the scripts unlock 9, 59, 60, 63, 64 and 72 when theirs come into play)
+	private static ObjectiveID[] UNLOCKED_OBJECTIVES = { ObjectiveID.Objective25, ObjectiveID.Objective26, ObjectiveID.Objective27,
+		ObjectiveID.Objective70, ObjectiveID.Objective71, ObjectiveID.Objective78 };
 	private static ObjectiveID[] HIDDEN_OBJECTIVES = { ObjectiveID.Objective11 };
 
 	private WeaponInfo[] weaponInfos;
@@ -234,14 +235,14 @@ public partial class GameModel
 		for(int i = 0; i < objectiveInfos.Length; i++)
 		{
 			ObjectiveID id = (ObjectiveID)i;
-			ObjectiveState defaultState = ObjectiveState.Unlocked;
+			ObjectiveState defaultState = ObjectiveState.Locked;
 			if(id == ObjectiveID.None || System.Array.IndexOf(HIDDEN_OBJECTIVES, id) >= 0)
 			{
 				defaultState = ObjectiveState.Hidden;
 			}
-			else if(System.Array.IndexOf(LOCKED_OBJECTIVES, id) >= 0)
+			else if(System.Array.IndexOf(UNLOCKED_OBJECTIVES, id) >= 0)
 			{
-				defaultState = ObjectiveState.Locked;
+				defaultState = ObjectiveState.Unlocked;
 			}
 			ObjectiveState state = (ObjectiveState)SavedInt(iSaveFile.objectiveState, i, (int)defaultState);
 			// every fifth objective pays diamonds instead of coins; all pay XP

@@ -83,38 +83,43 @@ public class ProgressTests : GameTestBase
 		EngineHost.RunFor(GameStart.SETTLE_TIME);
 	}
 
+	// Below its level the objective button's collider is off and a tap does not reach it; at the
+	// level the panel shows the kill's objective, which the next kill completes.
 	[Fact]
 	public void ACompletedObjectiveLightsTheMarkAndItsRowsCollectButtonPaysAndRefillsTheSlot()
 	{
+		ObjectivePanelScript panel = Find<ObjectivePanelScript>();
+		Tap("ObjectiveMenuButton");
+		Assert.NotEqual(Vector3.zero, new Vector3(panel.transform.localPosition.x, panel.transform.localPosition.y, 0f));
 		ReachLevel(GHConst.LEVEL_TO_UNLOCK_OBJECTIVES);
 		Tap("ObjectiveMenuButton");
-		ObjectivePanelScript panel = Find<ObjectivePanelScript>();
 		Assert.Equal(Vector3.zero, new Vector3(panel.transform.localPosition.x, panel.transform.localPosition.y, 0f));
-		ObjectiveMenuItemScript row = Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective1);
+		ObjectiveMenuItemScript row = Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective26);
 		Assert.NotNull(row);
 		Assert.Equal(GHConst.COLOR_HIDDEN, row.collectNowButtonSprite.color);
 		Assert.Equal(0, model.objectiveExMarkCount);
 
-		CompleteAsTheScriptsDo(ObjectiveID.Objective1);
+		boss.KillBoss();
+		EngineHost.RunFor(GameStart.SETTLE_TIME);
 
-		Assert.Equal(ObjectiveState.Completed, model.GetObjectiveInfo(ObjectiveID.Objective1).objectiveState);
+		Assert.Equal(ObjectiveState.Completed, model.GetObjectiveInfo(ObjectiveID.Objective26).objectiveState);
 		Assert.Equal(GHConst.COLOR_REGULAR, hud.objectiveMenuExMark.color);
 		Assert.Equal(1, model.objectiveExMarkCount);
 		Assert.Equal(GHConst.COLOR_REGULAR, row.collectNowButtonSprite.color);
 		Assert.Equal("1", panel.playerCompletedCount.Text);
 
-		ObjectiveInfo info = model.GetObjectiveInfo(ObjectiveID.Objective1);
+		ObjectiveInfo info = model.GetObjectiveInfo(ObjectiveID.Objective26);
 		float coins = player.coins;
-		Tap("Objective1/CollectNowButton");
+		Tap("Objective26/CollectNowButton");
 		GameStart.Wait(1.5f);
 
 		Assert.Equal(ObjectiveState.Collected, info.objectiveState);
 		Assert.Equal(coins + info.rewardCoin, player.coins);
 		Assert.True(row == null);
-		ObjectiveMenuItemScript next = Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective4);
+		ObjectiveMenuItemScript next = Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective70);
 		Assert.NotNull(next);
-		Assert.Equal(ObjectiveState.Showing, model.GetObjectiveInfo(ObjectiveID.Objective4).objectiveState);
-		Assert.Equal("Objective4", next.title.Text);
+		Assert.Equal(ObjectiveState.Showing, model.GetObjectiveInfo(ObjectiveID.Objective70).objectiveState);
+		Assert.Equal("Objective70", next.title.Text);
 
 		panel.closeButton.SimulateTap();
 		EngineHost.RunFor(GameStart.SETTLE_TIME);
@@ -129,8 +134,8 @@ public class ProgressTests : GameTestBase
 	{
 		ReachLevel(GHConst.LEVEL_TO_UNLOCK_OBJECTIVES);
 		Tap("ObjectiveMenuButton");
-		CompleteAsTheScriptsDo(ObjectiveID.Objective1);
-		Tap("Objective1/CollectNowButton");
+		CompleteAsTheScriptsDo(ObjectiveID.Objective25);
+		Tap("Objective25/CollectNowButton");
 		GameStart.Wait(1.5f);
 		Assert.Equal(GHConst.COLOR_REGULAR, hud.objectiveMenuExMark.color);
 		Find<ObjectivePanelScript>().closeButton.SimulateTap();
@@ -140,7 +145,7 @@ public class ProgressTests : GameTestBase
 		Restart();
 		Assert.Equal(GHConst.COLOR_HIDDEN, hud.objectiveMenuExMark.color);
 
-		CompleteAsTheScriptsDo(ObjectiveID.Objective2);
+		CompleteAsTheScriptsDo(ObjectiveID.Objective27);
 		Restart();
 		Assert.Equal(GHConst.COLOR_REGULAR, hud.objectiveMenuExMark.color);
 	}
@@ -556,8 +561,8 @@ public class ProgressTests : GameTestBase
 		model.GetStageInfo(StageID.Playground).ConstructStageWithCoins();
 		ReachLevel(GHConst.LEVEL_TO_UNLOCK_OBJECTIVES);
 		Tap("ObjectiveMenuButton");
-		CompleteAsTheScriptsDo(ObjectiveID.Objective2);
-		Tap("Objective2/CollectNowButton");
+		CompleteAsTheScriptsDo(ObjectiveID.Objective25);
+		Tap("Objective25/CollectNowButton");
 		GameStart.Wait(1.5f);
 		Tap("OptionButton");
 		Tap("SoundOnOffButton");
@@ -581,9 +586,9 @@ public class ProgressTests : GameTestBase
 		Assert.Equal(WeaponLevel.Maxed, model.GetWeaponLevel(WeaponID.Thumbtack));
 		Assert.Equal(1, model.GetWeaponPartInfo(WeaponPartID.Truck).count);
 		Assert.Equal(playground, model.GetStageInfo(StageID.Playground).stageState);
-		Assert.Equal(ObjectiveState.Collected, model.GetObjectiveInfo(ObjectiveID.Objective2).objectiveState);
-		Assert.Equal(ObjectiveState.Showing, model.GetObjectiveInfo(ObjectiveID.Objective4).objectiveState);
-		Assert.NotNull(Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective4));
+		Assert.Equal(ObjectiveState.Collected, model.GetObjectiveInfo(ObjectiveID.Objective25).objectiveState);
+		Assert.Equal(ObjectiveState.Showing, model.GetObjectiveInfo(ObjectiveID.Objective70).objectiveState);
+		Assert.NotNull(Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective70));
 		Assert.Equal(0f, GameModel.gameVolume);
 		Assert.Equal(0f, GameModel.bossVoiceVolume);
 		Assert.False(GameModel.bossTalkBubbleIsOn);
