@@ -554,6 +554,12 @@ public partial class GameModel : MonoBehaviour
 		}
 		playerInfo.IncrementKillCount();
 		statsHandler.LogFlurryKillCount(playerInfo.totalKillCount);
+		// The boss may drop a part, in the drop item the narrator's tutorial uses; its part is picked on collection.
+		if(Random.value < serverVars.bossWeaponPartDropChance)
+		{
+			GameObject dropItem = Instantiate(PlayScene.instance.gameDropItemPrefab, PlayScene.instance.GetBossHeadTransform().position + Vector3.up * 0.4f, Quaternion.identity) as GameObject;
+			PlayScene.instance.AddDropItemToArray(dropItem.GetComponent<StageDropItemWeaponPartScript>());
+		}
 	}
 #endregion
 
@@ -640,11 +646,11 @@ public partial class GameModel : MonoBehaviour
 
 	public ObjectiveID GetNextUnlockedObjective()
 	{
-		for(int i = 0; i < objectiveInfos.Length; i++)
+		foreach(ObjectiveID id in allObjectiveIDs)
 		{
-			if((ObjectiveID)i != ObjectiveID.None && objectiveInfos[i].objectiveState == ObjectiveState.Unlocked)
+			if(id != ObjectiveID.None && GetObjectiveInfo(id).objectiveState == ObjectiveState.Unlocked)
 			{
-				return (ObjectiveID)i;
+				return id;
 			}
 		}
 		return ObjectiveID.None;

@@ -46,6 +46,10 @@ public partial class GameModel
 	private static ObjectiveID[] LOCKED_OBJECTIVES = { ObjectiveID.Objective9, ObjectiveID.Objective59, ObjectiveID.Objective60,
 		ObjectiveID.Objective63, ObjectiveID.Objective64, ObjectiveID.Objective72 };
 	private static ObjectiveID[] HIDDEN_OBJECTIVES = { ObjectiveID.Objective11 };
+	// the panel offers first those that the boss, the HUD or the chest game completes on any stage with any weapon, then
+	// the rest in ID order
+	private static ObjectiveID[] FIRST_OBJECTIVES = { ObjectiveID.Objective25, ObjectiveID.Objective26, ObjectiveID.Objective27,
+		ObjectiveID.Objective70, ObjectiveID.Objective71, ObjectiveID.Objective78 };
 
 	private WeaponInfo[] weaponInfos;
 	private WeaponPartInfo[] weaponPartInfos;
@@ -88,7 +92,15 @@ public partial class GameModel
 	{
 		allWeaponIDs = (WeaponID[])System.Enum.GetValues(typeof(WeaponID));
 		allBossIDs = (BossID[])System.Enum.GetValues(typeof(BossID));
-		allObjectiveIDs = (ObjectiveID[])System.Enum.GetValues(typeof(ObjectiveID));
+		List<ObjectiveID> objectiveIDs = new List<ObjectiveID>(FIRST_OBJECTIVES);
+		foreach(ObjectiveID id in System.Enum.GetValues(typeof(ObjectiveID)))
+		{
+			if(!objectiveIDs.Contains(id))
+			{
+				objectiveIDs.Add(id);
+			}
+		}
+		allObjectiveIDs = objectiveIDs.ToArray();
 
 		BuildWeaponPartTable(iSaveFile);
 		BuildWeaponTable(iSaveFile);
