@@ -51,6 +51,10 @@ public static class HudPrefabs
 			}
 		}
 		AddCounters(iHUD);
+		// The map button starts as HUD.OpenMenu leaves it below the map's level: off and clear.
+		iHUD.mapButton.enabled = false;
+		iHUD.mapButton.GetComponent<tk2dSprite>().color = Vector4.zero;
+		iHUD.mapButtonBackground.color = Vector4.zero;
 	}
 
 	// Narrator.Start keeps these positions as where it shows the bubble and the icon.

@@ -240,7 +240,7 @@ public static class WeaponPrefabs
 
 	// Each weapon level has its entry (a prefab, a name, or a child carrying the component), and a
 	// sound array its sounds; a prefab that the code makes and asks for a component carries it.
-	private static void FillLevelsAndSounds(Component iComponent)
+	public static void FillLevelsAndSounds(Component iComponent)
 	{
 		foreach (FieldInfo field in iComponent.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{

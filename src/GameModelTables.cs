@@ -39,6 +39,11 @@ public partial class GameModel
 		{ WeaponPartID.BlunderbussHammer, WeaponPartID.Bombshell, WeaponPartID.Buzzsaw },
 		{ WeaponPartID.ChaosAlloy, WeaponPartID.Bombshell, WeaponPartID.Buzzsaw } };
 
+	// the part hidden on each stage, by StageID (the treasure chests' own parts are found in none)
+	private static WeaponPartID[][] STAGE_FINDABLE_PARTS = { new WeaponPartID[] { WeaponPartID.JoeBadge }, new WeaponPartID[] { WeaponPartID.Truck },
+		new WeaponPartID[] { WeaponPartID.TheFinger }, new WeaponPartID[] { WeaponPartID.Buzzsaw }, new WeaponPartID[] { WeaponPartID.Bombshell },
+		new WeaponPartID[] { WeaponPartID.TheFinger }, new WeaponPartID[] { WeaponPartID.Buzzsaw }, new WeaponPartID[0] };
+
 	private static WeaponPartID[] RARE_PARTS = { WeaponPartID.Bombshell, WeaponPartID.Truck };
 	private static WeaponPartID[] PIRATE_ONLY_PARTS = { WeaponPartID.BlunderbussHammer, WeaponPartID.ChaosAlloy };
 
@@ -186,7 +191,7 @@ public partial class GameModel
 			}
 
 			stageInfos[i] = new StageInfo(id, state, 500 * i, 20 * i, 10 * i, new List<WeaponID> { WeaponID.None },
-				GHConst.LEVEL_TO_UNLOCK_MAP + 2 * (i - 1), reqStage, new WeaponPartID[0], SavedTime(iSaveFile.stageConstructionStartTime, i),
+				GHConst.LEVEL_TO_UNLOCK_MAP + 2 * (i - 1), reqStage, STAGE_FINDABLE_PARTS[i], SavedTime(iSaveFile.stageConstructionStartTime, i),
 				System.TimeSpan.FromMinutes(2 * i), Names(id.ToString()), savedVars);
 			if(state == StageState.Constructing)
 			{

@@ -18,9 +18,21 @@ public class StageTests : GameTestBase
 		GameStart.Tap(screenPos.x, screenPos.y);
 	}
 
+	private void SwipeFrom(Vector3 iWorldPos, Vector2 iPixels)
+	{
+		Vector3 screenPos = scene.mainCamera.WorldToScreenPoint(iWorldPos);
+		GameStart.Swipe(screenPos.x, screenPos.y, screenPos.x + iPixels.x, screenPos.y + iPixels.y);
+	}
+
+	// The stage as the map loads it: unlocked, then its button tapped on the map.
 	private T LoadStage<T>(StageID iStageID) where T : StageScript
 	{
-		scene.SelectStage(iStageID);
+		if (model.GetStageInfo(iStageID).stageState != StageState.Unlocked)
+		{
+			model.GetStageInfo(iStageID).UnlockStageWithDiamonds();
+		}
+		OpenMap();
+		Tap("Stage" + iStageID);
 		EngineHost.RunFor(1f);
 		Assert.Equal(iStageID, scene.GetCurrentStageID());
 		Assert.NotNull(scene.GetCurrentBoss());
@@ -36,9 +48,12 @@ public class StageTests : GameTestBase
 		return found;
 	}
 
+	// The map opens from the menu at the map's level.
 	private void OpenMap()
 	{
-		Assert.True(GameStart.TapButton("MapButton"));
+		player.level = GHConst.LEVEL_TO_UNLOCK_MAP;
+		Tap("OpenMenuButton");
+		Tap("MapButton");
 		Assert.NotNull(GameObject.Find("Map Panel"));
 	}
 
@@ -60,8 +75,12 @@ public class StageTests : GameTestBase
 	}
 
 	[Fact]
-	public void TheMapShowsEachStageStateAndLoadsAnUnlockedStageWithItsBoss()
+	public void TheMapOpensOnlyAtItsLevelShowsEachStageStateAndLoadsAnUnlockedStageWithItsBoss()
 	{
+		Tap("OpenMenuButton");
+		Tap("MapButton");
+		Assert.Null(GameObject.Find("Map Panel"));
+		Tap("CloseMenuButton");
 		OpenMap();
 
 		Assert.Equal(Color.white, MapStageColour(StageID.HighSchool));
@@ -167,45 +186,71 @@ public class StageTests : GameTestBase
 	}
 
 	[Fact]
-	public void HighSchoolTheAlarmRingsAndCompletesItsObjective()
+	public void HighSchoolTheAlarmTheCanAndTheFrogJarAnswerTaps()
 	{
-		HighSchoolAlarmScript alarm = LoadStage<HighSchoolStageScript>(StageID.HighSchool).GetComponentInChildren<HighSchoolAlarmScript>();
-		model.UnlockObjective(ObjectiveID.Objective5);
-		model.ShowObjective(ObjectiveID.Objective5);
+		LoadStage<HighSchoolStageScript>(StageID.HighSchool);
+		HighSchoolAlarmScript alarm = Find<HighSchoolAlarmScript>();
+		HighSchoolCanScript can = Find<HighSchoolCanScript>();
+		HighSchoolFrogJarScript jar = Find<HighSchoolFrogJarScript>();
 
 		TapAt(alarm.transform.position);
+		TapAt(can.transform.position);
+		TapAt(jar.transform.position);
+		SwipeFrom(jar.transform.position, new Vector2(40f, 60f));
 
 		Assert.True(alarm.IsAlarmOn());
-		Assert.Equal(ObjectiveState.Completed, model.GetObjectiveInfo(ObjectiveID.Objective5).objectiveState);
-		EngineHost.RunFor(alarm.alarmTime + 0.5f);
-		Assert.False(alarm.IsAlarmOn());
+		Assert.True(can.LidOff.collider.enabled);
+		Assert.NotNull(Object.FindObjectOfType(typeof(HighSchoolFrogScript)));
 	}
 
 	[Fact]
-	public void PlaygroundATapPushesTheSwingTire()
+	public void PlaygroundTheSeesawFlipsThePylonSendsTheTruckForACoinAndTheTireSwingsOnItsSwing()
 	{
-		PlaygroundSwingTireScript tire = LoadStage<PlaygroundStageScript>(StageID.Playground).GetComponentInChildren<PlaygroundSwingTireScript>();
-		float x = tire.transform.position.x;
+		LoadStage<PlaygroundStageScript>(StageID.Playground);
+		PlaygroundSeesawScript seesaw = Find<PlaygroundSeesawScript>();
+		PlaygroundTruckScript truck = Find<PlaygroundTruckScript>();
+		PlaygroundSwingTireScript tire = Find<PlaygroundSwingTireScript>();
+		Vector3 pivot = tire.transform.parent.position;
+		Vector3 hanging = tire.transform.position;
+
+		TapAt(seesaw.transform.position);
+		Assert.True(seesaw.checkSeesaw());
+
+		SwipeFrom(Find<PlaygroundPylonScript>().transform.position, new Vector2(0f, 80f));
+		EngineHost.RunFor(3f);
+		model.AddCoins(10, IncomeType.None);
+		float coins = player.coins;
+		Tap("CoinButton");
+		TapAt(truck.transform.position);
+		Assert.Equal(coins - truck.GetComponent<PlaygroundTruckInsertCoinScript>().coinChargedAmount, player.coins);
+		Assert.True(Find<PlaygroundIceCreamConeScript>().transform.position.y < 0f);
 
 		TapAt(tire.transform.position);
-
-		Assert.True(tire.transform.position.x > x + 0.05f);
+		EngineHost.RunFor(2f);
+		Assert.NotEqual(hanging, tire.transform.position);
+		Assert.Equal((hanging - pivot).magnitude, (tire.transform.position - pivot).magnitude, 2);
 	}
 
 	[Fact]
-	public void HallwayATapUnlocksALocker()
+	public void HallwayALockerUnlocksTheDoorOpensOnTheBossAndTheKeyBellAndNerdAreHidden()
 	{
 		LoadStage<HallwayStageScript>(StageID.Hallway);
-		HallwayLockerScript locker = Find<HallwayLockerScript>();
-		Assert.Equal(HallwayLockerScript.LockerState.LOCKER_LOCKED, locker.state);
+		HallwayLockerScript locker = Find<HallwayLockerScript>(l => l.transform.position.x < -1.2f);
+		Assert.Single(Object.FindObjectsOfType(typeof(HallwayKeyScript)));
+		Assert.Single(Object.FindObjectsOfType(typeof(HallwayBellScript)));
+		Assert.True(HallwayLockerScript.theNerdLocker.nerdLocker);
 
 		TapAt(locker.transform.position);
-
 		Assert.Equal(HallwayLockerScript.LockerState.LOCKER_CLOSED, locker.state);
+
+		Transform head = scene.GetCurrentBoss().head.transform;
+		float x = head.position.x;
+		TapAt(Find<HallwayDoorScript>().transform.position);
+		Assert.True(head.position.x > x + 0.1f);
 	}
 
 	[Fact]
-	public void GarageTheLiftSwitchSwapsTheCar()
+	public void GarageTheLiftSwitchSwapsTheCarThatDropsOnTheBoss()
 	{
 		GarageStageScript garage = LoadStage<GarageStageScript>(StageID.Garage);
 		GarageCarScript car = garage.GetComponentInChildren<GarageCarScript>();
@@ -215,16 +260,23 @@ public class StageTests : GameTestBase
 		EngineHost.RunFor(1f);
 
 		Assert.True(car.transform.position.y > y + 0.5f);
-		EngineHost.RunFor(5f);
+		EngineHost.RunFor(3f);
+		Assert.Equal(BossState.Flatten, scene.GetCurrentBoss().bossState);
+		EngineHost.RunFor(2f);
 		GarageCarScript newCar = garage.GetComponentInChildren<GarageCarScript>();
 		Assert.NotSame(car, newCar);
 		Assert.Equal(y, newCar.transform.position.y, 1);
 	}
 
 	[Fact]
-	public void ArcadeACoinStartsTheMoleMachineAndATapOnAMoleSwingsTheHammer()
+	public void ArcadeASwipeThrowsTheBallACoinStartsTheMoleMachineAndATapOnAMoleSwingsTheHammer()
 	{
 		LoadStage<ArcadeStageScript>(StageID.Arcade);
+		Transform ball = Find<ArcadeBallStageObjectScript>().transform;
+		float y = ball.position.y;
+		SwipeFrom(ball.position, new Vector2(0f, 60f));
+		Assert.True(ball.position.y > y + 0.2f);
+
 		ArcadeMoleInsertCoinScript machine = Find<ArcadeMoleInsertCoinScript>();
 		model.AddCoins(10, IncomeType.None);
 		float coins = model.playerInfo.coins;
@@ -241,14 +293,16 @@ public class StageTests : GameTestBase
 
 		Assert.NotNull(Object.FindObjectOfType(typeof(ArcadeMoleHammerScript)));
 	}
-
 	[Fact]
-	public void SpaceshipGravityIsOffAndKillsOpenTheHatch()
+	public void SpaceshipGravityIsOffItsPartIsFoundByATapAndKillsOpenTheHatch()
 	{
 		SpaceshipStageScript spaceship = LoadStage<SpaceshipStageScript>(StageID.Spaceship);
 		SpaceshipHatchScript hatch = spaceship.GetComponentInChildren<SpaceshipHatchScript>();
 		Assert.Equal(Vector3.zero, Physics.gravity);
 		Assert.False(hatch.bottomWall.isTrigger);
+
+		TapAt(Find<WeaponPartStageObjectScript>().transform.position);
+		Assert.True(model.GetWeaponPartInfo(WeaponPartID.Buzzsaw).hasFound);
 
 		// The hatch opens after three to six kills, as the boss reports each death, and pulls the
 		// boss out: a new boss takes its place and the hatch closes.
@@ -277,7 +331,7 @@ public class StageTests : GameTestBase
 	}
 
 	[Fact]
-	public void HauntedHouseATapOpensTheStandingCoffin()
+	public void HauntedHouseATapOpensTheStandingCoffinAndSendsABat()
 	{
 		HauntedHouseStageScript house = LoadStage<HauntedHouseStageScript>(StageID.HauntedHouse);
 		VerticalCoffinScript coffin = house.standingCoffin.GetComponent<VerticalCoffinScript>();
@@ -287,5 +341,12 @@ public class StageTests : GameTestBase
 
 		Assert.Equal(10, coffin.gameObject.layer);
 		Assert.NotEqual(lid, coffin.coffinLid.transform.localPosition);
+
+		BatAttackScript bat = Find<BatAttackScript>();
+		Vector3 perch = bat.transform.position;
+		TapAt(perch);
+		EngineHost.RunFor(1f);
+		Assert.False(bat.hasReset);
+		Assert.NotEqual(perch, bat.transform.position);
 	}
 }

@@ -255,24 +255,20 @@ public class WorkshopTests : GameTestBase
 	[Fact]
 	public void APartHiddenInTheStageIsFoundByATapAndTakenAndSaved()
 	{
-		// Hidden in the stage as a stage's prefab holds it: a stage object with a collider.
-		GameObject hidden = new GameObject("HiddenWeaponPart");
-		hidden.transform.parent = PlayScene.instance.GetCurrentStage().transform;
-		hidden.transform.position = new Vector3(-1.2f, 0.5f, -1f);
-		hidden.AddComponent<BoxCollider>().size = Placeholders.BUTTON_SIZE;
-		hidden.AddComponent<WeaponPartStageObjectScript>().weaponPartID = WeaponPartID.TheFinger;
-		GameStart.Wait(0.5f);
-		WeaponPartInfo part = model.GetWeaponPartInfo(WeaponPartID.TheFinger);
+		// The HighSchool stage's findable part, hidden where the start's stage tables put it.
+		Assert.Equal(new WeaponPartID[] { WeaponPartID.JoeBadge }, model.GetStageInfo(StageID.HighSchool).findableWeaponParts);
+		GameObject hidden = Find<WeaponPartStageObjectScript>(p => p.weaponPartID == WeaponPartID.JoeBadge).gameObject;
+		WeaponPartInfo part = model.GetWeaponPartInfo(WeaponPartID.JoeBadge);
 		Assert.False(part.hasFound);
 
 		Vector3 screenPos = PlayScene.instance.mainCamera.WorldToScreenPoint(hidden.transform.position);
 		GameStart.Tap(screenPos.x, screenPos.y);
 		Assert.True(hidden == null);
 		Assert.True(part.hasFound);
-		OpenAndTakePartBox(WeaponPartID.TheFinger, 0);
+		OpenAndTakePartBox(WeaponPartID.JoeBadge, 0);
 
 		Restart();
-		part = model.GetWeaponPartInfo(WeaponPartID.TheFinger);
+		part = model.GetWeaponPartInfo(WeaponPartID.JoeBadge);
 		Assert.Equal(1, part.count);
 		Assert.True(part.hasFound);
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity 4 engine API (UnityEngine): a plain physics stand-in (rigidbodies moved by velocity and gravity, bounds contacts, joints that hold, queries).
+// Stand-in for the Unity 4 engine API (UnityEngine): a plain physics stand-in (rigidbodies moved by velocity and gravity, bounds contacts, joints that hold, a hinge on a fixed body that its connected body swings about, queries).
 using System;
 using System.Collections.Generic;
 
@@ -623,6 +623,11 @@ namespace UnityEngine
 				iJoint.CaptureOffset();
 				return;
 			}
+			if (iJoint is HingeJoint && own.isKinematic && !body.isKinematic)
+			{
+				SwingAbout((HingeJoint)iJoint, own, body);
+				return;
+			}
 			if (own.isKinematic && !body.isKinematic)
 			{
 				Quaternion bodyRot = iJoint.KeepsRotation ? own.rotation * Quaternion.Inverse(iJoint.mRelativeRotation) : body.rotation;
@@ -654,6 +659,29 @@ namespace UnityEngine
 			{
 				own.velocity = body.velocity;
 			}
+		}
+
+		// A hinge on a fixed body: the connected body keeps its arm from the anchor, turns with it about the
+		// axis, and keeps only the velocity along its circle.
+		static void SwingAbout(HingeJoint iHinge, Rigidbody iOwn, Rigidbody iBody)
+		{
+			Vector3 axis = iHinge.axis.normalized;
+			Vector3 arm = -(Quaternion.Inverse(iHinge.mRelativeRotation) * iHinge.mOffset) - iHinge.anchor;
+			float along = Vector3.Dot(arm, axis);
+			Vector3 startArm = arm - axis * along;
+			Vector3 pivot = iOwn.position + iOwn.rotation * iHinge.anchor;
+			Vector3 nowArm = Quaternion.Inverse(iOwn.rotation) * (iBody.position - pivot);
+			nowArm -= axis * Vector3.Dot(nowArm, axis);
+			if (nowArm.sqrMagnitude < 1E-10f || startArm.sqrMagnitude < 1E-10f)
+			{
+				return;
+			}
+			nowArm = nowArm.normalized * startArm.magnitude;
+			float angle = Mathf.Atan2(Vector3.Dot(Vector3.Cross(startArm, nowArm), axis), Vector3.Dot(startArm, nowArm)) * Mathf.Rad2Deg;
+			iBody.position = pivot + iOwn.rotation * (nowArm + axis * along);
+			iBody.rotation = iOwn.rotation * Quaternion.AngleAxis(angle, axis) * Quaternion.Inverse(iHinge.mRelativeRotation);
+			Vector3 tangent = iOwn.rotation * Vector3.Cross(axis, nowArm).normalized;
+			iBody.velocity = tangent * Vector3.Dot(iBody.velocity, tangent);
 		}
 
 		static void DetectContacts(List<Collider> iColliders, float iDt)
