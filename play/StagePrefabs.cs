@@ -372,7 +372,7 @@ public static class StagePrefabs
 	private static List<Component> AddFindableParts(GameObject iStage, string iStageName)
 	{
 		List<Component> parts = new List<Component>();
-		if (GameModel.instance == null || !System.Enum.IsDefined(typeof(StageID), iStageName))
+		if (!System.Enum.IsDefined(typeof(StageID), iStageName))
 		{
 			return parts;
 		}
