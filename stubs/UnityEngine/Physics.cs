@@ -489,7 +489,13 @@ namespace UnityEngine
 			public Collider a;
 			public Collider b;
 			public bool trigger;
+			public int apart;
 		}
+
+		// A collision goes on while its colliders are apart for no more than this many steps, as the
+		// engine keeps a resting contact: a body pushed back out of a wall, or jostled off it by its
+		// joints, still touches it.
+		const int RestingSteps = 3;
 
 		static Dictionary<long, Contact> sContacts = new Dictionary<long, Contact>();
 		static HashSet<long> sIgnored = new HashSet<long>();
@@ -696,14 +702,28 @@ namespace UnityEngine
 					c.a = a;
 					c.b = b;
 					c.trigger = trigger;
+					c.apart = 0;
 					current[key] = c;
 				}
 			}
 			Dictionary<long, Contact> previous = sContacts;
 			sContacts = current;
+			foreach (KeyValuePair<long, Contact> pair in previous)
+			{
+				Contact c = pair.Value;
+				if (!c.trigger && c.apart < RestingSteps && !current.ContainsKey(pair.Key) && !Object.IsNull(c.a) && !Object.IsNull(c.b) && c.a.mEnabled && c.b.mEnabled)
+				{
+					c.apart++;
+					current[pair.Key] = c;
+				}
+			}
 			foreach (KeyValuePair<long, Contact> pair in current)
 			{
 				Contact c = pair.Value;
+				if (c.apart > 0)
+				{
+					continue;
+				}
 				Contact old;
 				bool stay = previous.TryGetValue(pair.Key, out old) && old.trigger == c.trigger;
 				if (c.trigger)
