@@ -71,11 +71,17 @@ public static class Placeholders
 		{ "MortarWeaponScript.prefabToShoot", new string[] { "MortarBallWeaponScript" } },
 		{ "MortarBallWeaponScript.mortarBreaksIntoPrefab", new string[] { "MortarBallJuniorWeaponScript" } },
 		{ "ShurikenWeaponManagerScript.prefabToSpawn", new string[] { "ShurikenWeaponScript" } },
+		{ "AutoTurretWeaponScript.prefabToShoot", new string[] { "WeaponScript" } },
+		{ "CannonWeaponScript.prefabToShoot", new string[] { "WeaponScript" } },
+		{ "TankWeaponScript.prefabToShoot", new string[] { "WeaponScript" } },
+		{ "BlunderbussWeaponScript.BlunderMissile", new string[] { "WeaponScript" } },
 	};
 
 	// Fields that the prefab leaves empty ("Class.field"): BGE's and the pumpkin bags' Start take
-	// every child for a bone, so they have no slashing effect to parent under them.
-	private static List<string> EMPTY_FIELDS = new List<string> { "BGEWeaponScript.slashingEffect", "PumpkinBGEWeaponScript.slashingEffect" };
+	// every child for a bone, so they have no slashing effect to parent under them; the
+	// blunderbuss's manager holds the blunderbuss it makes, the spinning turret the manager that
+	// makes it, its bullets the turret that fires them.
+	private static List<string> EMPTY_FIELDS = new List<string> { "BGEWeaponScript.slashingEffect", "PumpkinBGEWeaponScript.slashingEffect", "BlunderBussWeaponManagerScript.Blunderbuss", "SpinningTurretWeaponScript.manager", "SpinningTurretBulletWeaponScript.parentScript" };
 
 	// Fields whose object the game finds by a scene name that the field's name does not give.
 	private static Dictionary<string, string> SCENE_NAMES = new Dictionary<string, string>
@@ -665,7 +671,8 @@ public static class Placeholders
 		{
 			iPlaceholder.AddComponent<UIListItemContainer>();
 		}
-		if (iName.Contains("Wall"))
+		// An effect shown on a wall is no wall.
+		if (iName.Contains("Wall") && !iName.Contains("OnWall"))
 		{
 			MakeWall(iPlaceholder, iName);
 		}

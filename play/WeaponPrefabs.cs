@@ -18,11 +18,111 @@ public static class WeaponPrefabs
 	public static float[] GUN_COOL_DOWN_AUTO_FIRE = { 0.1f, 0.08f };
 	public static float[] GUN_RELOAD_TIME = { 1f, 0.8f };
 
-	// An explosive's push, which its blast needs to hurt what it reaches.
+	// An explosive's or a rocket's push, which its blast needs to hurt what it reaches.
 	public static float EXPLOSION_FORCE = 100f;
 
-	// The plain grenade's fuse: no class of its own sets it off.
+	// The fuse of the explosives that only their fuse sets off: the plain grenade and the classes
+	// of its own that set off none (the sticky bomb's collision only sticks it).
 	public static float FUSE_TIME = 1.5f;
+	private static List<string> FUSED = new List<string> { "GrenadeWeaponScript", "BombBombWeaponScript", "GrenadeLauncherWeaponScript", "PumpkinGrenadeWeaponScript", "RandomWeaponGrenadeWeaponScript", "SnowmanWeaponScript", "StickyBombWeaponScript", "VortexGrenadeWeaponScript" };
+
+	// The layers that the beam guns' rays stop at: the boss and the walls.
+	public static int BEAM_LAYERS = (1 << GHConst.LAYER_BODY_PART) | (1 << GHConst.LAYER_WALL);
+
+	// Values that a weapon's prefab sets where its class leaves none that works ("Class.field",
+	// for that class and its subclasses, on the manager or the weapon): the shotguns' pellets a
+	// shot, the clip of the guns that are no GunWeaponManager, the sticky bombs that may lie at
+	// once (it throws up to three while fewer lie), where the tanks wait off the screen and where
+	// they drive in to, on the floor at a side, the spinfuser's wait between discs (longer than
+	// the 0.4 s that a disc spins before it flies), the layers that the beam guns' rays stop at,
+	// the liquid nitrogen's spray while the finger moves (it drops at the nozzle, which is off the
+	// screen once the finger is up), a drop each time the one before has fallen clear of it, the
+	// auger that drills while it is held on the boss, however slowly, the rocket truck that comes
+	// one at a time, its missiles that home.
+	private static Dictionary<string, object> VALUES = new Dictionary<string, object>
+	{
+		{ "AA12WeaponManagerScript.bulletsPerShot", new int[] { 4, 6 } },
+		{ "FlakcannonWeaponManagerScript.bulletsPerShot", new int[] { 4, 6 } },
+		{ "MirroredGunWeaponManager.ammoCount", GUN_AMMO_COUNT },
+		{ "MirroredGunWeaponManager.reloadTime", GUN_RELOAD_TIME },
+		{ "HammerOfDawnWeaponManager.ammoCount", GUN_AMMO_COUNT },
+		{ "HammerOfDawnWeaponManager.reloadTime", GUN_RELOAD_TIME },
+		{ "StickyBombWeaponManager.maximumCount", new int[] { 6, 9 } },
+		{ "CannonWeaponScript.initialPosition", new Vector3(-2f, -0.7f, 0f) },
+		{ "CannonWeaponScript.driveToPositiionAndroid", new Vector3(-1.1f, -0.7f, 0f) },
+		{ "TankWeaponScript.initialPosition", new Vector3(-2f, -0.7f, 0f) },
+		{ "TankWeaponScript.driveToPosition", new Vector3(-1.1f, -0.7f, 0f) },
+		{ "SpinfuserWeaponManagerScript.coolDownAutoFire", new float[] { 0.8f, 0.6f } },
+		{ "LiquidNitrogenWeaponManager.canAutoFire", true },
+		{ "LiquidNitrogenWeaponManager.coolDownInitialAutoFire", 0.2f },
+		{ "LiquidNitrogenWeaponManager.coolDownAutoFire", new float[] { 0.25f, 0.2f } },
+		{ "AugerWeaponScript.hitBossVelocitySquare", 0f },
+		{ "MultiRocketWeaponManager.maximumCount", new int[] { 1, 1 } },
+		{ "MultiRocketWeaponManager.maxCountPreventsCreation", true },
+		{ "MultiRocketBulletScript.homingEnabled", true },
+		{ "IceGunWeaponManager.mask", (LayerMask)BEAM_LAYERS },
+		{ "SoundGunWeaponManager.mask", (LayerMask)BEAM_LAYERS },
+	};
+
+	// The mass of the bodies that the code launches by an impulse or kicks back by a force, so
+	// that they fly as fast as those launched by acceleration: the weapon's class, or
+	// "Class.field" for the prefab in a weapon's field.
+	private static Dictionary<string, float> MASSES = new Dictionary<string, float>
+	{
+		{ "StickyBombWeaponScript", 30f },
+		{ "TankWeaponScript.prefabToShoot", 20f },
+		{ "BlunderbussWeaponScript", 30f },
+		{ "BlunderbussWeaponScript.BlunderMissile", 70f },
+	};
+
+	// Where the objects in the fields of a weapon or its manager sit on it ("Class.field"): the
+	// blunderbuss's muzzle at the end of its barrel, past its body, along its up that it aims at
+	// the boss; the point that the beam guns aim their rays through, along their barrels' up; the
+	// rocket truck's muzzles at the end of its barrel, clear of the truck.
+	private static Dictionary<string, Vector3> POSITIONS = new Dictionary<string, Vector3>
+	{
+		{ "BlunderbussWeaponScript.Muzzle", new Vector3(0f, 0.15f, 0f) },
+		{ "IceGunWeaponManager.aimTransform", new Vector3(0f, 1f, 0f) },
+		{ "SoundGunWeaponManager.aimTransform", new Vector3(0f, 1f, 0f) },
+		{ "MultiRocketWeaponScript.Muzzles", new Vector3(0f, 0.2f, 0f) },
+	};
+
+	// How the objects in a weapon's fields are turned on it ("Class.field", Euler angles): the
+	// rocket truck's muzzles away from the wall by which it stands, as its barrel tilts towards it.
+	private static Dictionary<string, Vector3> ROTATIONS = new Dictionary<string, Vector3>
+	{
+		{ "MultiRocketWeaponScript.Muzzles", new Vector3(0f, 0f, 40f) },
+	};
+
+	// Fields of a weapon that hold the weapon itself ("Class.field"): the blunderbuss is dragged
+	// by its handle.
+	private static List<string> SELF_FIELDS = new List<string> { "BlunderbussWeaponScript.handleRef" };
+
+	// Weapons whose code moves them, on kinematic bodies: their classes, or "Class.field" for the
+	// object in a weapon's field (the hydrant's cap, until it pops).
+	private static List<string> KINEMATIC = new List<string> { "CannonWeaponScript", "TankWeaponScript", "NuclearWeaponScript", "FireHydrantWeaponScript.HydrantCap", "MultiRocketWeaponScript" };
+
+	// Bodies that fly on their own, with no gravity ("Class" or "Class.field"): the rocket truck's
+	// homing missiles.
+	private static List<string> WEIGHTLESS = new List<string> { "MultiRocketWeaponScript.MissilePrefab" };
+
+	// Objects in a weapon's fields that hit through a trigger box ("Class.field"): its centre and
+	// size; the hydrant's jet from its nozzle up.
+	private static Dictionary<string, Vector3[]> TRIGGER_BOXES = new Dictionary<string, Vector3[]>
+	{
+		{ "FireHydrantWeaponScript.FireHydrantTriggerBox", new Vector3[] { new Vector3(0f, 0.3f, 0f), new Vector3(0.5f, 0.8f, 1f) } },
+	};
+
+	// A manager's buttons in the play field, each the box in whose bounds its code finds a touch
+	// ("Class.button.box", the fields of the button and of its box): the centre from the manager.
+	// The box reaches through the plane of the touches (z 0), a trigger on a layer that no touch
+	// picks.
+	private static Dictionary<string, Vector3> BUTTON_AREAS = new Dictionary<string, Vector3>
+	{
+		{ "NaughtyNiceWeaponManager.TriggerNice.nice", new Vector3(-0.2f, 0.2f, 0f) },
+		{ "NaughtyNiceWeaponManager.TriggerNaughty.naughty", new Vector3(0.2f, 0.2f, 0f) },
+	};
+	public static Vector3 BUTTON_AREA_SIZE = new Vector3(0.35f, 0.25f, 20f);
 
 	// Prefabs in a weapon's fields that its code asks, once made, for a component that the
 	// placeholder lacks: the field ("Class.field" before a bare field name) and the component. A prefab whose field names a particle
@@ -34,6 +134,7 @@ public static class WeaponPrefabs
 		{ "flesh", new System.Type[] { typeof(Rigidbody) } },
 		{ "BladeOfChaosWeaponScript.dragger", new System.Type[] { typeof(Rigidbody) } },
 		{ "ChainsawGrenadeLauncherWeaponScript.prefabToShoot", new System.Type[] { typeof(Rigidbody), typeof(SphereCollider), typeof(GrenadeWeaponScript) } },
+		{ "RandomWeaponGrenadeWeaponScript.spawnablePrefabs", new System.Type[] { typeof(Rigidbody), typeof(SphereCollider), typeof(GrenadeWeaponScript) } },
 	};
 	private static System.Type[] PARTICLE_COMPONENTS = { typeof(ParticleSystem), typeof(ParticleEmitter) };
 
@@ -48,6 +149,7 @@ public static class WeaponPrefabs
 	private static string[][] COMPONENTS =
 	{
 		new string[] { "BoomerangWeaponScript", "AutoRotateScript" },
+		new string[] { "SpinningTorchWeaponScript", "DraggableObject" },
 	};
 
 	// Weapons' parts that are children of the weapon and point back at it: the weapon's class, the
@@ -59,7 +161,7 @@ public static class WeaponPrefabs
 
 	// Weapons that a weapon's code makes from its field ("Class.field"): prefabs of their own, not
 	// children that live in the scene with the weapon.
-	private static List<string> OWN_PREFABS = new List<string> { "DragonScript.dragonBullet", "DreddWeaponScript.splitGO" };
+	private static List<string> OWN_PREFABS = new List<string> { "DragonScript.dragonBullet", "DreddWeaponScript.splitGO", "BlunderbussWeaponScript.BlunderMissile" };
 
 	// A weapon that the code makes from its own field, once the placeholders stop nesting, is made
 	// from itself ("Class.field"): a split bullet splits into bullets of its kind.
@@ -104,7 +206,36 @@ public static class WeaponPrefabs
 		new string[] { "GrappleChainsawWeaponScript", "Blades", "AutoRotateScript" },
 		new string[] { "ChainsawGrenadeLauncherWeaponScript", "Blades", "tk2dSprite,SpriteAnimationScript" },
 		new string[] { "SpinningTurretWeaponScript", "SpinningTurretSpinner", "Rigidbody" },
+		new string[] { "SpinningTorchWeaponScript", "SpinningTorchSpinner", "Rigidbody" },
+		new string[] { "SpinningTorchWeaponScript", "SpinningTorchSpinner/Flame0", "SpinningTorchFlameScript,SphereCollider" },
+		new string[] { "SpinningTorchWeaponScript", "SpinningTorchSpinner/Flame1", "SpinningTorchFlameScript,SphereCollider" },
 	};
+
+	// Objects in the fields of a weapon that sit under another object of it ("Class.field", and
+	// "Class.field" or the name of a child): the turret's muzzle turns with its hinge, the spinning
+	// turret's muzzles with its spinner, the rocket truck's with its barrel.
+	private static string[][] NESTED_FIELDS =
+	{
+		new string[] { "AutoTurretWeaponScript.fire1PS", "AutoTurretWeaponScript.Hinge" },
+		new string[] { "SpinningTurretWeaponScript.muzzles", "SpinningTurretSpinner" },
+		new string[] { "MultiRocketWeaponScript.Muzzles", "MultiRocketWeaponScript.MissileBarrel" },
+	};
+
+	// Children of a weapon that turn on a hinge on its body: the weapon's class and the child.
+	private static string[][] HINGED =
+	{
+		new string[] { "SpinningTurretWeaponScript", "SpinningTurretSpinner" },
+		new string[] { "SpinningTorchWeaponScript", "SpinningTorchSpinner" },
+	};
+
+	// Flames of a weapon, children that burn what they reach through triggers on a layer that no
+	// touch picks ("Class/path" and where they sit): the torch's at the ends of its spinner's arms.
+	private static Dictionary<string, Vector3> FLAMES = new Dictionary<string, Vector3>
+	{
+		{ "SpinningTorchWeaponScript/SpinningTorchSpinner/Flame0", new Vector3(0.2f, 0f, 0f) },
+		{ "SpinningTorchWeaponScript/SpinningTorchSpinner/Flame1", new Vector3(-0.2f, 0f, 0f) },
+	};
+	public static float FLAME_RADIUS = 0.1f;
 
 	// A boxing glove's spring: its bones, named with five letters, their number and P, between the
 	// handle and the glove; the glove punches with a trigger of this radius.
@@ -123,9 +254,18 @@ public static class WeaponPrefabs
 			return;
 		}
 		FillLevelsAndSounds(manager);
+		FillValues(manager);
 		foreach (WeaponScript script in manager.weaponPrefab.GetComponentsInChildren<WeaponScript>(true))
 		{
 			FillLevelsAndSounds(script);
+			FillValues(script);
+		}
+		foreach (KeyValuePair<string, Vector3> area in BUTTON_AREAS)
+		{
+			if (area.Key.StartsWith(manager.GetType().Name + "."))
+			{
+				MakeButtonArea(manager, area.Key.Split('.'), area.Value);
+			}
 		}
 		foreach (string[] asked in COMPONENTS)
 		{
@@ -166,6 +306,7 @@ public static class WeaponPrefabs
 				MakeChild(manager.weaponPrefab.transform, child[1].Split('/'), 0, child[2]);
 			}
 		}
+		DressFields(manager);
 		foreach (string[] part in PARTS)
 		{
 			System.Type owner = Placeholders.FindGameType(part[0]);
@@ -220,6 +361,7 @@ public static class WeaponPrefabs
 				foreach (WeaponScript script in prefab.GetComponentsInChildren<WeaponScript>(true))
 				{
 					FillLevelsAndSounds(script);
+					FillValues(script);
 					foreach (string self in SELF_REFERENCES)
 					{
 						FieldInfo selfField = script.GetType().GetField(self.Substring(self.IndexOf('.') + 1));
@@ -334,10 +476,173 @@ public static class WeaponPrefabs
 		{
 			explosive.explosionForce = EXPLOSION_FORCE;
 		}
-		if (explosive != null && explosive.GetType() == typeof(GrenadeWeaponScript) && explosive.explosionTime <= 0f)
+		if (iComponent is RocketWeaponScript && ((WeaponScript)iComponent).explosionForce <= 1f)
+		{
+			((WeaponScript)iComponent).explosionForce = EXPLOSION_FORCE;
+		}
+		if (explosive != null && FUSED.Contains(explosive.GetType().Name) && explosive.explosionTime <= 0f)
 		{
 			explosive.explosionTime = FUSE_TIME;
 		}
+	}
+
+	// The values that the prefab sets over the class's, a subclass's before its base class's.
+	private static void FillValues(Component iComponent)
+	{
+		List<string> set = new List<string>();
+		for (System.Type type = iComponent.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+		{
+			foreach (KeyValuePair<string, object> value in VALUES)
+			{
+				string field = value.Key.Substring(value.Key.IndexOf('.') + 1);
+				if (value.Key == type.Name + "." + field && !set.Contains(field))
+				{
+					set.Add(field);
+					type.GetField(field).SetValue(iComponent, value.Value is System.Array ? ((System.Array)value.Value).Clone() : value.Value);
+				}
+			}
+		}
+	}
+
+	// The button's own object is its area: a box in place of the placeholders' blank colliders.
+	private static void MakeButtonArea(WeaponManager iManager, string[] iFields, Vector3 iCentre)
+	{
+		GameObject button = ((Component)iManager.GetType().GetField(iFields[1]).GetValue(iManager)).gameObject;
+		FieldInfo boxField = iManager.GetType().GetField(iFields[2]);
+		Object.DestroyImmediate(((Component)boxField.GetValue(iManager)).gameObject);
+		Object.DestroyImmediate(button.collider);
+		BoxCollider box = button.AddComponent<BoxCollider>();
+		box.size = BUTTON_AREA_SIZE;
+		box.isTrigger = true;
+		button.transform.localPosition = iCentre;
+		button.layer = GHConst.LAYER_NON_TOUCHABLE;
+		boxField.SetValue(iManager, box);
+	}
+
+	// The objects in the fields of the manager and its weapon: the weapon held by its own fields,
+	// the bodies' masses, where the objects sit and under which, the bodies that the code moves.
+	private static void DressFields(WeaponManager iManager)
+	{
+		foreach (string self in SELF_FIELDS)
+		{
+			Component owner = Owner(iManager, self);
+			GameObject placeholder = FieldObject(iManager, self);
+			if (placeholder != null && placeholder != owner.gameObject)
+			{
+				Object.DestroyImmediate(placeholder);
+			}
+			if (owner != null)
+			{
+				owner.GetType().GetField(self.Split('.')[1]).SetValue(owner, owner.gameObject);
+			}
+		}
+		foreach (KeyValuePair<string, float> mass in MASSES)
+		{
+			GameObject body = mass.Key.Contains(".") ? FieldObject(iManager, mass.Key) : (Owner(iManager, mass.Key) != null ? Owner(iManager, mass.Key).gameObject : null);
+			if (body != null && body.rigidbody != null)
+			{
+				body.rigidbody.mass = mass.Value;
+			}
+		}
+		foreach (KeyValuePair<string, Vector3> position in POSITIONS)
+		{
+			foreach (GameObject placed in FieldObjects(iManager, position.Key))
+			{
+				placed.transform.localPosition = position.Value;
+			}
+		}
+		foreach (KeyValuePair<string, Vector3> rotation in ROTATIONS)
+		{
+			foreach (GameObject turned in FieldObjects(iManager, rotation.Key))
+			{
+				turned.transform.localRotation = Quaternion.Euler(rotation.Value);
+			}
+		}
+		foreach (string[] nested in NESTED_FIELDS)
+		{
+			foreach (GameObject child in FieldObjects(iManager, nested[0]))
+			{
+				child.transform.parent = nested[1].Contains(".") ? FieldObject(iManager, nested[1]).transform : iManager.weaponPrefab.transform.FindChild(nested[1]);
+			}
+		}
+		foreach (string[] hinged in HINGED)
+		{
+			if (Owner(iManager, hinged[0]) != null)
+			{
+				HingeJoint hinge = iManager.weaponPrefab.transform.FindChild(hinged[1]).gameObject.AddComponent<HingeJoint>();
+				hinge.axis = Vector3.forward;
+				hinge.connectedBody = iManager.weaponPrefab.rigidbody;
+			}
+		}
+		foreach (KeyValuePair<string, Vector3> flame in FLAMES)
+		{
+			Component owner = Owner(iManager, flame.Key.Substring(0, flame.Key.IndexOf('/')));
+			if (owner != null)
+			{
+				Transform child = owner.transform.Find(flame.Key.Substring(flame.Key.IndexOf('/') + 1));
+				child.localPosition = flame.Value;
+				child.gameObject.layer = GHConst.LAYER_NON_TOUCHABLE;
+				child.GetComponent<SphereCollider>().isTrigger = true;
+				child.GetComponent<SphereCollider>().radius = FLAME_RADIUS;
+			}
+		}
+		foreach (string kinematic in KINEMATIC)
+		{
+			GameObject body = kinematic.Contains(".") ? FieldObject(iManager, kinematic) : (Owner(iManager, kinematic) != null ? Owner(iManager, kinematic).gameObject : null);
+			if (body != null && body.rigidbody != null)
+			{
+				body.rigidbody.isKinematic = true;
+			}
+		}
+		foreach (string weightless in WEIGHTLESS)
+		{
+			GameObject body = weightless.Contains(".") ? FieldObject(iManager, weightless) : (Owner(iManager, weightless) != null ? Owner(iManager, weightless).gameObject : null);
+			if (body != null && body.rigidbody != null)
+			{
+				body.rigidbody.useGravity = false;
+			}
+		}
+		foreach (KeyValuePair<string, Vector3[]> box in TRIGGER_BOXES)
+		{
+			if (FieldObject(iManager, box.Key) != null)
+			{
+				BoxCollider trigger = FieldObject(iManager, box.Key).GetComponent<BoxCollider>();
+				trigger.isTrigger = true;
+				trigger.center = box.Value[0];
+				trigger.size = box.Value[1];
+			}
+		}
+	}
+
+	// The manager or the weapon if it is of the class that the name ("Class" or "Class.field")
+	// begins with.
+	private static Component Owner(WeaponManager iManager, string iName)
+	{
+		System.Type type = Placeholders.FindGameType(iName.Split('.')[0]);
+		return type.IsInstanceOfType(iManager) ? iManager : iManager.weaponPrefab.GetComponent(type);
+	}
+
+	// The object in the field ("Class.field") of the manager or the weapon.
+	private static GameObject FieldObject(WeaponManager iManager, string iName)
+	{
+		List<GameObject> objects = FieldObjects(iManager, iName);
+		return objects.Count > 0 ? objects[0] : null;
+	}
+
+	// The objects in the field ("Class.field", an array or not) of the manager or the weapon.
+	private static List<GameObject> FieldObjects(WeaponManager iManager, string iName)
+	{
+		List<GameObject> objects = new List<GameObject>();
+		Component owner = Owner(iManager, iName);
+		object value = owner == null ? null : owner.GetType().GetField(iName.Split('.')[1]).GetValue(owner);
+		foreach (object element in value is System.Array ? (System.Array)value : new object[] { value })
+		{
+			if (element is Component || element is GameObject)
+			{
+				objects.Add(element is Component ? ((Component)element).gameObject : (GameObject)element);
+			}
+		}
+		return objects;
 	}
 
 	// The part becomes a child of the weapon, and points back at it.
@@ -378,13 +683,17 @@ public static class WeaponPrefabs
 	}
 
 	// A slash weapon hits in OnTriggerEnter, through a trigger, unless its class meets the boss
-	// in its own OnCollisionEnter.
+	// in its own OnCollisionEnter; it goes where the finger takes it, on a kinematic body.
 	private static void DressSlash(SlashWeaponScript iSlash)
 	{
 		MethodInfo onCollision = iSlash.GetType().GetMethod("OnCollisionEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
 		if (iSlash.collider != null && !onCollision.DeclaringType.IsSubclassOf(typeof(SlashWeaponScript)))
 		{
 			iSlash.collider.isTrigger = true;
+		}
+		if (iSlash.rigidbody != null)
+		{
+			iSlash.rigidbody.isKinematic = true;
 		}
 	}
 
