@@ -84,11 +84,22 @@ public class WeaponTests : GameTestBase
 	}
 
 	// A finger held and drawn back from beside the boss fires the gun at it once the auto-fire
-	// wait is over.
+	// wait is over: bullets, a shotgun's pellets, a spinning disc.
 	[Fact]
 	public void AGunHeldAndDrawnBackBesideTheBossShootsIt()
 	{
-		AssertUseHurtsBoss(WeaponID.AK47, (head, body) => GameStart.Swipe(body.x - 60f, body.y, body.x - 150f, body.y, 1.5f));
+		foreach (WeaponID gun in new WeaponID[] { WeaponID.AK47, WeaponID.AA12, WeaponID.Spinfuser })
+		{
+			AssertUseHurtsBoss(gun, (head, body) => GameStart.Swipe(body.x - 60f, body.y, body.x - 150f, body.y, 1.5f));
+		}
+	}
+
+	// The mirrored guns stand in the middle of the field and fire from their clip towards a finger
+	// held high, down through the boss below them.
+	[Fact]
+	public void MirroredGunsFiringAtAFingerHeldHighShootTheBoss()
+	{
+		AssertUseHurtsBoss(WeaponID.MirroredGun, (head, body) => GameStart.Swipe(body.x + 150f, 240f, body.x + 160f, 245f, 2f));
 	}
 
 	// A tap drops the axe on the floor beside the boss; a quick drag swings it into the boss.
@@ -104,11 +115,26 @@ public class WeaponTests : GameTestBase
 		});
 	}
 
-	// A mine dropped onto the boss's head goes off and its blast hurts the boss.
+	// A mine dropped onto the boss's head goes off and its blast hurts the boss, as does a bomb
+	// whose fuse burns down on it.
 	[Fact]
 	public void AnExplosiveMineDroppedOnTheBossHurtsIt()
 	{
 		AssertUseHurtsBoss(WeaponID.Landmine, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+		AssertUseHurtsBoss(WeaponID.BombBomb, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+	}
+
+	// The slash weapon, made off the screen by the first touch, waits for the next finger swept
+	// across the boss and hits it on the way.
+	[Fact]
+	public void ASlashWeaponSweptAcrossTheBossHurtsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.FoamFinger, (head, body) =>
+		{
+			GameStart.Swipe(head.x - 200f, head.y, head.x + 200f, head.y, 0.2f);
+			GameStart.Wait(1f);
+			GameStart.Swipe(head.x - 200f, head.y, head.x + 200f, head.y, 0.2f);
+		});
 	}
 
 	// The FPS weapon attacks what lies under the end of the swipe.
@@ -118,11 +144,66 @@ public class WeaponTests : GameTestBase
 		AssertUseHurtsBoss(WeaponID.CerebralBore, (head, body) => GameStart.Swipe(body.x - 100f, body.y + 20f, body.x, body.y));
 	}
 
-	// A tap above the boss makes the earth fist that punches up under it.
+	// A tap above the boss makes the earth fist that punches up under it, or the hammer of dawn's
+	// beam that falls on it; a tap beside it the turret that shoots it; a tap on the naughty
+	// button the coal that drops on it.
 	[Fact]
-	public void APlacedEarthFistTappedAboveTheBossHurtsIt()
+	public void AWeaponPlacedByATapHurtsTheBoss()
 	{
 		AssertUseHurtsBoss(WeaponID.EarthSpell, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+		AssertUseHurtsBoss(WeaponID.HammerOfDawn, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+		AssertUseHurtsBoss(WeaponID.AutoTurret, (head, body) =>
+		{
+			GameStart.Tap(body.x + 100f, body.y);
+			GameStart.Wait(3f);
+		});
+		AssertUseHurtsBoss(WeaponID.NaughtyNice, (head, body) =>
+		{
+			Vector3 naughty = ScreenPos((Object.FindObjectOfType(typeof(NaughtyNiceWeaponManager)) as NaughtyNiceWeaponManager).naughty.bounds.center);
+			GameStart.Tap(naughty.x, naughty.y);
+		});
+	}
+
+	// A tap calls the tank in; once in place it fires at a finger held over the boss.
+	[Fact]
+	public void ATankCalledInShootsAtAFingerOverTheBoss()
+	{
+		AssertUseHurtsBoss(WeaponID.Cannon, (head, body) =>
+		{
+			GameStart.Tap(head.x, head.y + 40f);
+			GameStart.Wait(2f);
+			GameStart.Hold(head.x, head.y + 40f, 4f);
+		});
+	}
+
+	// The spinning torch, dragged onto the boss, burns it with its flames.
+	[Fact]
+	public void ASpinningTorchDraggedOntoTheBossBurnsIt()
+	{
+		AssertUseHurtsBoss(WeaponID.SpinningTorch, (head, body) =>
+		{
+			GameStart.Tap(body.x - 100f, body.y);
+			GameStart.Wait(1.5f);
+			Vector3 torch = ScreenPos((Object.FindObjectOfType(typeof(SpinningTorchWeaponScript)) as SpinningTorchWeaponScript).transform.position);
+			GameStart.Swipe(torch.x, torch.y, body.x, body.y + 20f, 2f);
+		});
+	}
+
+	// The boss pressed against the top wall touches it once: the wall's hit box pays one hit, not
+	// one a frame.
+	[Fact]
+	public void TheBossPressedOnAWallIsHitByItOnce()
+	{
+		float coins = GameModel.instance.playerInfo.coins;
+
+		for (float t = 0f; t < 1.7f; t += EngineHost.FixedStep)
+		{
+			boss.body.rigidbody.velocity = new Vector3(0f, 6f, 0f);
+			EngineHost.Step(EngineHost.FixedStep);
+		}
+
+		Assert.Equal(WeaponID.None, boss.LastAttack);
+		Assert.Equal(coins + 0.1f * GameModel.instance.playerInfo.GetMultiplierAsInt() / 100f, GameModel.instance.playerInfo.coins, 3);
 	}
 
 	[Fact]
