@@ -5,11 +5,12 @@ using System.Reflection;
 /// <summary>
 /// The inspector values that a weapon's prefab carries and a blank placeholder lacks, set on the
 /// manager asset that Placeholders made: an entry for each weapon level and sounds for each sound
-/// array, a gun's clip and auto-fire, an explosive's push and the plain grenade's fuse, a melee
-/// weapon that the finger drags by itself, a slash weapon's trigger, the boxing gloves' springs,
-/// the children and components that a weapon's code finds, the particle systems of the prefabs it
-/// makes, the paths it flies along, the fireball's charging cluster, and the weapon's ID on the
-/// parts it makes.
+/// array, a gun's clip and auto-fire, an explosive's push and a grenade's fuse, the values that
+/// its class leaves unfit, a melee weapon that the finger drags by itself, a slash weapon's
+/// trigger on a body that follows the finger, the boxing gloves' springs, button areas, the
+/// children and components that a weapon's code finds, where they sit and what they hang on, the
+/// bodies' masses, gravity and triggers, the particle systems of the prefabs it makes, the paths
+/// it flies along, the fireball's charging cluster, and the weapon's ID on the parts it makes.
 /// </summary>
 public static class WeaponPrefabs
 {
@@ -31,14 +32,14 @@ public static class WeaponPrefabs
 
 	// Values that a weapon's prefab sets where its class leaves none that works ("Class.field",
 	// for that class and its subclasses, on the manager or the weapon): the shotguns' pellets a
-	// shot, the clip of the guns that are no GunWeaponManager, the sticky bombs that may lie at
-	// once (it throws up to three while fewer lie), where the tanks wait off the screen and where
-	// they drive in to, on the floor at a side, the spinfuser's wait between discs (longer than
-	// the 0.4 s that a disc spins before it flies), the layers that the beam guns' rays stop at,
-	// the liquid nitrogen's spray while the finger moves (it drops at the nozzle, which is off the
-	// screen once the finger is up), a drop each time the one before has fallen clear of it, the
-	// auger that drills while it is held on the boss, however slowly, the rocket truck that comes
-	// one at a time, its missiles that home.
+	// shot; the clip of the guns that are no GunWeaponManager; the sticky bombs that may lie at
+	// once (it throws up to three while fewer lie); where the tanks wait off the screen and where
+	// they drive in to, on the floor at a side; the spinfuser's wait between discs, longer than
+	// the 0.4 s that a disc spins before it flies; the liquid nitrogen's spray while the finger
+	// moves (the nozzle is off the screen once the finger is up), a drop once the one before has
+	// fallen clear of it; the auger that drills while held on the boss, however slowly; the
+	// rocket truck that comes one at a time, and its missiles that home; the layers that the beam
+	// guns' rays stop at.
 	private static Dictionary<string, object> VALUES = new Dictionary<string, object>
 	{
 		{ "AA12WeaponManagerScript.bulletsPerShot", new int[] { 4, 6 } },
