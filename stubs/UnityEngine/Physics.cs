@@ -140,6 +140,9 @@ namespace UnityEngine
 			{
 				v += Physics.gravity * iDt;
 			}
+			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
 			velocity = v * Mathf.Clamp01(1f - drag * iDt);
 			Vector3 w = angularVelocity + mAngularAcceleration * iDt;
 			w *= Mathf.Clamp01(1f - angularDrag * iDt);
