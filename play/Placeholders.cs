@@ -410,6 +410,7 @@ public static class Placeholders
 		FillFields(iBehaviour);
 		HudPrefabs.Dress(iBehaviour);
 		WorkshopPrefabs.Dress(iBehaviour);
+		BossPrefabs.Dress(iBehaviour);
 	}
 
 	public static void FillFields(Component iComponent)

@@ -56,12 +56,6 @@ public class BossHandler : MonoBehaviour
 	/// </summary>
 	public BossScript SpawnBoss(BossID iBossID, Vector3 iPosition)
 	{
-		BossScript prefabBoss = bossPrefab.GetComponent<BossScript>();
-		if (prefabBoss.allBodyPartJoints == null || prefabBoss.allBodyPartJoints.Length == 0)
-		{
-			BuildBossLimbs(prefabBoss);
-		}
-
 		GameObject bossGO = Instantiate(bossPrefab, iPosition, Quaternion.identity) as GameObject;
 		bossGO.name = "Boss";
 		BossScript boss = bossGO.GetComponent<BossScript>();
@@ -130,105 +124,4 @@ public class BossHandler : MonoBehaviour
 		iBoss.limbSeveredPSLimb = limbSeveredPSLimb;
 		iBoss.iceBlockPrefab = iceBlockPrefab;
 	}
-
-	#region limbs
-
-	/// <summary>
-	/// Gives a boss prefab that came without a body its limbs: a body with a joint point for each
-	/// limb (a FixedJoint to the body), and the head, hands and feet each hung on their point by a
-	/// ConfigurableJoint. Limbs the prefab already names are reused.
-	/// </summary>
-	private void BuildBossLimbs(BossScript iBoss)
-	{
-		Transform root = iBoss.transform;
-		// Local places and capsule sizes (radius, height) as the boss stands.
-		iBoss.body = MakeLimb<BodyPart>(iBoss.body, root, "body", BodyPartType.Body, new Vector3(0f, 0f, 0f), 0.12f, 0.3f, 2f);
-		iBoss.head = MakeLimb<BodyPartHead>(iBoss.head, root, "head", BodyPartType.Head, new Vector3(0f, 0.3242876f, GHConst.BOSS_HEAD_Z - GHConst.BOSS_Z), 0.15f, 0.3f, 1f);
-		iBoss.leftHand = MakeLimb<BodyPart>(iBoss.leftHand, root, "leftHand", BodyPartType.LeftHand, new Vector3(-0.177f, 0.101f, GHConst.BOSS_LIMBS_Z - GHConst.BOSS_Z), 0.05f, 0.15f, 1f);
-		iBoss.rightHand = MakeLimb<BodyPart>(iBoss.rightHand, root, "rightHand", BodyPartType.RightHand, new Vector3(0.177f, 0.101f, GHConst.BOSS_LIMBS_Z - GHConst.BOSS_Z), 0.05f, 0.15f, 1f);
-		iBoss.leftFoot = MakeLimb<BodyPart>(iBoss.leftFoot, root, "leftFoot", BodyPartType.LeftFoot, new Vector3(-0.075f, -0.13f, GHConst.BOSS_LIMBS_Z - GHConst.BOSS_Z), 0.05f, 0.15f, 4f);
-		iBoss.rightFoot = MakeLimb<BodyPart>(iBoss.rightFoot, root, "rightFoot", BodyPartType.RightFoot, new Vector3(0.075f, -0.13f, GHConst.BOSS_LIMBS_Z - GHConst.BOSS_Z), 0.05f, 0.15f, 4f);
-
-		// The same order as BossScript's joint array: head, left hand, right hand, left foot, right foot.
-		BodyPart[] limbs = { iBoss.head, iBoss.leftHand, iBoss.rightHand, iBoss.leftFoot, iBoss.rightFoot };
-		string[] jointNames = { "headJoint", "leftHandJoint", "rightHandJoint", "leftFootJoint", "rightFootJoint" };
-		iBoss.allBodyPartJoints = new GameObject[limbs.Length];
-		for (int i = 0; i < limbs.Length; i++)
-		{
-			GameObject jointGO = new GameObject(jointNames[i]);
-			jointGO.transform.parent = iBoss.body.transform;
-			jointGO.transform.localPosition = limbs[i].transform.localPosition;
-			jointGO.AddComponent<Rigidbody>().useGravity = false;
-			jointGO.AddComponent<FixedJoint>().connectedBody = iBoss.body.rigidbody;
-			iBoss.allBodyPartJoints[i] = jointGO;
-
-			ConfigurableJoint limbJoint = limbs[i].gameObject.AddComponent<ConfigurableJoint>();
-			limbJoint.xMotion = ConfigurableJointMotion.Locked;
-			limbJoint.yMotion = ConfigurableJointMotion.Locked;
-			limbJoint.zMotion = ConfigurableJointMotion.Locked;
-			limbJoint.angularZMotion = ConfigurableJointMotion.Limited;
-			limbJoint.connectedBody = jointGO.rigidbody;
-		}
-
-		BodyPartHead head = iBoss.head;
-		head.hairGO = MakeHeadSprite(head.hairGO, head.transform, "hair", GHConst.BOSS_HAIR_Z - GHConst.BOSS_HEAD_Z);
-		head.faceAccessoryGO = MakeHeadSprite(head.faceAccessoryGO, head.transform, "faceAccessory", GHConst.BOSS_HEAD_EXPRESSION - GHConst.BOSS_HEAD_Z);
-		GameObject expressionGO = MakeHeadSprite(head.expressionSprite != null ? head.expressionSprite.gameObject : null, head.transform, "expression", GHConst.BOSS_HEAD_EXPRESSION - GHConst.BOSS_HEAD_Z);
-		head.expressionSprite = expressionGO.GetComponent<tk2dSprite>();
-	}
-
-	private T MakeLimb<T>(BodyPart iLimb, Transform iRoot, string iName, BodyPartType iBodyPartType, Vector3 iLocalPosition, float iRadius, float iHeight, float iMass) where T : BodyPart
-	{
-		GameObject limbGO = iLimb != null ? iLimb.gameObject : new GameObject(iName);
-		limbGO.name = iName;
-		limbGO.tag = GHConst.TAG_BODY_PART;
-		limbGO.layer = GHConst.LAYER_BODY_PART;
-		limbGO.transform.parent = iRoot;
-		limbGO.transform.localPosition = iLocalPosition;
-		limbGO.transform.localRotation = Quaternion.identity;
-
-		T limb = limbGO.GetComponent<T>();
-		if (limb == null)
-		{
-			limb = limbGO.AddComponent<T>();
-		}
-		limb.bodyPartType = iBodyPartType;
-		if (limbGO.GetComponent<tk2dSprite>() == null)
-		{
-			limbGO.AddComponent<tk2dSprite>();
-		}
-		if (limbGO.renderer == null)
-		{
-			limbGO.AddComponent<Renderer>();
-		}
-		if (limbGO.GetComponent<CapsuleCollider>() == null)
-		{
-			CapsuleCollider capsule = limbGO.AddComponent<CapsuleCollider>();
-			capsule.radius = iRadius;
-			capsule.height = iHeight;
-		}
-		if (limbGO.rigidbody == null)
-		{
-			limbGO.AddComponent<Rigidbody>().mass = iMass;
-		}
-		if (limbGO.GetComponent<DraggableObject>() == null)
-		{
-			limbGO.AddComponent<DraggableObject>();
-		}
-		return limb;
-	}
-
-	private GameObject MakeHeadSprite(GameObject iSpriteGO, Transform iHead, string iName, float iLocalZ)
-	{
-		GameObject spriteGO = iSpriteGO != null ? iSpriteGO : new GameObject(iName);
-		spriteGO.transform.parent = iHead;
-		spriteGO.transform.localPosition = new Vector3(0f, 0f, iLocalZ);
-		if (spriteGO.GetComponent<tk2dSprite>() == null)
-		{
-			spriteGO.AddComponent<tk2dSprite>();
-		}
-		return spriteGO;
-	}
-
-	#endregion
 }
