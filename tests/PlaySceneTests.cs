@@ -148,6 +148,27 @@ public class PlaySceneTests : GameTestBase
 		Assert.False(current.IsBossDead());
 	}
 
+	// The blast throws the boss up under the zoomed camera; it lands inside the view, wakes and a
+	// tap there hits it.
+	[Fact]
+	public void AfterADramaticKillTheBossLandsInViewAndIsHitAgain()
+	{
+		GameModel.instance.serverVars.dramaticKillChance = 1f;
+		BossScript boss = scene.GetCurrentBoss();
+		SelectDart();
+
+		boss.AttackBoss(1000f, 0f, WoundID.NoWound, WeaponID.None, boss.body);
+		EngineHost.RunFor(40f);
+
+		Assert.False(boss.IsBossDead());
+		Vector3 head = ScreenPos(boss.headTransform.position);
+		Assert.InRange(head.x, 0f, GameStart.SCREEN_WIDTH);
+		Assert.InRange(head.y, 0f, GameStart.SCREEN_HEIGHT);
+		TapAt(boss.headTransform.position);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(WeaponID.Dart, boss.LastAttack);
+	}
+
 	[Fact]
 	public void PickingADroppedCoinAddsIt()
 	{
