@@ -99,6 +99,30 @@ public abstract class GameTestBase : System.IDisposable
 		return Find<T>(t => true);
 	}
 
+	protected static int CountInScene<T>() where T : Component
+	{
+		int count = 0;
+		foreach (GameObject go in EngineHost.AllGameObjects())
+		{
+			if (go != null && go.GetComponent<T>() != null)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
+	protected static Vector3 ScreenPos(Vector3 iWorldPos)
+	{
+		return PlayScene.instance.mainCamera.WorldToScreenPoint(iWorldPos);
+	}
+
+	protected static void TapAt(Vector3 iWorldPos)
+	{
+		Vector3 screenPos = ScreenPos(iWorldPos);
+		GameStart.Tap(screenPos.x, screenPos.y);
+	}
+
 	protected static void Tap(string iButtonName)
 	{
 		Assert.True(GameStart.TapButton(iButtonName), "no button " + iButtonName);

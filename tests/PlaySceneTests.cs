@@ -12,17 +12,6 @@ public class PlaySceneTests : GameTestBase
 		get { return PlayScene.instance; }
 	}
 
-	private Vector3 ScreenPos(Vector3 iWorldPos)
-	{
-		return scene.mainCamera.WorldToScreenPoint(iWorldPos);
-	}
-
-	private void TapAt(Vector3 iWorldPos)
-	{
-		Vector3 screenPos = ScreenPos(iWorldPos);
-		GameStart.Tap(screenPos.x, screenPos.y);
-	}
-
 	// Selects the dart; its manager takes touches that land on the boss, as an aimed weapon, and
 	// its darts say they are darts, as the dart prefab does.
 	private WeaponManager SelectDart()
@@ -34,45 +23,6 @@ public class PlaySceneTests : GameTestBase
 		manager.disablePlaySceneDragging = true;
 		manager.weaponPrefab.GetComponent<WeaponScript>().weaponID = WeaponID.Dart;
 		return manager;
-	}
-
-	private int CountInScene<T>() where T : Component
-	{
-		int count = 0;
-		foreach (GameObject go in EngineHost.AllGameObjects())
-		{
-			if (go != null && go.GetComponent<T>() != null)
-			{
-				count++;
-			}
-		}
-		return count;
-	}
-
-	[Fact]
-	public void TheDefaultStageLoadsWithAStandingBoss()
-	{
-		Assert.NotNull(scene);
-		Assert.Equal(StageID.HighSchool, scene.GetCurrentStageID());
-		BossScript boss = scene.GetCurrentBoss();
-		Assert.NotNull(boss);
-		Assert.False(boss.IsBossDead());
-		Assert.Equal(boss.headTransform, scene.GetBossHeadTransform());
-		Assert.Equal(GHConst.TAG_BODY_PART, boss.head.gameObject.tag);
-		Assert.Equal(boss, boss.head.bossScript);
-	}
-
-	[Fact]
-	public void ATapOnTheBossReachesAttackBoss()
-	{
-		BossScript boss = scene.GetCurrentBoss();
-		SelectDart();
-		Assert.NotEqual(WeaponID.Dart, boss.LastAttack);
-
-		TapAt(boss.headTransform.position);
-		EngineHost.RunFor(0.5f);
-
-		Assert.Equal(WeaponID.Dart, boss.LastAttack);
 	}
 
 	[Fact]
@@ -90,11 +40,13 @@ public class PlaySceneTests : GameTestBase
 		Assert.NotEqual(WeaponID.Dart, boss.LastAttack);
 		Assert.False(boss.IsBeingDragged());
 
+		float hp = boss.currentHP;
 		PlaySceneController.SetTouchEnabled(true);
 		TapAt(boss.headTransform.position);
 		EngineHost.RunFor(0.5f);
 
 		Assert.Equal(WeaponID.Dart, boss.LastAttack);
+		Assert.True(boss.currentHP < hp);
 	}
 
 	[Fact]

@@ -63,11 +63,6 @@ public class ProgressTests : GameTestBase
 		return Find<BubbleScript>(b => b.bossTransform == boss.head.transform);
 	}
 
-	private Vector3 ScreenPos(Vector3 iWorldPos)
-	{
-		return PlayScene.instance.mainCamera.WorldToScreenPoint(iWorldPos);
-	}
-
 	#region objectives
 
 	// As a stage's or a weapon's script completes one: only while it shows in the panel.

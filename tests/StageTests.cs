@@ -12,15 +12,9 @@ public class StageTests : GameTestBase
 		get { return PlayScene.instance; }
 	}
 
-	private void TapAt(Vector3 iWorldPos)
-	{
-		Vector3 screenPos = scene.mainCamera.WorldToScreenPoint(iWorldPos);
-		GameStart.Tap(screenPos.x, screenPos.y);
-	}
-
 	private void SwipeFrom(Vector3 iWorldPos, Vector2 iPixels)
 	{
-		Vector3 screenPos = scene.mainCamera.WorldToScreenPoint(iWorldPos);
+		Vector3 screenPos = ScreenPos(iWorldPos);
 		GameStart.Swipe(screenPos.x, screenPos.y, screenPos.x + iPixels.x, screenPos.y + iPixels.y);
 	}
 
@@ -39,13 +33,6 @@ public class StageTests : GameTestBase
 		T stage = scene.GetCurrentStage() as T;
 		Assert.NotNull(stage);
 		return stage;
-	}
-
-	private T Find<T>() where T : Component
-	{
-		T found = Object.FindObjectOfType(typeof(T)) as T;
-		Assert.NotNull(found);
-		return found;
 	}
 
 	// The map opens from the menu at the map's level.

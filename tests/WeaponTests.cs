@@ -21,11 +21,6 @@ public class WeaponTests : GameTestBase
 		get { return scene.GetCurrentBoss(); }
 	}
 
-	private Vector3 ScreenPos(Vector3 iWorldPos)
-	{
-		return scene.mainCamera.WorldToScreenPoint(iWorldPos);
-	}
-
 	private WeaponManager Select(WeaponID iWeaponID)
 	{
 		scene.SelectWeapon(iWeaponID);
@@ -61,19 +56,6 @@ public class WeaponTests : GameTestBase
 
 		Assert.True(HurtsBoss(hp, coins, 2f), iWeaponID + " did not hurt the boss");
 		Assert.Equal(iWeaponID, boss.LastAttack);
-	}
-
-	private int CountInScene<T>() where T : Component
-	{
-		int count = 0;
-		foreach (GameObject go in EngineHost.AllGameObjects())
-		{
-			if (go != null && go.GetComponent<T>() != null)
-			{
-				count++;
-			}
-		}
-		return count;
 	}
 
 	// A swipe that ends on the boss throws the dart from there along the swipe.

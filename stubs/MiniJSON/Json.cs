@@ -1,4 +1,4 @@
-// Stand-in for the MiniJSON script: Json.Deserialize/Serialize, handed on to Newtonsoft.Json.
+// Stand-in for the MiniJSON script: Json.Deserialize, handed on to Newtonsoft.Json.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -35,11 +35,6 @@ namespace MiniJSON
 			{
 				return null;
 			}
-		}
-
-		public static string Serialize(object iObject)
-		{
-			return JsonConvert.SerializeObject(iObject);
 		}
 
 		private static object ToPlain(JToken iToken)

@@ -40,8 +40,6 @@ namespace UnityEngine
 		public T Call<T>(string iMethodName, params object[] iArgs) { return Result<T>(Invoke(iMethodName, iArgs)); }
 		public void CallStatic(string iMethodName, params object[] iArgs) { Invoke(iMethodName, iArgs); }
 		public T CallStatic<T>(string iMethodName, params object[] iArgs) { return Result<T>(Invoke(iMethodName, iArgs)); }
-		public T Get<T>(string iFieldName) { return Result<T>(Invoke(iFieldName, new object[0])); }
-		public T GetStatic<T>(string iFieldName) { return Result<T>(Invoke(iFieldName, new object[0])); }
 
 		public void Dispose()
 		{

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		[System.NonSerialized] bool mPlaying;
 		[System.NonSerialized] float mStartTime;
@@ -37,7 +36,6 @@ namespace UnityEngine
 			mStartTime = Time.time;
 		}
 		public void Stop() { mPlaying = false; }
-		public void Pause() { mPlaying = false; }
 
 		public static void PlayClipAtPoint(AudioClip iClip, Vector3 iPosition) { }
 		public static void PlayClipAtPoint(AudioClip iClip, Vector3 iPosition, float iVolume) { }

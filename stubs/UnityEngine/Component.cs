@@ -38,13 +38,10 @@ namespace UnityEngine
 		public AudioSource audio { get { return mGameObject.GetComponent<AudioSource>(); } }
 		public Camera camera { get { return mGameObject.GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return mGameObject.GetComponent<ParticleSystem>(); } }
-		public ParticleEmitter particleEmitter { get { return mGameObject.GetComponent<ParticleEmitter>(); } }
 
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public Component GetComponent(Type iType) { return mGameObject.GetComponent(iType); }
 		public Component GetComponent(string iType) { return mGameObject.GetComponent(iType); }
-		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type iType) { return mGameObject.GetComponents(iType); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type iType) { return mGameObject.GetComponentInChildren(iType); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
@@ -53,10 +50,6 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type iType, bool iIncludeInactive) { return mGameObject.GetComponentsInChildren(iType, iIncludeInactive); }
 		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage(string iMethodName) { mGameObject.SendMessage(iMethodName); }
-		public void SendMessage(string iMethodName, object iValue) { mGameObject.SendMessage(iMethodName, iValue); }
-		public void SendMessage(string iMethodName, SendMessageOptions iOptions) { mGameObject.SendMessage(iMethodName, iOptions); }
-		public void SendMessage(string iMethodName, object iValue, SendMessageOptions iOptions) { mGameObject.SendMessage(iMethodName, iValue, iOptions); }
 	}
 
 	public class Behaviour : Component

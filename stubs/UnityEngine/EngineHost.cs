@@ -38,7 +38,6 @@ namespace UnityEngine
 		static List<Coroutine> sCoroutines = new List<Coroutine>();
 		static List<InvokeEntry> sInvokes = new List<InvokeEntry>();
 		static List<PendingDestroy> sDestroyQueue = new List<PendingDestroy>();
-		internal static Dictionary<string, Object> sResources = new Dictionary<string, Object>();
 		static Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
 
 		public static void Reset()
@@ -63,7 +62,6 @@ namespace UnityEngine
 			sCoroutines.Clear();
 			sInvokes.Clear();
 			sDestroyQueue.Clear();
-			sResources.Clear();
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
@@ -108,17 +106,11 @@ namespace UnityEngine
 			Time.sDeltaTime = (float)scaled;
 			RunStarts();
 			CallAll("Update");
-			ResumeCoroutines(0);
+			ResumeCoroutines();
 			RunInvokes();
 			CallAll("LateUpdate");
-			ResumeCoroutines(1);
 			ProcessDestroyQueue();
 			Input.EndFrame();
-		}
-
-		public static void RegisterResource(string iPath, Object iAsset)
-		{
-			sResources[iPath] = iAsset;
 		}
 
 		public static GameObject CreateAsset(string iName)
@@ -411,18 +403,9 @@ namespace UnityEngine
 			}
 		}
 
-		// iPhase: 0 after Update, 1 end of frame.
-		static bool IsReady(Coroutine iCo, int iPhase)
+		static bool IsReady(Coroutine iCo)
 		{
 			object w = iCo.mWait;
-			if (w is WaitForEndOfFrame)
-			{
-				return iPhase == 1;
-			}
-			if (iPhase != 0)
-			{
-				return false;
-			}
 			if (w is WaitForSeconds)
 			{
 				return Time.sTime >= iCo.mWaitUntil && Time.sFrameCount > iCo.mWaitFrame;
@@ -443,7 +426,7 @@ namespace UnityEngine
 			return Time.sFrameCount > iCo.mWaitFrame;
 		}
 
-		static void ResumeCoroutines(int iPhase)
+		static void ResumeCoroutines()
 		{
 			foreach (Coroutine co in sCoroutines.ToArray())
 			{
@@ -456,7 +439,7 @@ namespace UnityEngine
 					co.mDone = true;
 					continue;
 				}
-				if (IsReady(co, iPhase))
+				if (IsReady(co))
 				{
 					Advance(co);
 				}

@@ -17,10 +17,6 @@ namespace UnityEngine
 		public WaitForSeconds(float iSeconds) { mSeconds = iSeconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }

@@ -38,7 +38,6 @@ namespace UnityEngine
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		public float maxAngularVelocity = 7f;
-		public Vector3 centerOfMass;
 		[NonSerialized] internal Vector3 mAcceleration;
 		[NonSerialized] internal Vector3 mAngularAcceleration;
 
@@ -59,14 +58,7 @@ namespace UnityEngine
 			set { transform.rotation = value; }
 		}
 
-		public void MovePosition(Vector3 iPosition) { position = iPosition; }
 		public void SetMaxAngularVelocity(float iValue) { maxAngularVelocity = iValue; }
-		public void Sleep()
-		{
-			velocity = Vector3.zero;
-			angularVelocity = Vector3.zero;
-		}
-		public void WakeUp() { }
 
 		public void AddForce(Vector3 iForce) { AddForce(iForce, ForceMode.Force); }
 		public void AddForce(float iX, float iY, float iZ) { AddForce(new Vector3(iX, iY, iZ), ForceMode.Force); }
@@ -230,17 +222,6 @@ namespace UnityEngine
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-		public bool Raycast(Ray iRay, out RaycastHit oHit, float iDistance)
-		{
-			oHit = new RaycastHit();
-			float d;
-			if (!bounds.IntersectRay(iRay, out d) || d > iDistance)
-			{
-				return false;
-			}
-			oHit = Physics.MakeHit(this, iRay, d);
-			return true;
-		}
 
 		internal static Bounds BoxBounds(Transform iTransform, Vector3 iCenter, Vector3 iHalf)
 		{
@@ -373,14 +354,12 @@ namespace UnityEngine
 		public float limit;
 		public float spring;
 		public float damper;
-		public float bounciness;
 	}
 
 	public struct JointSpring
 	{
 		public float spring;
 		public float damper;
-		public float targetPosition;
 	}
 
 	public class Joint : Component
@@ -456,8 +435,6 @@ namespace UnityEngine
 	{
 		public float spring = 2f;
 		public float damper = 0.2f;
-		public float minDistance;
-		public float maxDistance;
 	}
 
 	public class ConfigurableJoint : Joint
@@ -483,7 +460,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
@@ -501,7 +477,6 @@ namespace UnityEngine
 		const int RestingSteps = 3;
 
 		static Dictionary<long, Contact> sContacts = new Dictionary<long, Contact>();
-		static HashSet<long> sIgnored = new HashSet<long>();
 
 		static long Key(Collider a, Collider b)
 		{
@@ -509,28 +484,10 @@ namespace UnityEngine
 			return ((long)x << 32) | (uint)y;
 		}
 
-		public static void IgnoreCollision(Collider iA, Collider iB) { IgnoreCollision(iA, iB, true); }
-		public static void IgnoreCollision(Collider iA, Collider iB, bool iIgnore)
-		{
-			if (Object.IsNull(iA) || Object.IsNull(iB))
-			{
-				return;
-			}
-			if (iIgnore)
-			{
-				sIgnored.Add(Key(iA, iB));
-			}
-			else
-			{
-				sIgnored.Remove(Key(iA, iB));
-			}
-		}
-
 		internal static void Reset()
 		{
 			gravity = new Vector3(0f, -9.81f, 0f);
 			sContacts.Clear();
-			sIgnored.Clear();
 		}
 
 		static void Gather(List<Rigidbody> oBodies, List<Collider> oColliders, List<Joint> oJoints)
@@ -720,10 +677,6 @@ namespace UnityEngine
 					}
 					Collider a = iColliders[i], b = iColliders[j];
 					long key = Key(a, b);
-					if (sIgnored.Contains(key))
-					{
-						continue;
-					}
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic)))
 					{
@@ -1018,9 +971,6 @@ namespace UnityEngine
 			return (iMask & (1 << iCollider.mGameObject.layer)) != 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray iRay) { return RaycastAll(iRay.origin, iRay.direction, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray iRay, float iDistance) { return RaycastAll(iRay.origin, iRay.direction, iDistance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray iRay, float iDistance, int iLayerMask) { return RaycastAll(iRay.origin, iRay.direction, iDistance, iLayerMask); }
 		public static RaycastHit[] RaycastAll(Vector3 iOrigin, Vector3 iDirection, float iDistance, int iLayerMask)
 		{
 			Ray ray = new Ray(iOrigin, iDirection);
@@ -1055,7 +1005,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray iRay, out RaycastHit oHit, float iDistance) { return Raycast(iRay.origin, iRay.direction, out oHit, iDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray iRay, out RaycastHit oHit, float iDistance, int iLayerMask) { return Raycast(iRay.origin, iRay.direction, out oHit, iDistance, iLayerMask); }
 
-		public static Collider[] OverlapSphere(Vector3 iPosition, float iRadius) { return OverlapSphere(iPosition, iRadius, AllLayers); }
+		public static Collider[] OverlapSphere(Vector3 iPosition, float iRadius) { return OverlapSphere(iPosition, iRadius, -1); }
 		public static Collider[] OverlapSphere(Vector3 iPosition, float iRadius, int iLayerMask)
 		{
 			List<Collider> colliders = new List<Collider>();

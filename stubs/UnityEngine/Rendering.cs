@@ -116,9 +116,6 @@ namespace UnityEngine
 			get { return mEnabled; }
 			set { mEnabled = value; }
 		}
-		public int particleCount { get { return 0; } }
-		public void Emit() { }
-		public void Emit(int iCount) { }
 	}
 
 	public class ParticleAnimator : Component

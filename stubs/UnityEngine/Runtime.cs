@@ -111,14 +111,9 @@ namespace UnityEngine
 		public static Object Load(string iPath) { return Load(iPath, typeof(Object)); }
 		public static Object Load(string iPath, Type iType)
 		{
-			Object asset;
-			if (EngineHost.sResources.TryGetValue(iPath, out asset) && !Object.IsNull(asset) && iType.IsInstanceOfType(asset))
-			{
-				return asset;
-			}
 			if (EngineHost.ResourceProvider != null)
 			{
-				asset = EngineHost.ResourceProvider(iPath, iType);
+				Object asset = EngineHost.ResourceProvider(iPath, iType);
 				if (!Object.IsNull(asset) && iType.IsInstanceOfType(asset))
 				{
 					return asset;
@@ -141,6 +136,5 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text = "";
-		public byte[] bytes = new byte[0];
 	}
 }

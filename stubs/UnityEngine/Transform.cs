@@ -172,17 +172,5 @@ namespace UnityEngine
 			position = iPoint + q * (position - iPoint);
 			rotation = q * rotation;
 		}
-
-		public void LookAt(Transform iTarget) { LookAt(iTarget.position, Vector3.up); }
-		public void LookAt(Transform iTarget, Vector3 iWorldUp) { LookAt(iTarget.position, iWorldUp); }
-		public void LookAt(Vector3 iWorldPosition) { LookAt(iWorldPosition, Vector3.up); }
-		public void LookAt(Vector3 iWorldPosition, Vector3 iWorldUp)
-		{
-			Vector3 dir = iWorldPosition - position;
-			if (dir != Vector3.zero)
-			{
-				rotation = Quaternion.LookRotation(dir, iWorldUp);
-			}
-		}
 	}
 }

@@ -147,7 +147,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get { return mUrl; } }
 		public bool isDone { get { return mDone; } }
 		public float progress { get { return mDone ? 1f : 0f; } }
 		public string error { get { return mDone ? mError : null; } }
