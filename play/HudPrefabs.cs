@@ -51,10 +51,28 @@ public static class HudPrefabs
 			}
 		}
 		AddCounters(iHUD);
+		// The menu's parts move with it: its tabs, labels and buttons on the main menu panel (where
+		// the HUD's code sets no place, in its middle), each tab's list on the tab's panel.
+		Nest(iHUD.mainMenuPanel, true, iHUD.weaponTab, iHUD.bossTab, iHUD.storeTab, iHUD.tabButtonHighlight, iHUD.weaponTabLabel, iHUD.bossTabLabel, iHUD.storeTabLabel, iHUD.infoStageThumb, iHUD.infoStageName, iHUD.workshopMenuButton, iHUD.workshopLabel, iHUD.mapButton, iHUD.mapButtonBackground);
+		Nest(iHUD.mainMenuPanel, false, iHUD.weaponPanel, iHUD.bossPanel, iHUD.storePanel);
+		Nest(iHUD.weaponPanel, false, iHUD.weaponScrollList);
+		Nest(iHUD.bossPanel, false, iHUD.bossScrollList);
+		Nest(iHUD.storePanel, false, iHUD.bankScrollList);
 		// The map button starts as HUD.OpenMenu leaves it below the map's level: off and clear.
 		iHUD.mapButton.enabled = false;
 		iHUD.mapButton.GetComponent<tk2dSprite>().color = Vector4.zero;
 		iHUD.mapButtonBackground.color = Vector4.zero;
+	}
+
+	private static void Nest(GameObject iPanel, bool iInMiddle, params Object[] iParts)
+	{
+		foreach (Object part in iParts)
+		{
+			Transform t = part is GameObject ? ((GameObject)part).transform : ((Component)part).transform;
+			Vector3 localPosition = iInMiddle ? Vector3.zero : t.localPosition;
+			t.parent = iPanel.transform;
+			t.localPosition = localPosition;
+		}
 	}
 
 	// Narrator.Start keeps these positions as where it shows the bubble and the icon; the bubble's
