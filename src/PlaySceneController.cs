@@ -149,7 +149,7 @@ public class PlaySceneController : MonoBehaviour
 			}
 		}
 
-		SendTouch(iFingerId, record, TouchType.OnBegan);
+		SendTouch(iFingerId, record, TouchType.OnBegan, record.touchedGO);
 	}
 
 	private bool IsOnHUD(Vector3 iScreenPos)
@@ -181,7 +181,7 @@ public class PlaySceneController : MonoBehaviour
 			record.draggedObject.touchMoved(iWorldPos);
 		}
 
-		SendTouch(iFingerId, record, iTouchType);
+		SendTouch(iFingerId, record, iTouchType, record.touchedGO);
 	}
 
 	/// <summary>
@@ -202,12 +202,13 @@ public class PlaySceneController : MonoBehaviour
 		{
 			record.draggedObject.touchEnded(iEndedPos);
 		}
+		GameObject releasedOnGO = PlayScene.instance.PickGameObject(PlayScene.instance.mainCamera.WorldToScreenPoint(iEndedPos));
 		if (!record.isOnHUD)
 		{
-			SendTouch(iFingerId, record, TouchType.OnEnded);
+			SendTouch(iFingerId, record, TouchType.OnEnded, releasedOnGO);
 		}
 
-		PlayScene.instance.DraggingTouchEnded(PlayScene.instance.PickGameObject(PlayScene.instance.mainCamera.WorldToScreenPoint(iEndedPos)));
+		PlayScene.instance.DraggingTouchEnded(releasedOnGO);
 	}
 
 	private void EndAllTouches()
@@ -218,7 +219,9 @@ public class PlaySceneController : MonoBehaviour
 		}
 	}
 
-	private void SendTouch(int iFingerId, TouchRecord iRecord, TouchType iTouchType)
+	// The stage object that the finger went down on hears of the object it is over now: the one it
+	// is lifted over is where a dragged key or bell is applied.
+	private void SendTouch(int iFingerId, TouchRecord iRecord, TouchType iTouchType, GameObject iOverGO)
 	{
 		GameObject touchedGO = iRecord.touchedGO;
 		if (touchedGO != null)
@@ -226,7 +229,7 @@ public class PlaySceneController : MonoBehaviour
 			StageObjectScript stageObjectScript = touchedGO.GetComponent<StageObjectScript>();
 			if (stageObjectScript != null)
 			{
-				stageObjectScript.TouchAction(touchedGO, iRecord.beganPos, iRecord.currentPos, iTouchType);
+				stageObjectScript.TouchAction(iOverGO, iRecord.beganPos, iRecord.currentPos, iTouchType);
 			}
 
 			CustomBossButtonScript customBossButtonScript = touchedGO.GetComponent<CustomBossButtonScript>();

@@ -173,21 +173,26 @@ public class StageTests : GameTestBase
 	}
 
 	[Fact]
-	public void HighSchoolTheAlarmTheCanAndTheFrogJarAnswerTaps()
+	public void HighSchoolTheAlarmTheCanTheFrogJarAndTheKeyDraggedOntoTheDoorAnswerTouches()
 	{
 		LoadStage<HighSchoolStageScript>(StageID.HighSchool);
 		HighSchoolAlarmScript alarm = Find<HighSchoolAlarmScript>();
 		HighSchoolCanScript can = Find<HighSchoolCanScript>();
 		HighSchoolFrogJarScript jar = Find<HighSchoolFrogJarScript>();
+		HighSchoolRightDeskScript desk = Find<HighSchoolRightDeskScript>();
 
 		TapAt(alarm.transform.position);
 		TapAt(can.transform.position);
 		TapAt(jar.transform.position);
 		SwipeFrom(jar.transform.position, new Vector2(40f, 60f));
+		TapAt(desk.transform.position);
+		Vector3 door = ScreenPos(Find<HighSchoolRightDoorScript>().transform.position);
+		SwipeFrom(desk.theKey.transform.position, (Vector2)(door - ScreenPos(desk.theKey.transform.position)));
 
 		Assert.True(alarm.IsAlarmOn());
 		Assert.True(can.LidOff.collider.enabled);
 		Assert.NotNull(Object.FindObjectOfType(typeof(HighSchoolFrogScript)));
+		Assert.False(desk.theKey.gameObject.activeSelf);
 	}
 
 	[Fact]
