@@ -575,6 +575,10 @@ public static class StagePrefabs
 			highSchool.leftSpeaker.transform.parent = highSchool.leftSpeakerContainer.transform;
 			highSchool.leftSpeaker.transform.localPosition = Vector3.zero;
 			highSchool.leftSpeaker.rigidbody.isKinematic = true;
+			// Its ball is a stage object's size, in the weapons' plane.
+			SphereCollider leftSpeakerBall = highSchool.leftSpeaker.GetComponent<SphereCollider>();
+			leftSpeakerBall.radius = OBJECT_SIZE.x / 2f;
+			leftSpeakerBall.center = new Vector3(0f, 0f, -CONTACT_DEPTH / 2f);
 			highSchool.rightKey.GetComponent<HighSchoolKeyScript>().rightDoorPrefab = iStage.transform.Find("RightDoor").gameObject;
 		}
 
