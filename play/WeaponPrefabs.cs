@@ -265,7 +265,8 @@ public static class WeaponPrefabs
 	// Fields of those weapons that hold prefabs, not children ("Class.field"): the child made for
 	// one becomes a prefab of its own, and an array holds the weapon's own prefab (the balls that
 	// are thrown, the objects that a blizzard blows).
-	private static List<string> PREFAB_FIELDS = new List<string> { "CupidWeaponScript.arrowGO", "SportBallsWeaponManager.sportBalls", "BagOfBallsWeaponManager.sportBalls", "BlizzardWeaponManager.FlyingObjectPrefabs" };
+	private static List<string> PREFAB_FIELDS = new List<string> { "CupidWeaponScript.arrowGO", "SportBallsWeaponManager.sportBalls", "BagOfBallsWeaponManager.sportBalls", "BlizzardWeaponManager.FlyingObjectPrefabs",
+		"FireHydrantTriggerBoxWeaponScript.rocketEmmiterPS" };
 
 	// Paths that are not an arc from left to right over the play field: their width (negative:
 	// from right to left), height (negative: dipping into the play field) and depth, as the dragon
