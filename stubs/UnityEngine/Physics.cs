@@ -883,6 +883,7 @@ namespace UnityEngine
 		static void PushOutOfStatic(Dictionary<long, Contact> iContacts)
 		{
 			Dictionary<Rigidbody, Vector3> pushes = new Dictionary<Rigidbody, Vector3>();
+			Dictionary<Rigidbody, Rigidbody> carriers = new Dictionary<Rigidbody, Rigidbody>();
 			foreach (Contact c in iContacts.Values)
 			{
 				if (c.trigger || Object.IsNull(c.a) || Object.IsNull(c.b))
@@ -891,6 +892,12 @@ namespace UnityEngine
 				}
 				Rigidbody ra = c.a.attachedRigidbody, rb = c.b.attachedRigidbody;
 				bool da = ra != null && !ra.isKinematic, db = rb != null && !rb.isKinematic;
+				if (da && db)
+				{
+					// Of two moving bodies, the lighter rests on the heavier as on a still one.
+					da = ra.mass < rb.mass;
+					db = rb.mass < ra.mass;
+				}
 				if (da == db)
 				{
 					continue;
@@ -916,6 +923,10 @@ namespace UnityEngine
 					push = new Vector3(Mathf.Abs(push.x) > Mathf.Abs(sum.x) ? push.x : sum.x, Mathf.Abs(push.y) > Mathf.Abs(sum.y) ? push.y : sum.y, 0f);
 				}
 				pushes[root] = push;
+				if (push.y > 0f && other != null && !other.isKinematic)
+				{
+					carriers[root] = other;
+				}
 			}
 			if (pushes.Count == 0)
 			{
@@ -934,9 +945,16 @@ namespace UnityEngine
 				{
 					members = new List<Rigidbody> { pair.Key };
 				}
+				Rigidbody carrier;
+				carriers.TryGetValue(pair.Key, out carrier);
 				foreach (Rigidbody body in members)
 				{
 					Vector3 v = body.velocity;
+					// A body resting on a moving one moves on with it, as friction holds it.
+					if (carrier != null && push.y > 0f)
+					{
+						v.x = carrier.velocity.x;
+					}
 					if (push.x != 0f && v.x * push.x < 0f)
 					{
 						v.x = 0f;
