@@ -152,15 +152,18 @@ public class WeaponTests : GameTestBase
 	{
 		AssertUseHurtsBoss(WeaponID.EarthSpell, (head, body) => GameStart.Tap(head.x, head.y + 60f));
 		AssertUseHurtsBoss(WeaponID.HammerOfDawn, (head, body) => GameStart.Tap(head.x, head.y + 60f));
+		AssertUseHurtsBoss(WeaponID.NaughtyNice, (head, body) =>
+		{
+			Vector3 naughty = ScreenPos((Object.FindObjectOfType(typeof(NaughtyNiceWeaponManager)) as NaughtyNiceWeaponManager).naughty.bounds.center);
+			// A coal falls up to 0.4 to the side of the head, so one may miss him.
+			GameStart.Tap(naughty.x, naughty.y);
+			GameStart.Tap(naughty.x, naughty.y);
+		});
+		// The turret last, as it stays and shoots on.
 		AssertUseHurtsBoss(WeaponID.AutoTurret, (head, body) =>
 		{
 			GameStart.Tap(body.x + 100f, body.y);
 			GameStart.Wait(3f);
-		});
-		AssertUseHurtsBoss(WeaponID.NaughtyNice, (head, body) =>
-		{
-			Vector3 naughty = ScreenPos((Object.FindObjectOfType(typeof(NaughtyNiceWeaponManager)) as NaughtyNiceWeaponManager).naughty.bounds.center);
-			GameStart.Tap(naughty.x, naughty.y);
 		});
 	}
 
@@ -212,6 +215,9 @@ public class WeaponTests : GameTestBase
 	public void ACameraParentedWeaponTappedShootsTheBoss()
 	{
 		AssertUseHurtsBoss(WeaponID.UFO, (head, body) => TapOnceArrived<UFOWeaponScript>());
+		// The boss heals from the beam's hit first, as an arrow takes less than he heals while the
+		// cupid flies in.
+		GameStart.Wait(5f);
 		AssertUseHurtsBoss(WeaponID.Cupid, (head, body) => TapOnceArrived<CupidWeaponScript>());
 	}
 
@@ -241,12 +247,18 @@ public class WeaponTests : GameTestBase
 	public void AWeaponHeldBesideTheBossThenDrawnBackHurtsIt()
 	{
 		AssertUseHurtsBoss(WeaponID.Blizzard, (head, body) => GameStart.Hold(head.x, head.y + 80f, 0.5f));
+		// The boss heals from each use before the next, which may hit him for less than he heals
+		// meanwhile.
+		GameStart.Wait(2f);
 		AssertUseHurtsBoss(WeaponID.Dragon, (head, body) =>
 		{
 			GameStart.Wait(4f);
 			GameStart.Hold(head.x, head.y + 80f, 0.5f, body.x, body.y, 0.3f);
 		});
-		AssertUseHurtsBoss(WeaponID.Bee, (head, body) => GameStart.Hold(body.x - 80f, body.y + 30f, 0.7f, body.x - 140f, body.y + 30f, 1f));
+		GameStart.Wait(2f);
+		// The bees swarm a second before they sting, and die on meeting each other: a longer draw
+		// sends more of them.
+		AssertUseHurtsBoss(WeaponID.Bee, (head, body) => GameStart.Hold(body.x - 80f, body.y + 30f, 0.7f, body.x - 140f, body.y + 30f, 2f));
 	}
 
 	// The hammer that drops in and the speaker that plays once dragged, each dragged at the boss.
@@ -259,7 +271,8 @@ public class WeaponTests : GameTestBase
 
 	private void DragOnceLanded<T>(Vector3 iBody) where T : WeaponScript
 	{
-		GameStart.Tap(iBody.x - 100f, iBody.y + 30f);
+		// Beside the boss, below the HighSchool's chalk brush, which takes a tap.
+		GameStart.Tap(iBody.x - 100f, iBody.y);
 		GameStart.Wait(1.5f);
 		Vector3 weapon = ScreenPos((Object.FindObjectOfType(typeof(T)) as T).transform.position);
 		GameStart.Swipe(weapon.x, weapon.y, iBody.x + 60f, iBody.y, 0.2f);
