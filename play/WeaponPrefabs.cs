@@ -299,6 +299,14 @@ public static class WeaponPrefabs
 		new string[] { "MultiRocketWeaponScript.Muzzles", "MultiRocketWeaponScript.MissileBarrel" },
 	};
 
+	// Objects in an array field of a weapon that stand at the ends of the arms of the object they
+	// sit under, spread evenly round it and each facing out ("Class.field" and the arms' length):
+	// the spinning turret's muzzles.
+	private static Dictionary<string, float> ARMS = new Dictionary<string, float>
+	{
+		{ "SpinningTurretWeaponScript.muzzles", 0.12f },
+	};
+
 	// Children of a weapon that turn on a hinge on its body: the weapon's class and the child.
 	private static string[][] HINGED =
 	{
@@ -642,6 +650,15 @@ public static class WeaponPrefabs
 			foreach (GameObject child in FieldObjects(iManager, nested[0]))
 			{
 				child.transform.parent = nested[1].Contains(".") ? FieldObject(iManager, nested[1]).transform : iManager.weaponPrefab.transform.FindChild(nested[1]);
+			}
+		}
+		foreach (KeyValuePair<string, float> arms in ARMS)
+		{
+			List<GameObject> ends = FieldObjects(iManager, arms.Key);
+			for (int i = 0; i < ends.Count; i++)
+			{
+				ends[i].transform.localRotation = Quaternion.Euler(0f, 0f, 360f * i / ends.Count);
+				ends[i].transform.localPosition = ends[i].transform.localRotation * new Vector3(0f, arms.Value, 0f);
 			}
 		}
 		foreach (string[] hinged in HINGED)

@@ -161,13 +161,24 @@ public class WeaponTests : GameTestBase
 		});
 	}
 
-	// The spinning torch, dragged onto the boss, burns it with its flames.
+	// The spinning turret, dragged a little where it stands beside the boss, spins up and shoots him from its
+	// muzzles; the spinning torch, dragged onto him, burns him with its flames.
 	[Fact]
-	public void ASpinningTorchDraggedOntoTheBossBurnsIt()
+	public void ASpinningWeaponDraggedSpinsUpAndHurtsTheBoss()
 	{
-		AssertUseHurtsBoss(WeaponID.SpinningTorch, (head, body) =>
+		AssertUseHurtsBoss(WeaponID.SpinningTurret, (head, body) =>
 		{
 			GameStart.Tap(body.x - 100f, body.y);
+			GameStart.Wait(1.5f);
+			Vector3 turret = ScreenPos((Object.FindObjectOfType(typeof(SpinningTurretWeaponScript)) as SpinningTurretWeaponScript).transform.position);
+			GameStart.Swipe(turret.x, turret.y, turret.x + 5f, turret.y, 5f);
+		});
+		// The torch on the other side, away from the turret, which stops shooting once it has
+		// spun down.
+		GameStart.Wait(3f);
+		AssertUseHurtsBoss(WeaponID.SpinningTorch, (head, body) =>
+		{
+			GameStart.Tap(body.x + 100f, body.y);
 			GameStart.Wait(1.5f);
 			Vector3 torch = ScreenPos((Object.FindObjectOfType(typeof(SpinningTorchWeaponScript)) as SpinningTorchWeaponScript).transform.position);
 			GameStart.Swipe(torch.x, torch.y, body.x, body.y + 20f, 2f);
