@@ -24,8 +24,9 @@ public static class GameServerStandIn
 	public static Dictionary<string, object> testLoginAnswer = new Dictionary<string, object>();
 	// The fields each device posted at its last login, by device id, with the GHID it was given.
 	public static Dictionary<string, Dictionary<string, string>> players = new Dictionary<string, Dictionary<string, string>>();
-	// The pushed rewards paid to each player id (GHID), as "key=amount": a push is paid once.
-	private static Dictionary<string, HashSet<string>> paidPushes = new Dictionary<string, HashSet<string>>();
+	// The file in DATA_FOLDER that keeps the pushed rewards paid to each player id (GHID), as
+	// "key=amount": a push is paid once, whatever restarts of the stand-in come between.
+	private static string PAID_PUSHES_FILE = "PaidPushes.json";
 
 	public static int port { get; private set; }
 
@@ -77,7 +78,6 @@ public static class GameServerStandIn
 		lock (playersLock)
 		{
 			players.Clear();
-			paidPushes.Clear();
 		}
 	}
 
@@ -184,6 +184,8 @@ public static class GameServerStandIn
 			{
 				answer[pair.Key] = pair.Value;
 			}
+			string paidPushesPath = Path.Combine(DATA_FOLDER, PAID_PUSHES_FILE);
+			Dictionary<string, HashSet<string>> paidPushes = File.Exists(paidPushesPath) ? JsonConvert.DeserializeObject<Dictionary<string, HashSet<string>>>(File.ReadAllText(paidPushesPath)) : new Dictionary<string, HashSet<string>>();
 			HashSet<string> paid;
 			if (!paidPushes.TryGetValue(ghid, out paid))
 			{
@@ -197,6 +199,7 @@ public static class GameServerStandIn
 					answer[reward] = 0;
 				}
 			}
+			File.WriteAllText(paidPushesPath, JsonConvert.SerializeObject(paidPushes));
 			answer["GHID"] = ghid;
 		}
 		return answer;
