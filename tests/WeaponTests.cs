@@ -88,13 +88,7 @@ public class WeaponTests : GameTestBase
 	[Fact]
 	public void AMeleeAxeDraggedIntoTheBossHurtsIt()
 	{
-		AssertUseHurtsBoss(WeaponID.HandAxe, (head, body) =>
-		{
-			GameStart.Tap(body.x - 100f, body.y);
-			GameStart.Wait(1.5f);
-			Vector3 axe = ScreenPos((Object.FindObjectOfType(typeof(HandAxeWeaponScript)) as HandAxeWeaponScript).transform.position);
-			GameStart.Swipe(axe.x, axe.y, body.x + 30f, body.y, 0.3f);
-		});
+		AssertUseHurtsBoss(WeaponID.HandAxe, (head, body) => DragOnceLanded<HandAxeWeaponScript>(body));
 	}
 
 	// A mine dropped onto the boss's head goes off and its blast hurts the boss, as does a bomb
