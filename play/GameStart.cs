@@ -469,7 +469,8 @@ public static class GameStart
 	}
 
 	// What the screen says: each active SpriteText with a text, inside the view of the camera
-	// that draws its layer; a line each, its object's name then its text (without its colour tags).
+	// that draws its layer and not clear (alpha 0); a line each, its object's name then its text
+	// (without its colour tags).
 	public static List<string> ScreenTexts()
 	{
 		List<string> texts = new List<string>();
@@ -477,7 +478,7 @@ public static class GameStart
 		foreach (GameObject go in EngineHost.AllGameObjects())
 		{
 			SpriteText text = go == null ? null : go.GetComponent<SpriteText>();
-			if (text == null || !go.activeInHierarchy || text.text.Trim().Length == 0)
+			if (text == null || !go.activeInHierarchy || text.text.Trim().Length == 0 || text.color.a == 0f)
 			{
 				continue;
 			}

@@ -20,6 +20,14 @@ public static class HudPrefabs
 		{
 			DressNarrator((Narrator)iBehaviour);
 		}
+		else if (iBehaviour is ObjectivePanelScript)
+		{
+			// The panel's texts and list sit on it, where HUD.ShowObjectivePanel moves it in; its
+			// title says what the scene's does, which the panel sets only on a change of language.
+			ObjectivePanelScript panel = (ObjectivePanelScript)iBehaviour;
+			Nest(panel.gameObject, true, panel.panelTitle, panel.playerCompletedCount, panel.totalCount, panel.scrollList);
+			panel.panelTitle.text = Localization.GetLocalizedString(100);
+		}
 		else if (iBehaviour is OptionPanelScript)
 		{
 			SetFlags((OptionPanelScript)iBehaviour);

@@ -617,10 +617,11 @@ public static class Placeholders
 			placeholder = new GameObject(childName);
 			depthOf[placeholder] = iDepth + 1;
 		}
-		// What the HUD makes from its prefabs is drawn by the HUD camera.
-		if (isPrefab && iOwner.layer == GHConst.LAYER_HUD)
+		// What the HUD makes from its prefabs is drawn by the HUD camera, as is the chest game that
+		// PlayScene puts on the HUD.
+		if (isPrefab && (iOwner.layer == GHConst.LAYER_HUD || iFieldName == "chestGamePrefab"))
 		{
-			placeholder.layer = iOwner.layer;
+			placeholder.layer = GHConst.LAYER_HUD;
 		}
 		if (!isPrefab)
 		{

@@ -88,6 +88,8 @@ public class ProgressTests : GameTestBase
 		Assert.Equal(Vector3.zero, new Vector3(panel.transform.localPosition.x, panel.transform.localPosition.y, 0f));
 		ObjectiveMenuItemScript row = Find<ObjectiveMenuItemScript>(r => r.objectiveID == ObjectiveID.Objective26);
 		Assert.NotNull(row);
+		Assert.Contains("PanelTitle QUESTS", GameStart.ScreenTexts());
+		Assert.Contains("Title Objective26", GameStart.ScreenTexts());
 		Assert.Equal(GHConst.COLOR_HIDDEN, row.collectNowButtonSprite.color);
 		Assert.Equal(0, model.objectiveExMarkCount);
 
@@ -485,6 +487,7 @@ public class ProgressTests : GameTestBase
 		Tap("HeartMenuButton");
 		GameStart.Wait(0.5f);
 		Assert.Equal(1f, bubble.bubbleText.Color.a);
+		Assert.Contains(BossLine(bubble), GameStart.ScreenTexts());
 		GameStart.Wait(BossScript.DEFAULT_EXPRESSION_DUR + 1f);
 		Assert.Equal(0f, bubble.bubbleText.Color.a);
 
@@ -496,6 +499,13 @@ public class ProgressTests : GameTestBase
 
 		Assert.NotEqual(string.Empty, bubble.bubbleText.Text);
 		Assert.Equal(0f, bubble.bubbleText.Color.a);
+		Assert.DoesNotContain(BossLine(bubble), GameStart.ScreenTexts());
+	}
+
+	// The boss's line as the screen would list it.
+	private string BossLine(BubbleScript iBubble)
+	{
+		return "BubbleText " + iBubble.bubbleText.Text.Replace(GHConst.EZ_TEXT_BOSS_TEXT, string.Empty);
 	}
 
 	#endregion

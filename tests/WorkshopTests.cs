@@ -344,6 +344,7 @@ public class WorkshopTests : GameTestBase
 		Random.seed = 11;
 		player.pirateTokens = 1;
 		ChestGame chestGame = OpenChestGameFromTheWorkshop();
+		Assert.Contains("TokenLabel x1", GameStart.ScreenTexts());
 		int continueCost = model.serverVars.pirateContinueCost1;
 		model.AddDiamonds(continueCost - player.diamonds, IncomeType.None);
 
