@@ -28,6 +28,16 @@ public static class HudPrefabs
 		{
 			iBehaviour.gameObject.AddComponent<ItemName>();
 		}
+		else if (iBehaviour is BossMenuBannerScript)
+		{
+			// The banner's label says its boss, as a menu item's name does.
+			((BossMenuBannerScript)iBehaviour).bannerLabel.Text = BossID.BossCustom.ToString();
+		}
+		else if (iBehaviour is IAPPromotionPanelScript)
+		{
+			// The store's offer shows in the HUD camera's view, below the counters.
+			((IAPPromotionPanelScript)iBehaviour).showPos = new Vector3(0f, 0.5f, -1f);
+		}
 	}
 
 	private static void DressHUD(HUD iHUD)
@@ -49,6 +59,13 @@ public static class HudPrefabs
 			{
 				iHUD.bankMenuItems[i].clickArea.name = (BankItemID)i + "Item";
 			}
+			// The packs are the bank list's items, their labels on them.
+			BankMenuItemScript item = iHUD.bankMenuItems[i];
+			if (item != null)
+			{
+				iHUD.bankScrollList.AddItem(item.gameObject);
+				Hold(item.gameObject, item.clickArea, item.amountLabel, item.priceLabel, item.bonusLabel);
+			}
 		}
 		AddCounters(iHUD);
 		// The menu's parts move with it: its tabs, labels and buttons on the main menu panel (where
@@ -58,6 +75,9 @@ public static class HudPrefabs
 		Nest(iHUD.weaponPanel, false, iHUD.weaponScrollList);
 		Nest(iHUD.bossPanel, false, iHUD.bossScrollList);
 		Nest(iHUD.storePanel, false, iHUD.bankScrollList);
+		// The HUD's code moves in only the weapon lists (HUD.SelectWeaponCategory); the boss and
+		// bank lists stand where it puts them.
+		iHUD.bossScrollList.transform.localPosition = iHUD.bankScrollList.transform.localPosition = new Vector3(0f, -0.135f, 0f);
 		// The map button starts as HUD.OpenMenu leaves it below the map's level: off and clear.
 		iHUD.mapButton.enabled = false;
 		iHUD.mapButton.GetComponent<tk2dSprite>().color = Vector4.zero;

@@ -216,7 +216,11 @@ public static class Placeholders
 		}
 		else
 		{
-			asset = MakePrefab(name, FindComponentType(name, typeof(MonoBehaviour), true), 0);
+			// What the HUD folder holds is on the HUD's layer, its parts too, drawn by the HUD camera.
+			GameObject prefab = CreateAsset(name, 0);
+			prefab.layer = iPath.StartsWith("HUD/") ? GHConst.LAYER_HUD : 0;
+			Dress(prefab, FindComponentType(name, typeof(MonoBehaviour), true), name);
+			asset = prefab;
 		}
 		loaded[key] = asset;
 		return asset;

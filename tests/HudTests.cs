@@ -125,6 +125,7 @@ public class HudTests : GameTestBase
 
 		GameStart.TapButton("BossTab");
 		Assert.Equal(Vector3.zero, hud.bossPanel.transform.localPosition);
+		Assert.Contains("DisplayName " + BossID.BossElla, GameStart.ScreenTexts());
 		Assert.True(GameStart.TapButton(BossID.BossElla + "Item"));
 		GameStart.Wait(1f);
 
@@ -144,6 +145,7 @@ public class HudTests : GameTestBase
 		Object[] banners = Object.FindObjectsOfType(typeof(BossMenuBannerScript));
 		Assert.Single(banners);
 		Assert.Same(hud.bossScrollList, ((BossMenuBannerScript)banners[0]).GetComponentInParent<UIScrollList>());
+		Assert.Contains("BannerLabel " + BossID.BossCustom, GameStart.ScreenTexts());
 	}
 
 	[Fact]

@@ -63,12 +63,15 @@ public class StoreTests : GameTestBase
 	}
 
 	[Fact]
-	public void FromItsLevelOpeningTheStoreStartsTheFirstTimeBonus()
+	public void FromItsLevelOpeningTheStoreShowsTheFirstTimeBonusThatAPaidPurchasePays()
 	{
+		RestartWithServerAt(GameServerStandIn.Start(0));
 		ReachLevel(GHConst.LEVEL_TO_SHOW_FIRST_TIME_PURCHASE - 1);
 		Tap("OpenMenuButton");
 		Tap("StoreTab");
 		Assert.False(model.iAPHandler.isDoingFirstTimeBonus);
+		int pack = model.serverVars.coins1Amount;
+		Assert.Contains("AmountLabel " + pack, GameStart.ScreenTexts());
 
 		ReachLevel(GHConst.LEVEL_TO_SHOW_FIRST_TIME_PURCHASE);
 		Tap("WeaponTab");
@@ -76,5 +79,17 @@ public class StoreTests : GameTestBase
 
 		Assert.True(model.iAPHandler.isDoingFirstTimeBonus);
 		Assert.NotNull(Find<IAPPromotionPanelScript>());
+		float bonus = model.serverVars.firstTimeBonusPercentage;
+		Assert.True(bonus > 0f);
+		Assert.Contains("DescriptionText +" + Mathf.RoundToInt(bonus * 100f) + "%", GameStart.ScreenTexts());
+
+		float coins = player.coins;
+		AppStoreBilling.SetAnswerPaidForTest(true);
+		Tap("Coins1Item");
+		AppStoreBilling.SetAnswerPaidForTest(false);
+		EngineHost.RunFor(1f);
+
+		Assert.Equal(coins + pack + (int)(pack * bonus), player.coins);
+		Assert.False(model.iAPHandler.isDoingFirstTimeBonus);
 	}
 }
