@@ -83,8 +83,8 @@ public static class Placeholders
 	// Fields that the prefab leaves empty ("Class.field"): BGE's and the pumpkin bags' Start take
 	// every child for a bone, so they have no slashing effect to parent under them; the
 	// blunderbuss's manager holds the blunderbuss it makes, the spinning turret the manager that
-	// makes it, its bullets the turret that fires them.
-	private static List<string> EMPTY_FIELDS = new List<string> { "BGEWeaponScript.slashingEffect", "PumpkinBGEWeaponScript.slashingEffect", "BlunderBussWeaponManagerScript.Blunderbuss", "SpinningTurretWeaponScript.manager", "SpinningTurretBulletWeaponScript.parentScript" };
+	// makes it, its bullets the turret that fires them, a water shot the manager that loads it hot.
+	private static List<string> EMPTY_FIELDS = new List<string> { "BGEWeaponScript.slashingEffect", "PumpkinBGEWeaponScript.slashingEffect", "BlunderBussWeaponManagerScript.Blunderbuss", "SpinningTurretWeaponScript.manager", "SpinningTurretBulletWeaponScript.parentScript", "WaterGunWeaponScript.WaterGunManager" };
 
 	// Fields whose object the game finds by a scene name that the field's name does not give.
 	private static Dictionary<string, string> SCENE_NAMES = new Dictionary<string, string>

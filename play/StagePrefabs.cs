@@ -109,10 +109,12 @@ public static class StagePrefabs
 		{ "BotFront", new Vector3(0f, -0.28f, -1.8f) },
 		{ "StageHallwayNerdPrefab", new Vector3(0f, 0f, -1.8f) },
 		{ "LiftScript", new Vector3(-1.2f, 0.4f, 0f) },
-		{ "MoleMachine", new Vector3(-1.0f, 0.1f, 0f) },
+		// The laser machine hangs at the top left, whence its gun's aim down to the right at 45
+		// degrees meets the boss; the mole machine stands below it, clear of the shots.
+		{ "MoleMachine", new Vector3(-1.0f, -0.3f, 0f) },
 		{ "HadokenMachine", new Vector3(1.0f, 0.1f, 0f) },
 		{ "Buttons", new Vector3(0f, -0.15f, -0.05f) },
-		{ "LaserMachine", new Vector3(0f, 0.75f, 0f) },
+		{ "LaserMachine", new Vector3(-1.0f, 0.82f, 0f) },
 		{ "LaserGun", new Vector3(0f, -0.12f, -0.05f) },
 		{ "Ball", new Vector3(1.25f, -0.7f, 0f) },
 		{ "Hoop", new Vector3(1.2f, 0.5f, 0f) },
@@ -669,6 +671,10 @@ public static class StagePrefabs
 					hammer.gameObject.AddComponent<BoxCollider>().size = OBJECT_SIZE;
 				}
 				hammer.collider.isTrigger = true;
+				// Its box is its head, 0.3 below its pivot, where it lands on the mole; the code
+				// moves it, on a kinematic body.
+				((BoxCollider)hammer.collider).center = new Vector3(0f, -0.3f, 0f);
+				hammer.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 				moleScript.hammerPrefab = hammer.gameObject;
 			}
 			moleMachine.mole = mole;
@@ -791,6 +797,14 @@ public static class StagePrefabs
 			// The claws pass through the boss.
 			zombie.zombieClaws.AddComponent<BoxCollider>().size = new Vector3(OBJECT_SIZE.x, OBJECT_SIZE.y, CONTACT_DEPTH);
 			zombie.zombieClaws.collider.isTrigger = true;
+		}
+
+		ArcadeLaserGunStageObjectScript laserGun = iStage.GetComponentInChildren<ArcadeLaserGunStageObjectScript>();
+		if (laserGun != null)
+		{
+			// The laser's shots leave from the end of its barrel (along its x, which it turns to its
+			// aim), clear of the gun's and the machine's boxes.
+			laserGun.muzzle.localPosition = new Vector3(0.35f, 0f, 0f);
 		}
 
 		GarageStageScript garage = iStage.GetComponent<GarageStageScript>();

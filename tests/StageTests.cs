@@ -224,13 +224,18 @@ public class StageTests : GameTestBase
 	}
 
 	[Fact]
-	public void HallwayALockerUnlocksTheDoorOpensOnTheBossAndTheKeyBellAndNerdAreHidden()
+	public void HallwayALockerUnlocksTheDoorOpensOnTheBossTheFountainShootsHimAndTheKeyBellAndNerdAreHidden()
 	{
 		LoadStage<HallwayStageScript>(StageID.Hallway);
 		HallwayLockerScript locker = Find<HallwayLockerScript>(l => l.transform.position.x < -1.2f);
 		Assert.Single(Object.FindObjectsOfType(typeof(HallwayKeyScript)));
 		Assert.Single(Object.FindObjectsOfType(typeof(HallwayBellScript)));
 		Assert.True(HallwayLockerScript.theNerdLocker.nerdLocker);
+
+		float hp = scene.GetCurrentBoss().currentHP;
+		TapAt(Find<HallwayWaterFountainScript>().transform.position);
+		EngineHost.RunFor(0.2f);
+		Assert.True(scene.GetCurrentBoss().currentHP < hp);
 
 		TapAt(locker.transform.position);
 		Assert.Equal(HallwayLockerScript.LockerState.LOCKER_CLOSED, locker.state);
@@ -261,13 +266,15 @@ public class StageTests : GameTestBase
 	}
 
 	[Fact]
-	public void ArcadeASwipeThrowsTheBallACoinStartsTheMoleMachineAndATapOnAMoleSwingsTheHammer()
+	public void ArcadeASwipeThrowsTheBallACoinStartsTheMoleMachineATapOnAMoleScoresAndTheLaserGunShootsTheBoss()
 	{
-		LoadStage<ArcadeStageScript>(StageID.Arcade);
+		ArcadeStageScript arcade = LoadStage<ArcadeStageScript>(StageID.Arcade);
 		Transform ball = Find<ArcadeBallStageObjectScript>().transform;
 		float y = ball.position.y;
 		SwipeFrom(ball.position, new Vector2(0f, 60f));
 		Assert.True(ball.position.y > y + 0.2f);
+		// The ball falls back through the hoop, scoring, before the moles are tapped.
+		EngineHost.RunFor(2f);
 
 		ArcadeMoleInsertCoinScript machine = Find<ArcadeMoleInsertCoinScript>();
 		model.AddCoins(10, IncomeType.None);
@@ -281,9 +288,19 @@ public class StageTests : GameTestBase
 		ArcadeMoleStageObjectScript mole = Find<ArcadeMoleStageObjectScript>();
 		Assert.Null(Object.FindObjectOfType(typeof(ArcadeMoleHammerScript)));
 
+		int score = int.Parse(arcade.scoreText.Text);
 		TapAt(mole.transform.position);
 
 		Assert.NotNull(Object.FindObjectOfType(typeof(ArcadeMoleHammerScript)));
+		Assert.Equal(score + 1, int.Parse(arcade.scoreText.Text));
+
+		// A coin in the laser machine lets a tap on its gun turn it and shoot the boss.
+		float hp = scene.GetCurrentBoss().currentHP;
+		Assert.True(GameStart.TapButton("CoinButton"));
+		TapAt(Find<ArcadeLaserGunInsertCoinScript>().transform.position);
+		TapAt(Find<ArcadeLaserGunStageObjectScript>().transform.position);
+		EngineHost.RunFor(2f);
+		Assert.True(scene.GetCurrentBoss().currentHP < hp);
 	}
 	[Fact]
 	public void SpaceshipGravityIsOffItsPartIsFoundByATapAndKillsOpenTheHatch()
