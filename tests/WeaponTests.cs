@@ -169,7 +169,7 @@ public class WeaponTests : GameTestBase
 		});
 		// The torch on the other side, away from the turret, which stops shooting once it has
 		// spun down.
-		GameStart.Wait(3f);
+		GameStart.Wait(6f);
 		AssertUseHurtsBoss(WeaponID.SpinningTorch, (head, body) =>
 		{
 			GameStart.Tap(body.x + 100f, body.y);
@@ -177,6 +177,18 @@ public class WeaponTests : GameTestBase
 			Vector3 torch = ScreenPos((Object.FindObjectOfType(typeof(SpinningTorchWeaponScript)) as SpinningTorchWeaponScript).transform.position);
 			GameStart.Swipe(torch.x, torch.y, body.x, body.y + 20f, 2f);
 		});
+	}
+
+	// The boss punched by the BGE comes to rest near where he was hit, where a thumbtack swiped as
+	// before still hurts him.
+	[Fact]
+	public void TheBossPunchedByTheBGEStaysInReachOfAThumbtack()
+	{
+		Select(WeaponID.BGE);
+		GameStart.Hold(150f, 120f, 2f);
+		GameStart.Swipe(150f, 120f, 152f, 120f, 2f);
+		Assert.Equal(WeaponID.BGE, boss.LastAttack);
+		AssertUseHurtsBoss(WeaponID.Thumbtack, (head, body) => GameStart.Swipe(140f, 88f, 240f, 68f));
 	}
 
 	// The boss pressed against the top wall touches it once: the wall's hit box pays one hit, not

@@ -476,6 +476,9 @@ namespace UnityEngine
 		// joints, still touches it.
 		const int RestingSteps = 3;
 
+		// The default physic material's dynamic friction.
+		const float Friction = 0.6f;
+
 		static Dictionary<long, Contact> sContacts = new Dictionary<long, Contact>();
 
 		static long Key(Collider a, Collider b)
@@ -740,7 +743,7 @@ namespace UnityEngine
 					SendCollision(c.a, c.b, "OnCollisionExit", false);
 				}
 			}
-			PushOutOfStatic(current);
+			PushOutOfStatic(current, iDt);
 		}
 
 		// Bodies joined by a joint do not collide with each other (Unity's default).
@@ -833,7 +836,7 @@ namespace UnityEngine
 
 		// No solver: a moving body that overlaps a static (or kinematic) collider is pushed back out along
 		// the smaller of the x/y overlaps, and its velocity into that collider is dropped.
-		static void PushOutOfStatic(Dictionary<long, Contact> iContacts)
+		static void PushOutOfStatic(Dictionary<long, Contact> iContacts, float iDt)
 		{
 			Dictionary<Rigidbody, Vector3> pushes = new Dictionary<Rigidbody, Vector3>();
 			Dictionary<Rigidbody, Rigidbody> carriers = new Dictionary<Rigidbody, Rigidbody>();
@@ -907,6 +910,11 @@ namespace UnityEngine
 					if (carrier != null && push.y > 0f)
 					{
 						v.x = carrier.velocity.x;
+					}
+					// On a still one, the default material's friction slows its sliding along it.
+					else if (push.y > 0f)
+					{
+						v.x = Mathf.Sign(v.x) * Mathf.Max(0f, Mathf.Abs(v.x) - Friction * gravity.magnitude * iDt);
 					}
 					if (push.x != 0f && v.x * push.x < 0f)
 					{
