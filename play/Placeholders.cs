@@ -817,7 +817,8 @@ public static class Placeholders
 
 	// A wall: a box collider tagged and layered as the code compares them; a bottom, top, left or
 	// right wall frames the main camera's view (orthographic size 1, 3:2), the floor a fifth above
-	// the bottom edge; the top and side walls carry HitBossBox.
+	// the bottom edge and deep enough that a boss buried in it (ZombieHandScript.PullBossToGround)
+	// is pushed back up out of it; the top and side walls carry HitBossBox.
 	private static void MakeWall(GameObject iWall, string iName)
 	{
 		BoxCollider box = iWall.GetComponent<BoxCollider>();
@@ -830,8 +831,8 @@ public static class Placeholders
 		string name = iName.ToLowerInvariant();
 		if (name.StartsWith("bottom") || name.StartsWith("top"))
 		{
-			box.size = new Vector3(6f, 0.5f, 10f);
-			iWall.transform.localPosition = new Vector3(0f, name.StartsWith("top") ? 1.25f : -1.05f, 0f);
+			box.size = new Vector3(6f, name.StartsWith("top") ? 0.5f : 2f, 10f);
+			iWall.transform.localPosition = new Vector3(0f, name.StartsWith("top") ? 1.25f : -1.8f, 0f);
 		}
 		else if (name.StartsWith("left") || name.StartsWith("right"))
 		{

@@ -127,6 +127,11 @@ public static class StagePrefabs
 		{ "StandingCoffin", new Vector3(1.1f, -0.4f, 0f) },
 		{ "ZombieHand", new Vector3(-0.8f, -0.7f, 0f) },
 		{ "ZombieHold", new Vector3(0.3f, 0f, 0f) },
+		// The hands rest below the floor, as ZombieHandScript.ZombieHandAttack puts them back.
+		{ "ZombieHands", new Vector3(0f, -0.8f, 0f) },
+		// The claws are the hands' fingertips, above their pivot, where a lunge swings them onto
+		// the boss.
+		{ "ZombieClaws", new Vector3(0f, 0.45f, 0f) },
 		// The witch's home, where WitchAttackScript.ResetWitch puts her back.
 		{ "Witch", new Vector3(3.0f, 3.0f, 1.357913f) },
 		{ "Owl", new Vector3(-1.25f, 0.75f, 0f) },
@@ -145,6 +150,7 @@ public static class StagePrefabs
 		{ "CarPrefab", new Vector3(1.1f, 0.5f, 1f) },
 		{ "HoopTop", new Vector3(0.12f, 0.04f, 0.2f) },
 		{ "HoopBottom", new Vector3(0.12f, 0.04f, 0.2f) },
+		{ "ZombieClaws", new Vector3(0.3f, 0.3f, 1f) },
 	};
 
 	// Inspector values that the objects' code expects ("Class.field").
@@ -169,6 +175,8 @@ public static class StagePrefabs
 		{ "ArcadeBallStageObjectScript.canSwipe", true },
 		// The stage's ball stays (the code keeps a ball whose destroyTime is 0).
 		{ "ArcadeBallStageObjectScript.destroyTime", 0f },
+		// The zombie hand's claws stay with the hand.
+		{ "ZombieHandWeaponScript.destroyTime", 0f },
 	};
 
 	// The hallway's lockers: each marker makes one, all may hold the key, all but the nerd's locker
@@ -720,12 +728,17 @@ public static class StagePrefabs
 		{
 			owl.sonicBoom = ((Component)Placeholders.Load("StageObjects/SonicBoomPrefab", typeof(Rigidbody))).gameObject;
 			owl.sonicBoom.rigidbody.useGravity = false;
+			owl.sonicBoom.AddComponent<BoxCollider>().size = new Vector3(OBJECT_SIZE.x, OBJECT_SIZE.y, CONTACT_DEPTH);
 		}
 		SkeletonHandScript skeletonHand = iStage.GetComponentInChildren<SkeletonHandScript>();
 		if (skeletonHand != null)
 		{
-			// Its fingers fly off as arrows.
+			// Its fingers point up and to the left, at the boss, and fly off as arrows.
 			skeletonHand.fingers = new GameObject[] { MakeChild(skeletonHand.gameObject, "Finger0"), MakeChild(skeletonHand.gameObject, "Finger1") };
+			foreach (GameObject finger in skeletonHand.fingers)
+			{
+				finger.transform.localRotation = Quaternion.Euler(0f, 0f, 60f);
+			}
 			skeletonHand.fingerMissilePrefab = WeaponPrefab("Crossbow");
 		}
 		SpaceshipMechScript mech = iStage.GetComponentInChildren<SpaceshipMechScript>();
@@ -795,7 +808,7 @@ public static class StagePrefabs
 		if (zombie != null)
 		{
 			// The claws pass through the boss.
-			zombie.zombieClaws.AddComponent<BoxCollider>().size = new Vector3(OBJECT_SIZE.x, OBJECT_SIZE.y, CONTACT_DEPTH);
+			zombie.zombieClaws.AddComponent<BoxCollider>().size = SIZES[zombie.zombieClaws.name];
 			zombie.zombieClaws.collider.isTrigger = true;
 		}
 

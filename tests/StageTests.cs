@@ -358,4 +358,53 @@ public class StageTests : GameTestBase
 		Assert.False(bat.hasReset);
 		Assert.NotEqual(perch, bat.transform.position);
 	}
+
+	[Fact]
+	public void HauntedHouseTheZombieHandsClawsHitTheBossOnEachLunge()
+	{
+		LoadStage<HauntedHouseStageScript>(StageID.HauntedHouse);
+		BossScript boss = scene.GetCurrentBoss();
+		ZombieHandScript zombie = Find<ZombieHandScript>();
+		Vector3 from = ScreenPos(boss.bodyTransform.position), to = ScreenPos(zombie.transform.position);
+
+		GameStart.Swipe(from.x, from.y, to.x, to.y, 0.5f);
+		EngineHost.RunFor(2f);
+		int hits = zombie.hitCount;
+		Assert.True(hits > 0);
+
+		// With the boss still on it, the hand lunges again once its 5 to 15 s cooldown is over.
+		EngineHost.RunFor(16f);
+		Assert.True(zombie.hitCount > hits);
+	}
+
+	[Fact]
+	public void HauntedHouseTheWitchsThrownSkullHurtsTheBoss()
+	{
+		LoadStage<HauntedHouseStageScript>(StageID.HauntedHouse);
+		BossScript boss = scene.GetCurrentBoss();
+
+		for (float t = 0f; t < 20f && boss.LastAttack != WeaponID.HalloweenSkull; t += 0.1f)
+		{
+			EngineHost.RunFor(0.1f);
+		}
+
+		Assert.Equal(WeaponID.HalloweenSkull, boss.LastAttack);
+	}
+
+	[Fact]
+	public void HauntedHouseATapOnTheRisenSkeletonHandFiresItsFingersAtTheBoss()
+	{
+		LoadStage<HauntedHouseStageScript>(StageID.HauntedHouse);
+		BossScript boss = scene.GetCurrentBoss();
+		SkeletonHandScript hand = Find<SkeletonHandScript>();
+		for (float t = 0f; t < 25f && !hand.collider.enabled; t += 0.1f)
+		{
+			EngineHost.RunFor(0.1f);
+		}
+
+		TapAt(hand.transform.position);
+		EngineHost.RunFor(0.2f);
+
+		Assert.Equal(WeaponID.Crossbow, boss.LastAttack);
+	}
 }

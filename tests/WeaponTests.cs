@@ -66,11 +66,12 @@ public class WeaponTests : GameTestBase
 	}
 
 	// A finger held and drawn back from beside the boss fires the gun at it once the auto-fire
-	// wait is over: bullets, a shotgun's pellets, a spinning disc.
+	// wait is over: a spinning disc (first, as each bullet lying on the boss that it meets is a
+	// bounce), bullets, a shotgun's pellets.
 	[Fact]
 	public void AGunHeldAndDrawnBackBesideTheBossShootsIt()
 	{
-		foreach (WeaponID gun in new WeaponID[] { WeaponID.AK47, WeaponID.AA12, WeaponID.Spinfuser })
+		foreach (WeaponID gun in new WeaponID[] { WeaponID.Spinfuser, WeaponID.AK47, WeaponID.AA12 })
 		{
 			AssertUseHurtsBoss(gun, (head, body) => GameStart.Swipe(body.x - 60f, body.y, body.x - 150f, body.y, 1.5f));
 		}

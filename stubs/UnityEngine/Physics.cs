@@ -534,9 +534,16 @@ namespace UnityEngine
 				rb.Integrate(iDt);
 			}
 			ShareVelocities(bodies);
+			Dictionary<Collider, Rigidbody> owners = new Dictionary<Collider, Rigidbody>();
+			foreach (Collider c in colliders)
+			{
+				owners[c] = c.attachedRigidbody;
+			}
 			foreach (Rigidbody rb in bodies)
 			{
+				Vector3 from = rb.position;
 				rb.Move(iDt);
+				StopAtFirstCollider(rb, from, owners);
 			}
 			HashSet<Joint> done = new HashSet<Joint>();
 			Dictionary<Rigidbody, List<Joint>> byOwner = new Dictionary<Rigidbody, List<Joint>>();
@@ -560,6 +567,58 @@ namespace UnityEngine
 				SolveJoint(j, iDt, done, byOwner, 0);
 			}
 			DetectContacts(colliders, iDt);
+		}
+
+		// As with the engine's continuous collision detection, a body that moves farther in a step
+		// than its own size stops at the first collider on its path (a little inside it, so that
+		// they touch), instead of passing it.
+		static void StopAtFirstCollider(Rigidbody iBody, Vector3 iFrom, Dictionary<Collider, Rigidbody> iOwners)
+		{
+			Vector3 step = iBody.position - iFrom;
+			Bounds own = new Bounds();
+			bool hasCollider = false;
+			foreach (KeyValuePair<Collider, Rigidbody> pair in iOwners)
+			{
+				if (pair.Value == (object)iBody)
+				{
+					if (hasCollider)
+					{
+						own.Encapsulate(pair.Key.bounds);
+					}
+					else
+					{
+						own = pair.Key.bounds;
+					}
+					hasCollider = true;
+				}
+			}
+			float distance = step.magnitude;
+			if (!hasCollider || distance <= Mathf.Min(own.size.x, own.size.y))
+			{
+				return;
+			}
+			own.center -= step;
+			Ray path = new Ray(own.center, step);
+			Rigidbody root = JointRoot(iBody);
+			float nearest = distance;
+			foreach (KeyValuePair<Collider, Rigidbody> pair in iOwners)
+			{
+				Bounds other = pair.Key.bounds;
+				if (pair.Value == (object)iBody || (pair.Value != null && JointRoot(pair.Value) == (object)root) || other.Intersects(own))
+				{
+					continue;
+				}
+				other.extents += own.extents;
+				float d;
+				if (other.IntersectRay(path, out d) && d < nearest)
+				{
+					nearest = d;
+				}
+			}
+			if (nearest < distance)
+			{
+				iBody.position = iFrom + step * (Mathf.Min(nearest + 0.01f, distance) / distance);
+			}
 		}
 
 		static void SolveJoint(Joint iJoint, float iDt, HashSet<Joint> iDone, Dictionary<Rigidbody, List<Joint>> iByOwner, int iDepth)
