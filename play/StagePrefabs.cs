@@ -150,7 +150,7 @@ public static class StagePrefabs
 		{ "CarPrefab", new Vector3(1.1f, 0.5f, 1f) },
 		{ "HoopTop", new Vector3(0.12f, 0.04f, 0.2f) },
 		{ "HoopBottom", new Vector3(0.12f, 0.04f, 0.2f) },
-		{ "ZombieClaws", new Vector3(0.3f, 0.3f, 1f) },
+		{ "ZombieClaws", new Vector3(0.3f, 0.3f, CONTACT_DEPTH) },
 	};
 
 	// Inspector values that the objects' code expects ("Class.field").
