@@ -191,6 +191,7 @@ public class BalloonWeaponScript : WeaponScript
 		{
 			// With no part found, or a dead boss, the balloon floats free and the destroy delegate
 			// fires now.
+			contactedCollider = null;
 			DetachBalloon();
 		}
 
@@ -263,8 +264,8 @@ public class BalloonWeaponScript : WeaponScript
             }
         }
 
-        // Balances the count made in Start. contactedCollider is also set when the boss was dead,
-        // so the count can go negative.
+        // Balances the count made in Start. contactedCollider is cleared in Start when no count
+        // was made.
         if (contactedCollider != null)
         {
             if (contactedCollider.gameObject.name == "head")
