@@ -31,6 +31,7 @@ public class BearTrapWeaponScript : WeaponScript {
 			mySprite.spriteId = spriteId;
 
 			theJoint = gameObject.AddComponent<FixedJoint>();
+			isClamped = true;
 			// The joint snaps if the held part pulls with more than this force, ending the hold
 			// early.
 			theJoint.breakForce = 3500.0f;
