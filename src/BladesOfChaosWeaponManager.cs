@@ -545,10 +545,7 @@ public class BladesOfChaosWeaponManager : WeaponManager {
 				blade.dragger.gameObject.rigidbody.isKinematic = true;
 				iTween.MoveTo	(blade.gameObject, iTween.Hash("path", pathNodeList, "time", actionTime));
 			
-				Quaternion iRotation = transform.rotation;	
-				iRotation.x = 0;
-				iRotation.y = 0;
-				iRotation.z = initRotation;
+				Quaternion iRotation = Quaternion.Euler(0, 0, initRotation);
 				blade.gameObject.transform.rotation = iRotation;
 			
 				if(directionBlade)
@@ -616,11 +613,7 @@ public class BladesOfChaosWeaponManager : WeaponManager {
 				blade.dragger.gameObject.rigidbody.isKinematic = true;
 				iTween.MoveTo	(blade.gameObject, iTween.Hash("path", pathNodeList, "time", actionTime));
 				
-				Quaternion iRotation = transform.rotation;
-				
-				iRotation.x = 0;
-				iRotation.y = 0;
-				iRotation.z = initRotation;
+				Quaternion iRotation = Quaternion.Euler(0, 0, initRotation);
 				blade.gameObject.transform.rotation = iRotation;
 				
 				GHTool.RotateTo(blade.gameObject, new Vector3(0, 0, finalRotation), rotationTime);
@@ -640,11 +633,7 @@ public class BladesOfChaosWeaponManager : WeaponManager {
 				iTween.MoveTo	(bladeRight.gameObject, iTween.Hash("path", pathNodeList2, "time", actionTime));
 				
 				
-				Quaternion iRotation2 = transform.rotation;
-				
-				iRotation2.x = 0;
-				iRotation2.y = 0;
-				iRotation2.z = initRotation2;
+				Quaternion iRotation2 = Quaternion.Euler(0, 0, initRotation2);
 				bladeRight.gameObject.transform.rotation = iRotation2;
 				
 				Vector3 scale = blade.gameObject.transform.localScale;
