@@ -1843,12 +1843,7 @@ public class BossScript
 			aClip = LoadOneSound(iBossSound);
 		}
 		
-		// Note: retrieving a clip also plays it at the camera, so PlaySound and the duration
-		// overload both sound here.
-		if(aClip != null) {
-			GHTool.PlaySound(aClip, PlayScene.instance.mainCamera.transform.position, GameModel.bossVoiceVolume);
-		}
-		
+		// Retrieving a clip does not play it; PlaySound does the playing.
 		return aClip;
 	}
 	
@@ -3468,6 +3463,12 @@ public class BossScript
 		bool retVal = false;
 		
 		int bodyIndex = (int)iBodyPartType;
+		// limbSevered skips the body, so limb types sit one index lower.
+		if(bodyIndex > 1) {
+			bodyIndex--;
+		} else if(iBodyPartType == BodyPartType.Body) {
+			bodyIndex = limbSevered.Length;
+		}
 		
 		if(bodyIndex < limbSevered.Length)
 		{
