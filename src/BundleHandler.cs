@@ -79,7 +79,7 @@ public class BundleHandler : MonoBehaviour {
 			// must be filled together.
 			int bundleVersion = (int)stageBundleVersionMap[iStageID];
 			hasInternetConnection = GameModel.instance.serverHandler.isConnectedToGHServer;
-			hasCacheVersion = Caching.IsVersionCached((string)stageBundleURLMap[iStageID], bundleVersion);
+			hasCacheVersion = Caching.IsVersionCached(GHConst.Bundle_URL_Home + bundleTypeDirectory + bundleVersion + "/Stage/" + (string)stageBundleURLMap[iStageID], bundleVersion);
 			
 			print("is map cached: " + hasCacheVersion);
 			print("has internet: " + hasInternetConnection);
