@@ -492,9 +492,8 @@ public class CameraScript : MonoBehaviour
 
     private void CreateBlood(Vector3 iPosition, float idestroyTime)
     {
-        // Only a non-rated-R game with no blood prefabs returns here; with rated R and an empty
-        // array the Range call below gives index 0 and the lookup throws.
-        if (GameModel.IsRatedR() == false && wallBlood.Length <= 0)
+        // A non-rated-R game, or one with no blood prefabs, returns here.
+        if (GameModel.IsRatedR() == false || wallBlood.Length <= 0)
         {
             return;
         }
@@ -611,6 +610,8 @@ public class CameraScript : MonoBehaviour
         
         bossBoundX = 9999;
         bossBoundY = 9999;
+        isFollowingBossX = false;
+        isFollowingBossY = false;
 
         StageScript curentStage = PlayScene.instance.GetCurrentStage();
         if (curentStage != null)
