@@ -84,6 +84,8 @@ public class CannonWeaponScript : WeaponScript
 		// The tank starts at the camera position plus initialPosition, which places it off screen
 		// until it drives in.
 		transform.position = pos + initialPosition;
+		lastCameraPos = PlayScene.instance.mainCamera.transform.position;
+		lastCameraPos.y = 0;
 		weaponLevelInInt = iWeaponLevel;
 		isInPosition = false;
 		// The weapon level indexes ammoByLevel, reloadTime and timeBetweenShots, so all three need
@@ -243,10 +245,11 @@ public class CannonWeaponScript : WeaponScript
 			fuse.GetComponentInChildren<ParticleEmitter> ().emit = true;
 			StartCoroutine (moveFuseDown (timeBetweenShots[weaponLevelInInt] / 2f, 0.14f));
 		}
-		// The shell fires after half of timeBetweenShots, while the fuse burns. The fuse is
-		// dereferenced here even when the null check above failed.
+		// The shell fires after half of timeBetweenShots, while the fuse burns.
 		yield return new WaitForSeconds(timeBetweenShots[weaponLevelInInt]/2);
-		fuse.GetComponentInChildren<ParticleEmitter> ().emit = false;
+		if (fuse != null) {
+			fuse.GetComponentInChildren<ParticleEmitter> ().emit = false;
+		}
 		Vector3 aimVector = -aimPosition;
 		if (prefabToShoot != null)
 		{
