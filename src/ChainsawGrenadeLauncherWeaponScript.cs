@@ -65,8 +65,8 @@ public class ChainsawGrenadeLauncherWeaponScript : PointTowardsBossActionMeleeWe
             StartCoroutine(revUpEnum(timeToRevUp));
         } else {
             // On grabs after the first, this cancels any pending rev-down, keeping the saw
-            // running; it also stops any reload animation in progress.
-            StopAllCoroutines();
+            // running.
+            StopCoroutine("revDownEnum");
         }
     }
 
@@ -145,7 +145,7 @@ public class ChainsawGrenadeLauncherWeaponScript : PointTowardsBossActionMeleeWe
         base.OnDragEnd();
         // The saw keeps running for a per-level time after release; a new grab within that time
         // cancels the rev-down.
-        StartCoroutine(revDownEnum(timeToRevDownByLevel[weaponLevelInInt]));
+        StartCoroutine("revDownEnum", timeToRevDownByLevel[weaponLevelInInt]);
     }
 
     protected override void OnCollisionEnter(Collision collision)
