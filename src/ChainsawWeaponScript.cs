@@ -71,7 +71,9 @@ public class ChainsawWeaponScript : PointTowardsBossActionMeleeWeapon {
 
     protected override void OnDragEnd()
     {
-        StartCoroutine(revDownEnum(timeToRevDownByLevel[weaponLevelInInt]));
+        StopCoroutine("revDownEnum");
+        restarted = false;
+        StartCoroutine("revDownEnum", timeToRevDownByLevel[weaponLevelInInt]);
         base.OnDragEnd();
     }
 
