@@ -48,7 +48,7 @@ public class CropImage : MonoBehaviour
     /// </summary>
     public static void Rotate(Texture2D texture, int rotations)
     {
-        rotations %= 4;
+        rotations = ((rotations % 4) + 4) % 4;
 
         if (rotations == 0)
         {
