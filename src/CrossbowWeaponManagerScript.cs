@@ -146,6 +146,14 @@ public class CrossbowWeaponManagerScript : GunWeaponManager {
 			if(newWeapon == null) {
 				return; 
 			}
+			if(iTouchType==TouchType.OnEnded)
+			{
+				// A tap fires its bolt at once, since no later drag will launch it.
+				Vector3 tapForce = theTransform.position - iEndedPos;
+				tapForce.z = 0.0f;//do not allow 3d change
+				LaunchWeapon(newWeapon, tapForce, launchForce, tapToAutoAim);
+				arrowBullet = null;
+			}
 			if(pumpDelay.Length > 0)
 			{	
 				DoPump(pumpDelay[GetWeaponLevel()]);
