@@ -21,8 +21,8 @@ public class FireHydrantTriggerBoxWeaponScript : PassThroughWeaponScript {
 	
 	protected override void Start() {
 		base.Start();
-		// Runs for the life of the object, so HitCount keeps falling between hits and can go below
-		// zero, delaying the next pin until the hits catch up.
+		// Runs for the life of the object, so HitCount keeps falling between hits, stopping at
+		// zero.
 		StartCoroutine(HitDiminish());
 	
 	}
@@ -200,7 +200,8 @@ public class FireHydrantTriggerBoxWeaponScript : PassThroughWeaponScript {
 		while(true)
 		{
 			yield return new WaitForSeconds(hitDiminishRate);
-			HitCount--;
+			if(HitCount > 0)
+				HitCount--;
 	
 		}
 	}
