@@ -83,7 +83,7 @@ public class GHScaledRopeScript : MonoBehaviour
 	
 	public void RescaleRopeWorld()
 	{
-		Vector3 tmpPos = (EndPoint.transform.position - StartPoint.transform.position)*0.5f;
+		Vector3 tmpPos = (EndPoint.transform.position + StartPoint.transform.position)*0.5f;
 		gameObject.transform.position = tmpPos;
 		
 		// The rotation points from start to end. Its x and y components are then cleared, which
