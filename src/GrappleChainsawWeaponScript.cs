@@ -82,6 +82,7 @@ public class GrappleChainsawWeaponScript : PointTowardsBossActionMeleeWeapon {
 		{
 			// On a later grab, any pending rev-down is cancelled so the blades keep running.
 			StopAllCoroutines();
+			resumeUndoBlood();
 			StartCoroutine(revUpGrappleEnum());
 		}
 	}
@@ -92,6 +93,7 @@ public class GrappleChainsawWeaponScript : PointTowardsBossActionMeleeWeapon {
 		grappleHook.GetComponent<GrappleChainsawHookScript>().EndGrapple();
 		// Cancels grapple and rev-up timers so a release mid-launch is not undone by them.
 		StopAllCoroutines();
+		resumeUndoBlood();
 		// The index must be within timeToRevDownByLevel; the default array has only levels 0 and
 		// 1.
 		StartCoroutine(revDownEnum(timeToRevDownByLevel[weaponLevelInInt]));
@@ -126,6 +128,15 @@ public class GrappleChainsawWeaponScript : PointTowardsBossActionMeleeWeapon {
 		
 		//ADDS 15 seconds
 		bloodTimer = bloodTimer + 15;
+	}
+	
+	private void resumeUndoBlood()
+	{
+		if(bloodTimer > 0){
+			tk2dSprite iSprite = bloodPrefab.GetComponent<tk2dSprite>();
+			bloodTimer = 15;
+			StartCoroutine(undoBlood(iSprite, iSprite.GetSpriteIdByName("GrappleChainsaw")));
+		}
 	}
 	
 	private void stopBlades()
