@@ -138,6 +138,7 @@ public class GunWeaponManager : WeaponManager
 		if(iTouchType == TouchType.OnBegan)
 		{
 			weaponActive = true;
+			kickStart = -1;
 			
 			Vector3 aimDir = Vector3.zero;
 			if(boss != null)
