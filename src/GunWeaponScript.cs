@@ -48,7 +48,7 @@ public class GunWeaponScript : WeaponScript
 			// Parts whose name contains "head" are never severed by bullets.
 			if(!iCollision.gameObject.name.Contains("head"))
             {
-				if (UnityEngine.Random.value < chanceToSeverLimbsOnHit[weaponLevelInInt])
+				if (UnityEngine.Random.value < chanceToSeverLimbsOnHit[weaponLevelInInt] && ThisBoss != null)
 				{
 	                if(iCollision.gameObject.name.Contains("body"))
 	                {
