@@ -1332,7 +1332,7 @@ public class HUD : MonoBehaviour
 		}
 		// Bosses are laid out two per row, left at x -0.3 and right at x +0.3. The custom boss
 		// never gets a regular item.
-		for (int i = 0; i < bossInfoSorted.Length - 1; i += 2)
+		for (int i = 0; i < bossInfoSorted.Length; i += 2)
 		{
 			bossContainer = new GameObject().AddComponent<UIListItemContainer>().gameObject;
 			bossContainer.name = "BossContainer" + i;
