@@ -290,7 +290,8 @@ public class HalloweenSkullWeaponScript : MeleeWeaponScript
 	}
 	
 	/// <summary>
-	/// Bite used before canEatBoss: only chewing, but it still counts as a meal.
+	/// Bite used before canEatBoss, and after it on body parts that are not limbs: only chewing,
+	/// but it still counts as a meal.
 	/// </summary>
 	private IEnumerator BiteBossEnum()
 	{
@@ -373,6 +374,10 @@ public class HalloweenSkullWeaponScript : MeleeWeaponScript
 							if (limb != BodyPartType.Body)
 							{
 								StartCoroutine(EatBossEnum(limb));
+							}
+							else
+							{
+								StartCoroutine(BiteBossEnum());
 							}
 						}
 						else
