@@ -154,6 +154,11 @@ public class HallwayLockerScript : StageObjectScript
 
         if(potentialKeyLocker)
         {
+            for (int j = keyLockers.Count - 1; j >= 0; j--)
+            {
+                if ((HallwayLockerScript)keyLockers[j] == null)
+                    keyLockers.RemoveAt(j);
+            }
             keyLockers.Add(this);
 
             // A key is placed only after 14 candidates, when no nerd has been saved yet and a nerd
