@@ -103,7 +103,7 @@ public class HighSchoolCanScript : StageObjectScript {
     }
 
     protected void OnTriggerStay(Collider iCollider){
-       if(isLidOpen){
+       if(isLidOpen && canBossJoint == null && !isBossInCan){
 
             if(iCollider.gameObject.name == "head"){
                 // Only fast throws count: sqrMagnitude over 10 means speeds over about 3.16.
