@@ -26,11 +26,12 @@ public class HomingMissileWeaponManager : WeaponManager {
 		if (numToFire > 3) numToFire = 3; //max press limit is 3 for all missiles.
 		
 		// At the cap, when the cap does not block creation, an existing missile is removed to make
-		// room.
+		// room for one new missile.
 		if (allowToFire && currentWeaponCount >= maximumCount[level] && !maxCountPreventsCreation && weaponPrefab.GetComponent<WeaponScript>() != null)
 		{
 			WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);
 			currentWeaponCount--;
+			numToFire = 1;
 		}
 		
 		if (allowToFire)
