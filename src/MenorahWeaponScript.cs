@@ -246,6 +246,7 @@ public class MenorahWeaponScript : CrowbarMeleeWeaponScript
 	protected override void OnDragBegin()
 	{
 		isHolding = true;
+			StopCoroutine("switchOffFlame");
 			base.OnDragBegin();
 			flameMain.SetActive(true);
 			SpinningTorchFlameScript sptFlScript = flameMain.GetComponent<SpinningTorchFlameScript>();
@@ -278,7 +279,8 @@ public class MenorahWeaponScript : CrowbarMeleeWeaponScript
 		// isHolding must be cleared before switchOffFlame runs, as that coroutine only turns
 		// flames off while nothing holds the weapon.
 		isHolding = false;
-			StartCoroutine(switchOffFlame());
+			StopCoroutine("switchOffFlame");
+			StartCoroutine("switchOffFlame");
 		base.OnDragEnd();
 	}
 	
