@@ -128,7 +128,7 @@ public class MultiRocketWeaponScript : WeaponScript
 				yield return new WaitForSeconds(0.5f);
 				GHTool.StopAnimation(MissileBarrel);
 				MissileBarrel.transform.localScale *= 1f;
-				MissileBarrel.transform.rotation = Quaternion.Euler(0f, 0f, -20f);
+				MissileBarrel.transform.rotation = Quaternion.Euler(0f, 0f, -20f * flipScale);
 			}
 
             needToSwitchSides = false;
