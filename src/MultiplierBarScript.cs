@@ -38,6 +38,12 @@ public class MultiplierBarScript : MonoBehaviour
 		GameModel.changedLanguageDelegate += UpdateDescriptionText;
 	}
 
+	private void OnDestroy()
+	{
+		PlayerInfo.updateMultiplierDelegate -= UpdateMultiplierHandler;
+		GameModel.changedLanguageDelegate -= UpdateDescriptionText;
+	}
+
 	private void UpdateMultiplierHandler (double newMultiplier, int percentage)
 	{
 		// The effect plays only when the percentage rises.
@@ -63,8 +69,8 @@ public class MultiplierBarScript : MonoBehaviour
 		{
 			Vector3 curScale = frontBar.scale;
 			// Each 100% fills the bar once. For example, 150 gives half of maxBarWidth, and
-			// exactly 100 is drawn full.
-			curScale.x =  percentage == 100 ? maxBarWidth : (percentage % 100f) / 100f * maxBarWidth;
+			// each nonzero multiple of 100 is drawn full.
+			curScale.x =  (percentage > 0 && percentage % 100 == 0) ? maxBarWidth : (percentage % 100f) / 100f * maxBarWidth;
 			frontBar.scale = curScale;
 		}
 		if(percentageText != null)
