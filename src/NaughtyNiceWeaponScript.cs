@@ -220,6 +220,7 @@ public class NaughtyNiceWeaponScript : ArrowWeaponScript {
 			}
 
 			
+			if (burnCoolDownTimer > 0) { return; }
 			if (Random.value < 0.2f) {
 				
 				SendBossDamage(iCollider.gameObject.GetComponent<BodyPart>());
