@@ -173,8 +173,8 @@ public class NemeanCestusWeaponScript : WeaponScript {
 			newPos.z = -0.54f;
 			transform.position = newPos;
 			yield return new WaitForSeconds(time);
-			// Needs mouthTransform, unlike the hit handler, which works without it.
-			PlayScene.instance.InstantiateManagedGO(specialExplosionPSPrefab[Random.Range(0, specialExplosionPSPrefab.Length)], mouthTransform.position, transform.rotation);
+			// Uses mouthTransform when set, otherwise the fist's own position.
+			PlayScene.instance.InstantiateManagedGO(specialExplosionPSPrefab[Random.Range(0, specialExplosionPSPrefab.Length)], mouthTransform != null ? mouthTransform.position : transform.position, transform.rotation);
 			GHTool.PlaySound(collideBossSounds, transform.position);
 			i++;
 		}
@@ -190,7 +190,7 @@ public class NemeanCestusWeaponScript : WeaponScript {
 		while (i < hits) {
 			transform.position = transform.position + transform.rotation * (Vector3.up * 0.2f);
 			yield return new WaitForSeconds(time);
-			PlayScene.instance.InstantiateManagedGO(specialExplosionPSPrefab[Random.Range(0, specialExplosionPSPrefab.Length)], mouthTransform.position, transform.rotation);
+			PlayScene.instance.InstantiateManagedGO(specialExplosionPSPrefab[Random.Range(0, specialExplosionPSPrefab.Length)], mouthTransform != null ? mouthTransform.position : transform.position, transform.rotation);
 			GHTool.PlaySound(collideBossSounds, transform.position);
 			i++;
 		}
