@@ -119,17 +119,15 @@ public class NutcrackerWeaponManagerScript : GunWeaponManager
                 StartCoroutine("resetTrigger");
              }
             WeaponScript weaponScript = CreateWeapon(iTouchedGO, theTransform.position, iEndedPos, launchForce, iTouchType);
-            if (weaponScript == null)
-                return;
-            if (pumpDelay.Length > 0)
+            if (weaponScript != null && pumpDelay.Length > 0)
             {
                 DoPump(pumpDelay[GetWeaponLevel()]);
             }
-            if (kickDist.Length > 0 && kickTime.Length > 0)
+            if (weaponScript != null && kickDist.Length > 0 && kickTime.Length > 0)
             {
                 DoKick(iEndedPos - theTransform.position);
             }
-            if (bulletShellPrefab != null && bulletShellPopTransform != null)
+            if (weaponScript != null && bulletShellPrefab != null && bulletShellPopTransform != null)
             {
                 PopBulletShell(bulletShellPopTransform.position);
             }
