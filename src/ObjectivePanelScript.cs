@@ -235,9 +235,11 @@ public class ObjectivePanelScript : MonoBehaviour {
         print("filledSlotCount " + this.filledSlotCount);
         yield return new WaitForSeconds(0.6f);
         if (filledSlotCount < MAX_SLOT) {
-            // The result is not checked for None before it is added, so with no unlocked quest
-            // left a row is still made with ObjectiveID.None.
+            // With no unlocked quest left (ObjectiveID.None), no row is added.
             ObjectiveID nextObjectiveID = GameModel.instance.GetNextUnlockedObjective();
+            if (nextObjectiveID == ObjectiveID.None) {
+                yield break;
+            }
             GameObject objectiveItemGO = AddShowingObjectiveToScrollList(nextObjectiveID);
             if (newEventInObjectivePanelDelegate != null) {
             	newEventInObjectivePanelDelegate.Invoke(nextObjectiveID);
