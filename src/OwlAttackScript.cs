@@ -65,7 +65,7 @@ public class OwlAttackScript : StageObjectScript
 		}
 		
 		// calculate direction of boss
-		Vector3 bossPosition = PlayScene.instance.GetCurrentBoss ().head.transform.position - body.gameObject.transform.position;
+		Vector3 bossPosition = PlayScene.instance.GetCurrentBoss ().head.transform.position;
 		Vector3 pos = body.gameObject.transform.position; 
 		pos.z = -0.6f;
 		// instantiate missile
