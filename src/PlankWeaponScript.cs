@@ -59,6 +59,7 @@ public class PlankWeaponScript : MeleeWeaponScript {
 				if(!attached)
 				{
 					HingeJoint joint = gameObject.AddComponent<HingeJoint>();
+					attached = true;
 					joint.connectedBody = iCollision.gameObject.rigidbody;
 					// The joint breaks above force 50. On a severed head it becomes 10000 so the
 					// head is carried. DropHead then sets 0 after 3 s so it breaks at once, and
