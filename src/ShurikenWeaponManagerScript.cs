@@ -19,6 +19,8 @@ public override void WeaponManagerAction(GameObject iTouchedGO, Vector3 iBeganPo
 {
 	if(iTouchType == TouchType.OnBegan)
 	{
+		iLastPos = iEndedPos;
+		
 		if( slashWeaponScript == null)
 		{
 			slashWeaponScript = CreateWeapon(iTouchedGO, iBeganPos, iEndedPos, launchForce, iTouchType) as ShurikenSlashWeaponScript;
@@ -61,7 +63,7 @@ public override void WeaponManagerAction(GameObject iTouchedGO, Vector3 iBeganPo
 		{
 			// Passing iLastPos makes the throw run from the last moved point to the release point:
 			// last (2,1,0) and release (5,5,0) give direction (3,4,0). If there was no move during
-			// this touch, iLastPos keeps an older value.
+			// this touch, iLastPos holds the press point.
 			SpawnShuriken(iTouchedGO, iLastPos, iEndedPos, launchForce, iTouchType);
 		}
 	}// if(iTouchType == TouchType.OnBegan)
