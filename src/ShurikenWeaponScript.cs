@@ -86,10 +86,11 @@ public class ShurikenWeaponScript : WeaponScript
         if( isCoolingDown ) return;
         Transform theOtherTransform = iCollision.transform;
 
-        // GetBoss() is used here without a null check, unlike Update.
-        if( GameModel.IsRatedR() && !PlayScene.instance.GetBoss().IsBossDead() && bulletHoles && UnityEngine.Random.value < bulletChance )
+        // GetBoss() may return null here, as in Update, so it is checked first.
+        BossScript currentBoss = PlayScene.instance.GetBoss();
+        if( GameModel.IsRatedR() && currentBoss != null && !currentBoss.IsBossDead() && bulletHoles && UnityEngine.Random.value < bulletChance )
         {
-            PlayScene.instance.GetBoss().addBulletHole( iCollision.gameObject );
+            currentBoss.addBulletHole( iCollision.gameObject );
         }
 
         if( iCollision.gameObject.tag == GHConst.TAG_BODY_PART )
