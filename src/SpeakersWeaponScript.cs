@@ -74,7 +74,7 @@ public class SpeakersWeaponScript : WeaponScript
 		repeater.StartLoop();
 		// Play time is rounded down to whole loops; for example 10s with a 3s clip gives 9s. A
 		// clip longer than musicPlayTime leaves the time unchanged.
-		StartCoroutine(stopMusicAfter(musicPlayTime - musicPlayTime%music.length));
+		StartCoroutine(stopMusicAfter(music.length > musicPlayTime ? musicPlayTime : musicPlayTime - musicPlayTime%music.length));
 		StartCoroutine(doExplosionsWhileMusicPlays());
 		StartCoroutine(doSpeakerDance(0.3f));
 	}
