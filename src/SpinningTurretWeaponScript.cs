@@ -120,7 +120,7 @@ public class SpinningTurretWeaponScript : WeaponScript
 	{
 		yield return new WaitForSeconds(waitFor);
 		AudioRepeatScript repeat = GetComponent<AudioRepeatScript>();
-		if(repeat != null)
+		if(repeat != null && isSpinning)
 		{
 			repeat.StartLoop();
 		}
