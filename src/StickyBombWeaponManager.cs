@@ -37,6 +37,7 @@ public class StickyBombWeaponManager : WeaponManager
 
             WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);
             currentWeaponCount--;
+            count = maximumCount[weaponLevel] - currentWeaponCount;
         }
 
         if (canCreate)
