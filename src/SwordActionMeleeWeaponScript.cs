@@ -47,6 +47,7 @@ public class SwordActionMeleeWeaponScript : MeleeWeaponScript
     protected virtual void OnDragBegin()
     {
         IsBeingDragged = true;
+        lastX = transform.position.x;
 
         // Rotation is frozen while dragging so that only OnDragMoved turns the sword.
         rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | 
