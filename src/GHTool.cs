@@ -1001,9 +1001,8 @@ public static class GHTool  {
 	{
 		if(iAudioClip != null)
 		{
-			// The volume passed here is gameVolume, and the overload then multiplies by gameVolume
-			// again. A game volume of 0.5 therefore plays at 0.25.
-			PlaySound(iAudioClip, iPosition, GameModel.gameVolume);
+			// Full volume is passed here, and the overload then scales it by gameVolume once.
+			PlaySound(iAudioClip, iPosition, 1.0f);
 		}
 	}
 	
@@ -1014,9 +1013,9 @@ public static class GHTool  {
 	
 	public static void PlaySound(AudioClip iAudioClip)
 	{
-		// The clip plays at the world origin, with the same squared game volume as the overload
+		// The clip plays at the world origin, with the game volume applied once as in the overload
 		// above.
-		PlaySound(iAudioClip, new Vector3(0,0,0), GameModel.gameVolume);
+		PlaySound(iAudioClip, new Vector3(0,0,0), 1.0f);
 	}
 	
 	/// <summary>
