@@ -160,7 +160,7 @@ public class VampireStakeWeaponScript : ArrowWeaponScript {
 						explosionRadius, explosionUpwardMult, theTransform.position);
 			}
 			
-			if (willSpurtChunk && BrainChunks != null) {
+			if (willSpurtChunk && BrainChunks != null && rigidbody != null) {
 				// Position and velocity are captured now; the chunk spawns 0.15 seconds later.
 				StartCoroutine(spurtBrain(rigidbody.position, rigidbody.velocity, 0.15f));
 			}
