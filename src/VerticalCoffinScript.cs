@@ -12,6 +12,7 @@ public class VerticalCoffinScript : StageObjectScript {
      */
     public GameObject coffinLid;
     protected bool coffinLidOpen = false;
+    protected bool coffinLidOpening = false;
     public float timeToHold = 1.0f;
     public Transform bossHoldPosition;
     protected float timerToHold = 0.0f;
@@ -65,7 +66,8 @@ public class VerticalCoffinScript : StageObjectScript {
 
 	protected void OpenCoffin(float time)
     {
-        if (!coffinLidOpen) {
+        if (!coffinLidOpen && !coffinLidOpening) {
+            coffinLidOpening = true;
 		    StartCoroutine(OpenCoffinTrueSoon(time));
             // The lid slides by MAX_SWIPE_TIME as a distance; CloseCoffin slides it back by the
             // same amount and angle, so the two must stay paired.
@@ -84,6 +86,7 @@ public class VerticalCoffinScript : StageObjectScript {
     protected IEnumerator OpenCoffinTrueSoon(float time) {
         yield return new WaitForSeconds(time);
 		coffinLidOpen = true;
+		coffinLidOpening = false;
     }
 
 
