@@ -94,8 +94,8 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		rigidbody.AddTorque(Vector3.forward*1500);
 		
 		IsBeingDragged = false;
-		// Freezing position blocks later physics movement; only z rotation stays free.
-		rigidbody.constraints = RigidbodyConstraints.FreezePosition | 
+		// Freezing z position keeps the axe on the play plane; only z rotation stays free.
+		rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | 
 											RigidbodyConstraints.FreezeRotationX | 
 												RigidbodyConstraints.FreezeRotationY;
 		
@@ -254,5 +254,10 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		yield return new WaitForSeconds(1);
 		
 		canStab = true;
+	}
+	
+	protected override void OnDestroy() {
+		BossScript.bossDeathDelegate -= bossDeathHandler;
+		base.OnDestroy();
 	}
 }
