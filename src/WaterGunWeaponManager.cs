@@ -165,6 +165,14 @@ public class WaterGunWeaponManager : GunWeaponManager
             Vector3 launchVector = iBeganPos - iEndedPos;
             launchVector.z = 0;
 
+            // Full strength holds until ammo drops below threshold × capacity, then falls off
+            // linearly. For example, capacity 100 and ammo 15 give 15 / 30 = 0.5.
+            ratio = 1;
+            if (ammoRemain < ammoCount[GetWeaponLevel()] * threshold)
+            {
+                ratio = ammoRemain / (ammoCount[GetWeaponLevel()] * threshold);
+            }
+
             if (accuracyAngle[weaponLevel] == 0.0f)
             {
                 LaunchWeapon(weaponScript, launchVector, iLaunchForce, tapToAutoAim);
@@ -208,13 +216,6 @@ public class WaterGunWeaponManager : GunWeaponManager
                 {
                     psShotTransform.particleSystem.transform.Rotate(90, 90, 0);
 
-                    // Full strength holds until ammo drops below threshold × capacity, then falls
-                    // off linearly. For example, capacity 100 and ammo 15 give 15 / 30 = 0.5.
-                    ratio = 1;
-                    if (ammoRemain < ammoCount[GetWeaponLevel()] * threshold)
-                    {
-                        ratio = ammoRemain / (ammoCount[GetWeaponLevel()] * threshold);
-                    }
                     psShotTransform.particleSystem.startSpeed = waterSpeed * ratio;
                     // Adding 0.1 keeps the emission from reaching zero when ammo runs out: ratio 0
                     // gives 0.1× the prefab rate.
@@ -233,7 +234,7 @@ public class WaterGunWeaponManager : GunWeaponManager
             // The tank drains over the last 20% of ammo. For example, capacity 100 and ammo 10
             // give alpha 0.5.
             float hotWaterAlpha = ammoRemain / (ammoCount[GetWeaponLevel()] * 0.2f);
-            if (isHotWater && hotWaterAlpha < 1)
+            if (isHotWater && hotWaterAlpha < 1 && hotWaterTank != null)
             {
                 hotWaterTank.color =  new Color(1, 1, 1, hotWaterAlpha);
             }
