@@ -147,7 +147,7 @@ public class WeaponMenuItemScript : MonoBehaviour {
         
         weaponMenuItemClickedDelegate += iWeaponMenuItemClickedDelegate;
         
-        // This subscription is not removed in OnDestroy; only the part-count delegates are.
+        // This subscription is removed in OnDestroy, along with the part-count delegates.
         info.updatedWeaponLevelDelegate += UpdatedWeaponLevelHandler;
         
         // Registers with every part so the assemble badge refreshes whenever the count of any part
@@ -166,6 +166,9 @@ public class WeaponMenuItemScript : MonoBehaviour {
     /// item.
     /// </summary>
     void OnDestroy() {
+        if ( info != null ) {
+            info.updatedWeaponLevelDelegate -= UpdatedWeaponLevelHandler;
+        }
         if ( info != null && info.requiresParts ) {
             WeaponPartID[] weaponPartID = info.GetWeaponPartsID();
             foreach(WeaponPartID iWeaponPartID in weaponPartID) {
