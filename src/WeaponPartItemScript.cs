@@ -114,6 +114,6 @@ public class WeaponPartItemScript : MonoBehaviour {
         
         yield return new WaitForSeconds(FLY_TIME);
         // Taps during the 1.5 s fly-in are ignored because the state stays INIT until this line.
-        boxState = BOX_CLOSED;
+        if ( boxState != BOX_DONE ) { boxState = BOX_CLOSED; }
     }
 }
