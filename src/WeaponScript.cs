@@ -475,9 +475,6 @@ public class WeaponScript : MonoBehaviour
 				SendBossDamage(iCollision, MIN_MELEE_COIN_MULTIPLIER, MIN_MELEE_COIN_MULTIPLIER);
 			}
 			
-			// This second call always runs, so a hit body part is sent damage twice, once from the
-			// branch above and once here.
-			SendBossDamage(bodyPart, iCanSetExpression);
 		}
 	}
 	

@@ -85,11 +85,21 @@ public class WeaponTests : GameTestBase
 		AssertUseHurtsBoss(WeaponID.MirroredGun, (head, body) => GameStart.Swipe(body.x + 150f, 240f, body.x + 160f, 245f, 2f));
 	}
 
-	// A tap drops the axe on the floor beside the boss; a quick drag swings it into the boss.
+	// A tap drops the axe on the floor beside the boss; a quick drag swings it into the boss. Let
+	// go and flying into him, it hits once for a tenth of its coins.
 	[Fact]
 	public void AMeleeAxeDraggedIntoTheBossHurtsIt()
 	{
 		AssertUseHurtsBoss(WeaponID.HandAxe, (head, body) => DragOnceLanded<HandAxeWeaponScript>(body));
+
+		Vector3 body = ScreenPos(boss.bodyTransform.position);
+		GameStart.Tap(body.x - 100f, body.y);
+		GameStart.Wait(1.5f);
+		HandAxeWeaponScript axe = Object.FindObjectOfType(typeof(HandAxeWeaponScript)) as HandAxeWeaponScript;
+		float coins = player.coins;
+		axe.rigidbody.velocity = (boss.bodyTransform.position - axe.transform.position).normalized * 8f;
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(coins + axe.coinsPerHit[0] * 0.1f * player.GetMultiplierAsInt() / 100f, player.coins, 3);
 	}
 
 	// A mine dropped onto the boss's head goes off and its blast hurts the boss, as does a bomb
