@@ -72,7 +72,7 @@ public class WitchAttackScript : StageObjectScript
 		newMissile.GetComponent<WeaponScript>().InitWeaponScript(pos, 1);
 
 		// set initial velocity
-		newMissile.gameObject.rigidbody.AddForce ((bossPosition - newMissile.gameObject.transform.position).normalized * 500.0f, ForceMode.VelocityChange);
+		newMissile.gameObject.rigidbody.AddForce ((bossPosition + transform.position - newMissile.gameObject.transform.position).normalized * 500.0f, ForceMode.VelocityChange);
 		}
 		else
 		{
