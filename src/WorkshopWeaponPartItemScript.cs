@@ -30,7 +30,7 @@ public class WorkshopWeaponPartItemScript : MonoBehaviour {
 		}
 		
 		// The part ID and sprites are set only on the first load; later calls only refresh the
-		// count and add the delegates again.
+		// count and replace the handler.
 		if(!this.isLoaded)
 		{
 			this.weaponPartID = iWeaponPartID;
@@ -54,11 +54,13 @@ public class WorkshopWeaponPartItemScript : MonoBehaviour {
         }
 
         this.UpdateIconCount();
-		// Delegates are added with +=, so each repeat InitScript adds another handler and another
-		// input delegate.
-		workshopWeaponPartDelegate += iWorkshopWeaponPartDelegate;
+		// The handler is replaced on each call; the input delegate is added only on the first load.
+		workshopWeaponPartDelegate = iWorkshopWeaponPartDelegate;
 		
-		this.weaponPartClickButton.AddInputDelegate(this.WeaponPartClicked);
+		if(!this.isLoaded)
+		{
+			this.weaponPartClickButton.AddInputDelegate(this.WeaponPartClicked);
+		}
 
 		this.isLoaded = true;
 	}
