@@ -45,6 +45,7 @@ public class AA12WeaponManagerScript : GunWeaponManager
 		if (iTouchType == TouchType.OnBegan)
 		{
 			weaponActive = true;
+			kickStart = -1;
 
 			Vector3 dir = Vector3.zero;
 			if (boss != null)

@@ -37,6 +37,7 @@ public class CrossbowWeaponManagerScript : GunWeaponManager {
 			startShootingTime = Time.time;
 			
 			weaponActive=true;
+			kickStart=-1;
 			Vector3 newPos;
 			
 			Vector3 dirVec = Vector3.zero;

@@ -27,6 +27,7 @@ public class FlakcannonWeaponManagerScript : GunWeaponManager {
 		if(iTouchType == TouchType.OnBegan)
 		{
 			weaponActive = true;
+			kickStart = -1;
 			Vector3 rotationDirection = Vector3.zero;
 			if(boss!=null){
 				rotationDirection = (boss.head.transform.position - iBeganPos).normalized;

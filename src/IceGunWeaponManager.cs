@@ -238,6 +238,7 @@ public class IceGunWeaponManager : GunWeaponManager {
         if (iTouchType == TouchType.OnBegan)
         {
             weaponActive = true;
+            kickStart = -1;
 
             Vector3 directionVector = Vector3.zero;
             if (boss != null)

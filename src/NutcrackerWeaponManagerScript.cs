@@ -47,6 +47,7 @@ public class NutcrackerWeaponManagerScript : GunWeaponManager
         if (iTouchType == TouchType.OnBegan)
         {
             weaponActive = true;
+            kickStart = -1;
             Vector3 direction =  Vector3.zero;
             if(boss != null){
                 direction = (boss.head.transform.position - iBeganPos).normalized;

@@ -32,6 +32,7 @@ public class ShotgunWeaponManager : GunWeaponManager
 		if (iTouchType == TouchType.OnBegan)
 		{
 			weaponActive = true;
+			kickStart = -1;
 
 			// move weapon to new position and calculate launch direction
 			Vector3 launchVector = Vector3.zero;

@@ -288,6 +288,7 @@ public class SoundGunWeaponManager : GunWeaponManager
 			case TouchType.OnBegan:
 				// Touch down start
 				weaponActive = true;
+				kickStart = -1;
 			
 				Vector3 dirToBoss = Vector3.zero;
 				if (boss != null)

@@ -83,6 +83,7 @@ public class SpinfuserWeaponManagerScript : GunWeaponManager
 				startShootingTime = Time.time;
 				
 				weaponActive = true;
+				kickStart = -1;
 			
 				Vector3 dirToBoss = Vector3.zero;
 				if (boss != null)

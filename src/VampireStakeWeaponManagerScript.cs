@@ -42,6 +42,7 @@ public class VampireStakeWeaponManagerScript : GunWeaponManager {
 		
 		if (iTouchType == TouchType.OnBegan) {
 			weaponActive = true;
+			kickStart = -1;
 			
 			Vector3 direction = Vector3.zero;
 			if (boss != null) {
