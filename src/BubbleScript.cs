@@ -21,10 +21,14 @@ public class BubbleScript : MonoBehaviour {
 	private Language currentBubbleLang;	
 	// Use this for initialization
 	void Start () {
-		// Subscribed here so the bubble font follows language changes; nothing shown removes this
+		// Subscribed here so the bubble font follows language changes; OnDestroy removes this
 		// handler.
 		GameModel.changedLanguageDelegate += ChangedLanguageHandler;
         SetFont();
+	}
+
+	void OnDestroy() {
+		GameModel.changedLanguageDelegate -= ChangedLanguageHandler;
 	}
 
     void ChangedLanguageHandler(Language iLanguage){
