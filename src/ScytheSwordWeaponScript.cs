@@ -16,8 +16,7 @@ public class ScytheSwordWeaponScript : HeroSwordWeaponScript
 		base.Start();
 		turnPSOff();
 		
-		// Registered on a static delegate; it holds this object after destruction unless removed
-		// elsewhere.
+		// Registered on a static delegate; OnDestroy removes it.
 		BossScript.bossDeathDelegate += new BossScript.BossDeathDelegate(bossDeathHandler);
 		
 		PlayScene.instance.GetBoss().PlayBossCryAction();
@@ -151,6 +150,11 @@ public class ScytheSwordWeaponScript : HeroSwordWeaponScript
 		// Restore constraints
 		rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;		
 		
+	}
+	
+	protected override void OnDestroy() {
+		BossScript.bossDeathDelegate -= bossDeathHandler;
+		base.OnDestroy();
 	}
 	
 	private void bossDeathHandler(bool iIsDramaticKill, BossID iBossID, WeaponID iWeaponID, BodyPart iBodyPart) {
