@@ -407,9 +407,8 @@ public class HUD : MonoBehaviour
 		heartBuyingButtonHeartText.Text = "x" + 15;
 		heartBuyingButtonDiamondText.Text = "x" + 25;
 		CloseMenu();
-		bool flag = false;
-		flag = GameModel.isTestMode;
-		if (flag)
+		bool isTestMode = GameModel.isTestMode;
+		if (isTestMode)
 		{
 			LoadTestButtons();
 		}
@@ -1051,43 +1050,43 @@ public class HUD : MonoBehaviour
 
 	private void LoadWeaponTab()
 	{
-		GameModel instance = GameModel.instance;
+		GameModel model = GameModel.instance;
 		for (int i = 0; i < weaponScrollList.Length; i++)
 		{
 			WeaponCategory iWeaponCategory = (WeaponCategory)i;
-			WeaponInfo[] weaponList = instance.GetWeaponList(iWeaponCategory);
+			WeaponInfo[] weaponList = model.GetWeaponList(iWeaponCategory);
 			// Weapons are laid out two per row, left at x -0.31 and right at x +0.31. With an odd
 			// count the last row has only a left item. A Fruit Ninja entry leaves an empty half of
 			// its row.
 			for (int j = 0; j < weaponList.Length; j += 2)
 			{
-				GameObject gameObject = new GameObject().AddComponent<UIListItemContainer>().gameObject;
-				gameObject.name = "WeaponContainer" + j;
+				GameObject rowContainer = new GameObject().AddComponent<UIListItemContainer>().gameObject;
+				rowContainer.name = "WeaponContainer" + j;
 				// Layer 8 must match the layer the scroll lists and HUD camera use for their
 				// items.
-				gameObject.layer = 8;
+				rowContainer.layer = 8;
 				WeaponID iWeaponID;
 				if (weaponList[j].weaponID != WeaponID.FruitNinja)
 				{
 					iWeaponID = weaponList[j].weaponID;
-					GameObject gameObject2 = UnityEngine.Object.Instantiate(prefabWeaponMenuItem) as GameObject;
-					WeaponMenuItemScript component = gameObject2.GetComponent<WeaponMenuItemScript>();
-					component.transform.parent = gameObject.transform;
-					component.InitScript(iWeaponID, WeaponMenuItemClickedHandler);
-					gameObject2.transform.localPosition = new Vector3(-0.31f, 0f, 0f);
-					weaponMenuItems[(int)iWeaponID] = component;
+					GameObject leftItemGO = UnityEngine.Object.Instantiate(prefabWeaponMenuItem) as GameObject;
+					WeaponMenuItemScript leftItem = leftItemGO.GetComponent<WeaponMenuItemScript>();
+					leftItem.transform.parent = rowContainer.transform;
+					leftItem.InitScript(iWeaponID, WeaponMenuItemClickedHandler);
+					leftItemGO.transform.localPosition = new Vector3(-0.31f, 0f, 0f);
+					weaponMenuItems[(int)iWeaponID] = leftItem;
 				}
 				if (j + 1 < weaponList.Length && weaponList[j + 1].weaponID != WeaponID.FruitNinja)
 				{
 					iWeaponID = weaponList[j + 1].weaponID;
-					GameObject gameObject3 = UnityEngine.Object.Instantiate(prefabWeaponMenuItem) as GameObject;
-					WeaponMenuItemScript component2 = gameObject3.GetComponent<WeaponMenuItemScript>();
-					component2.transform.parent = gameObject.transform;
-					component2.InitScript(iWeaponID, WeaponMenuItemClickedHandler);
-					gameObject3.transform.localPosition = new Vector3(0.31f, 0f, 0f);
-					weaponMenuItems[(int)iWeaponID] = component2;
+					GameObject rightItemGO = UnityEngine.Object.Instantiate(prefabWeaponMenuItem) as GameObject;
+					WeaponMenuItemScript rightItem = rightItemGO.GetComponent<WeaponMenuItemScript>();
+					rightItem.transform.parent = rowContainer.transform;
+					rightItem.InitScript(iWeaponID, WeaponMenuItemClickedHandler);
+					rightItemGO.transform.localPosition = new Vector3(0.31f, 0f, 0f);
+					weaponMenuItems[(int)iWeaponID] = rightItem;
 				}
-				weaponScrollList[i].AddItem(gameObject);
+				weaponScrollList[i].AddItem(rowContainer);
 			}
 			// Sets the category's assemble icon once all of its items exist.
 			WeaponMenuItemScript.updateCategoryIconDelegate(iWeaponCategory);
@@ -1108,9 +1107,9 @@ public class HUD : MonoBehaviour
 
 	public void SelectWeapon(WeaponID iWeaponID)
 	{
-		bool flag = false;
-		GameModel instance = GameModel.instance;
-		WeaponInfo weaponInfo = instance.GetWeaponInfo(iWeaponID);
+		bool shouldCloseMenu = false;
+		GameModel model = GameModel.instance;
+		WeaponInfo weaponInfo = model.GetWeaponInfo(iWeaponID);
 		WeaponLevel weaponLevel = weaponInfo.weaponLevel;
 		// Locked weapons are bought with coins, or sent to the workshop if they need parts.
 		// Assembling and to-be-collected weapons open the workshop. Only None or Maxed weapons are
@@ -1119,8 +1118,8 @@ public class HUD : MonoBehaviour
 		{
 			if (!weaponInfo.requiresParts)
 			{
-				bool flag2 = instance.BuyCoinWeapon(iWeaponID);
-				if (flag2)
+				bool bought = model.BuyCoinWeapon(iWeaponID);
+				if (bought)
 				{
 					PlayScene.instance.SelectWeapon(iWeaponID);
 					PlayScene.instance.GetCurrentBoss().SayRandomBossTextWeaponBought();
@@ -1133,7 +1132,7 @@ public class HUD : MonoBehaviour
 				{
 					// The shortfall shown is the cost minus current coins. For example, a 500 cost
 					// with 320 coins asks for 180.
-					instance.ShowNeedMoreCoinsPanel(weaponInfo.costCoin - instance.playerInfo.coins, IAPConvertType.WeaopnBuy, iWeaponID.ToString());
+					model.ShowNeedMoreCoinsPanel(weaponInfo.costCoin - model.playerInfo.coins, IAPConvertType.WeaopnBuy, iWeaponID.ToString());
 					PlayScene.instance.GetCurrentBoss().PlayNeedCashAction();
 					GHTool.PlaySound(Sound.soundFail);
 				}
@@ -1164,7 +1163,7 @@ public class HUD : MonoBehaviour
 		else if (weaponLevel == WeaponLevel.Maxed || weaponLevel == WeaponLevel.None)
 		{
 			PlayScene.instance.SelectWeapon(iWeaponID);
-			flag = true;
+			shouldCloseMenu = true;
 			GHTool.PlaySound(Sound.soundButtonClick);
 			string iSpriteName = "iconWeapon" + iWeaponID.ToString();
 			GHTool.ChangeSprite(randomWeaponIcon, iSpriteName);
@@ -1178,7 +1177,7 @@ public class HUD : MonoBehaviour
 				weaponMenuItems[(int)iWeaponID].HideNewWeaponIcon();
 			}
 		}
-		if (flag)
+		if (shouldCloseMenu)
 		{
 			CloseMenu();
 		}
@@ -1186,8 +1185,8 @@ public class HUD : MonoBehaviour
 
 	public void UpgradeWeapon(WeaponID iWeaponID)
 	{
-		GameModel instance = GameModel.instance;
-		WeaponInfo weaponInfo = instance.GetWeaponInfo(iWeaponID);
+		GameModel model = GameModel.instance;
+		WeaponInfo weaponInfo = model.GetWeaponInfo(iWeaponID);
 		WeaponLevel weaponLevel = weaponInfo.weaponLevel;
 		// In upgrade mode a locked weapon falls back to the normal buy path.
 		if (weaponLevel == WeaponLevel.Locked)
@@ -1203,8 +1202,8 @@ public class HUD : MonoBehaviour
 		}
 		else if (weaponLevel == WeaponLevel.None)
 		{
-			bool flag = GameModel.instance.UpgradeWeapon(iWeaponID);
-			if (flag)
+			bool upgraded = GameModel.instance.UpgradeWeapon(iWeaponID);
+			if (upgraded)
 			{
 				PlayScene.instance.RemovePermanentWeapon(iWeaponID);
 				weaponMenuItems[(int)iWeaponID].PlayWeaponUpgradedAnimation();
@@ -1220,16 +1219,16 @@ public class HUD : MonoBehaviour
 					PlayScene.instance.GetBoss().PlaySurpriseAction();
 				}
 				PlayScene.instance.SelectWeapon(iWeaponID);
-				if (instance.playerInfo.level >= GHConst.LEVEL_TO_BE_SHOWN_MULTIPLIER)
+				if (model.playerInfo.level >= GHConst.LEVEL_TO_BE_SHOWN_MULTIPLIER)
 				{
-					instance.narrator.PlayMessage(NarratorMessageID.IntroUpgradeMoreMoney);
+					model.narrator.PlayMessage(NarratorMessageID.IntroUpgradeMoreMoney);
 				}
 				// A successful upgrade ends upgrade mode.
 				ExitUpgradeMode();
 			}
 			else
 			{
-				instance.ShowNeedMoreCoinsPanel(weaponInfo.costUpgrade - instance.playerInfo.coins, IAPConvertType.WeaopnUpgrade, iWeaponID.ToString());
+				model.ShowNeedMoreCoinsPanel(weaponInfo.costUpgrade - model.playerInfo.coins, IAPConvertType.WeaopnUpgrade, iWeaponID.ToString());
 				PlayScene.instance.GetCurrentBoss().PlayNeedCashAction();
 				GHTool.PlaySound(Sound.soundFail);
 			}
@@ -1242,7 +1241,7 @@ public class HUD : MonoBehaviour
 
 	public void EnterUpgradeMode()
 	{
-		bool flag = false;
+		bool hasUpgradableWeapon = false;
 		for (int i = 0; i < weaponMenuItems.Length; i++)
 		{
 			if (weaponMenuItems[i] == null)
@@ -1259,18 +1258,18 @@ public class HUD : MonoBehaviour
 			if (weaponInfo.weaponLevel == WeaponLevel.Locked)
 			{
 				weaponMenuItems[i].ShowUpgradeIcon();
-				flag = true;
+				hasUpgradableWeapon = true;
 			}
 			else if (weaponInfo.weaponLevel == WeaponLevel.None)
 			{
 				weaponMenuItems[i].ShowUpgradeIcon();
-				flag = true;
+				hasUpgradableWeapon = true;
 				weaponMenuItems[i].ShowUpgradeCost();
 			}
 		}
 		// If no weapon can be upgraded, the mode flag stays false but the Weapon tab is still
 		// selected.
-		if (flag)
+		if (hasUpgradableWeapon)
 		{
 			print("in upgrade mode");
 			isInUpgradeMode = true;
@@ -1314,8 +1313,8 @@ public class HUD : MonoBehaviour
 
 	protected void LoadBossTab()
 	{
-		GameModel instance = GameModel.instance;
-		BossInfo[] bossInfoSorted = instance.GetBossInfoSorted();
+		GameModel model = GameModel.instance;
+		BossInfo[] bossInfoSorted = model.GetBossInfoSorted();
 		// The custom boss banner is the first row only from level 8 when the server allows photos.
 		if (GameModel.instance.playerInfo.level >= 8 && GameModel.instance.serverVars.canDoPhoto)
 		{
@@ -1326,8 +1325,8 @@ public class HUD : MonoBehaviour
 			bannerGO = UnityEngine.Object.Instantiate(prefabBossMenuBanner) as GameObject;
 			bannerGO.transform.parent = bossContainer.transform;
 			bannerGO.transform.localPosition = new Vector3(0f, 0f, 0f);
-			BossMenuBannerScript component = bannerGO.GetComponent<BossMenuBannerScript>();
-			component.InitScript(BossID.BossCustom, BossMenuItemClickedHandler);
+			BossMenuBannerScript bannerScript = bannerGO.GetComponent<BossMenuBannerScript>();
+			bannerScript.InitScript(BossID.BossCustom, BossMenuItemClickedHandler);
 			bossScrollList.AddItem(bossContainer);
 		}
 		// Bosses are laid out two per row, left at x -0.3 and right at x +0.3. The custom boss
@@ -1339,20 +1338,20 @@ public class HUD : MonoBehaviour
 			bossContainer.layer = 8;
 			if (i < bossInfoSorted.Length && bossInfoSorted[i].bossID != BossID.BossCustom)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(prefabBossMenuItem) as GameObject;
-				gameObject.transform.parent = bossContainer.transform;
-				gameObject.transform.localPosition = new Vector3(-0.3f, 0f, 0f);
+				GameObject leftItemGO = UnityEngine.Object.Instantiate(prefabBossMenuItem) as GameObject;
+				leftItemGO.transform.parent = bossContainer.transform;
+				leftItemGO.transform.localPosition = new Vector3(-0.3f, 0f, 0f);
 				// bossMenuItems is indexed by BossID, not by sorted position, so events can find
 				// items by ID.
-				bossMenuItems[(int)bossInfoSorted[i].bossID] = gameObject.GetComponent<BossMenuItemScript>();
+				bossMenuItems[(int)bossInfoSorted[i].bossID] = leftItemGO.GetComponent<BossMenuItemScript>();
 				bossMenuItems[(int)bossInfoSorted[i].bossID].InitScript(bossInfoSorted[i].bossID, BossMenuItemClickedHandler);
 			}
 			if (i + 1 < bossInfoSorted.Length && bossInfoSorted[i + 1].bossID != BossID.BossCustom)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(prefabBossMenuItem) as GameObject;
-				gameObject2.transform.parent = bossContainer.transform;
-				gameObject2.transform.localPosition = new Vector3(0.3f, 0f, 0f);
-				bossMenuItems[(int)bossInfoSorted[i + 1].bossID] = gameObject2.GetComponent<BossMenuItemScript>();
+				GameObject rightItemGO = UnityEngine.Object.Instantiate(prefabBossMenuItem) as GameObject;
+				rightItemGO.transform.parent = bossContainer.transform;
+				rightItemGO.transform.localPosition = new Vector3(0.3f, 0f, 0f);
+				bossMenuItems[(int)bossInfoSorted[i + 1].bossID] = rightItemGO.GetComponent<BossMenuItemScript>();
 				bossMenuItems[(int)bossInfoSorted[i + 1].bossID].InitScript(bossInfoSorted[i + 1].bossID, BossMenuItemClickedHandler);
 			}
 			bossScrollList.AddItem(bossContainer);
@@ -1372,13 +1371,13 @@ public class HUD : MonoBehaviour
 		bannerGO.transform.localPosition = new Vector3(0f, 0f, 0f);
 		// The scroll list builds its item at index 0 from bossContainer. bannerGO then refers to
 		// that list item, and the template container is destroyed.
-		IUIListObject iUIListObject = bossScrollList.CreateItem(bossContainer, 0);
-		bannerGO = iUIListObject.gameObject;
+		IUIListObject listItem = bossScrollList.CreateItem(bossContainer, 0);
+		bannerGO = listItem.gameObject;
 		UnityEngine.Object.Destroy(bossContainer);
-		BossMenuBannerScript componentInChildren = iUIListObject.gameObject.GetComponentInChildren<BossMenuBannerScript>();
-		if (componentInChildren)
+		BossMenuBannerScript bannerScript = listItem.gameObject.GetComponentInChildren<BossMenuBannerScript>();
+		if (bannerScript)
 		{
-			componentInChildren.InitScript(BossID.BossCustom, BossMenuItemClickedHandler);
+			bannerScript.InitScript(BossID.BossCustom, BossMenuItemClickedHandler);
 		}
 		else
 		{
@@ -1434,9 +1433,9 @@ public class HUD : MonoBehaviour
 
 	public void UpdateStageInfo(StageID iStageID)
 	{
-		GameModel instance = GameModel.instance;
+		GameModel model = GameModel.instance;
 		StageID currentStageID = PlayScene.instance.GetCurrentStageID();
-		StageInfo stageInfo = instance.GetStageInfo(currentStageID);
+		StageInfo stageInfo = model.GetStageInfo(currentStageID);
 		if (stageInfo != null)
 		{
 			infoStageName.Text = stageInfo.GetStageName();
@@ -1446,14 +1445,14 @@ public class HUD : MonoBehaviour
 
 	protected void SelectBossItem(BossID iBossID)
 	{
-		bool flag = false;
-		GameModel instance = GameModel.instance;
-		BossInfo bossInfo = instance.GetBossInfo(iBossID);
+		bool shouldCloseMenu = false;
+		GameModel model = GameModel.instance;
+		BossInfo bossInfo = model.GetBossInfo(iBossID);
 		BossPurchaseState bossPurchaseState = bossInfo.bossPurchaseState;
 		if (bossPurchaseState == BossPurchaseState.Locked)
 		{
-			bool flag2 = instance.BuyBoss(iBossID);
-			if (flag2)
+			bool bought = model.BuyBoss(iBossID);
+			if (bought)
 			{
 				// A purchased boss spawns only if it has a menu item, and a purchase never closes
 				// the menu.
@@ -1467,43 +1466,43 @@ public class HUD : MonoBehaviour
 			{
 				// The coin shortfall is used unless the boss costs 5 or more diamonds, in which
 				// case the diamond shortfall is shown instead.
-				float value = bossInfo.costCoin - instance.playerInfo.coins;
-				bool flag3 = true;
+				float value = bossInfo.costCoin - model.playerInfo.coins;
+				bool useCoinShortfall = true;
 				if (bossInfo.costDiamond >= 5f)
 				{
-					value = bossInfo.costDiamond - instance.playerInfo.diamonds;
-					flag3 = false;
+					value = bossInfo.costDiamond - model.playerInfo.diamonds;
+					useCoinShortfall = false;
 				}
-				if (flag3)
+				if (useCoinShortfall)
 				{
-					instance.ShowNeedMoreCoinsPanel(value, IAPConvertType.Boss, iBossID.ToString());
+					model.ShowNeedMoreCoinsPanel(value, IAPConvertType.Boss, iBossID.ToString());
 				}
 				else
 				{
-					instance.ShowNeedMoreDiamondsPanel(value, IAPConvertType.Boss, iBossID.ToString());
+					model.ShowNeedMoreDiamondsPanel(value, IAPConvertType.Boss, iBossID.ToString());
 				}
 			}
 		}
 		else if (bossPurchaseState == BossPurchaseState.Unlocked)
 		{
 			BossScript currentBoss = PlayScene.instance.GetCurrentBoss();
-			bool flag4 = true;
+			bool canSwitchBoss = true;
 			// Switching to an unlocked boss is refused while the current boss is dead.
 			if (currentBoss != null && currentBoss.IsBossDead())
 			{
-				flag4 = false;
+				canSwitchBoss = false;
 			}
-			if (flag4)
+			if (canSwitchBoss)
 			{
 				SpawnBoss(iBossID);
-				flag = true;
+				shouldCloseMenu = true;
 			}
 			else
 			{
 				GHTool.PlaySound(Sound.soundFail);
 			}
 		}
-		if (flag)
+		if (shouldCloseMenu)
 		{
 			CloseMenu();
 		}
@@ -1525,9 +1524,9 @@ public class HUD : MonoBehaviour
 	{
 		print("Bank Item Selected:" + iBankItemID);
 		// A dim screen is added for every store tap, including when there is no internet.
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefabDimScreen) as GameObject;
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, -1.4f);
+		GameObject dimScreen = UnityEngine.Object.Instantiate(prefabDimScreen) as GameObject;
+		dimScreen.transform.parent = base.transform;
+		dimScreen.transform.localPosition = new Vector3(0f, 0f, -1.4f);
 		if (!GameModel.instance.HasInternet())
 		{
 			GHTool.CreateAlertPanel(Localization.GetLocalizedString(51), Localization.GetLocalizedString(105));
@@ -1597,21 +1596,21 @@ public class HUD : MonoBehaviour
 		{
 			bankMenuItems[i].InitScript((BankItemID)i, BankMenuItemClickedHandler);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefabStoreItemHot) as GameObject;
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(prefabStoreItemHot) as GameObject;
+		GameObject hotIcon9 = UnityEngine.Object.Instantiate(prefabStoreItemHot) as GameObject;
+		GameObject hotIcon8 = UnityEngine.Object.Instantiate(prefabStoreItemHot) as GameObject;
 		if (bankMenuItems[9] != null)
 		{
-			bankMenuItems[9].AddHotIcon(gameObject);
+			bankMenuItems[9].AddHotIcon(hotIcon9);
 		}
 		if (bankMenuItems[8] != null)
 		{
-			bankMenuItems[8].AddHotIcon(gameObject2);
+			bankMenuItems[8].AddHotIcon(hotIcon8);
 		}
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(prefabStoreItemBoss) as GameObject;
-		GameObject gameObject4 = UnityEngine.Object.Instantiate(prefabStoreItemBoss) as GameObject;
+		GameObject bossIcon13 = UnityEngine.Object.Instantiate(prefabStoreItemBoss) as GameObject;
+		GameObject bossIcon12 = UnityEngine.Object.Instantiate(prefabStoreItemBoss) as GameObject;
 		// Slots 13 and 12 are used without null checks here, unlike 8 and 9.
-		bankMenuItems[13].AddHotIcon(gameObject3);
-		bankMenuItems[12].AddHotIcon(gameObject4);
+		bankMenuItems[13].AddHotIcon(bossIcon13);
+		bankMenuItems[12].AddHotIcon(bossIcon12);
 	}
 
 	private void ShowObjectivePanel()
@@ -1823,9 +1822,9 @@ public class HUD : MonoBehaviour
 
 	private void LoadTestButtons()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("MISC/TestButtonsPrefab")) as GameObject;
-		gameObject.transform.parent = mapButton.transform;
-		gameObject.transform.localPosition = new Vector3(-0.36f, -0.55f, -1f);
+		GameObject testButtons = UnityEngine.Object.Instantiate(Resources.Load("MISC/TestButtonsPrefab")) as GameObject;
+		testButtons.transform.parent = mapButton.transform;
+		testButtons.transform.localPosition = new Vector3(-0.36f, -0.55f, -1f);
 	}
 
 	public void ShowObjectiveButton()
@@ -1848,11 +1847,11 @@ public class HUD : MonoBehaviour
 
 	private void TabButtonHandler(tk2dButton iButton)
 	{
-		EnumHUDTab component = iButton.gameObject.GetComponent<EnumHUDTab>();
-		if (component != null)
+		EnumHUDTab hudTabScript = iButton.gameObject.GetComponent<EnumHUDTab>();
+		if (hudTabScript != null)
 		{
 			GHTool.PlaySound(Sound.soundButtonClick);
-			SelectHUDTab(component.hudTab);
+			SelectHUDTab(hudTabScript.hudTab);
 		}
 		else
 		{
@@ -1862,11 +1861,11 @@ public class HUD : MonoBehaviour
 
 	private void WeaponCategoryButtonHandler(tk2dButton iButton)
 	{
-		EnumWeaponCategory component = iButton.gameObject.GetComponent<EnumWeaponCategory>();
-		if (component != null)
+		EnumWeaponCategory weaponCategoryScript = iButton.gameObject.GetComponent<EnumWeaponCategory>();
+		if (weaponCategoryScript != null)
 		{
 			GHTool.PlaySound(Sound.soundButtonClick);
-			SelectWeaponCategory(component.weaponCategory);
+			SelectWeaponCategory(weaponCategoryScript.weaponCategory);
 		}
 		else
 		{
@@ -1913,25 +1912,25 @@ public class HUD : MonoBehaviour
 
 	private void OptionButtonHandler(tk2dButton iButton)
 	{
-		GameObject gameObject = (UnityEngine.Object.Instantiate(prefabOptionPanel) as GameObject).gameObject;
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.transform.localPosition = OPTION_PANEL_IN_POS;
+		GameObject optionPanel = (UnityEngine.Object.Instantiate(prefabOptionPanel) as GameObject).gameObject;
+		optionPanel.transform.parent = base.gameObject.transform;
+		optionPanel.transform.localPosition = OPTION_PANEL_IN_POS;
 		GHTool.PlaySound(Sound.soundButtonClick);
 	}
 
 	private void RandomWeaponButtonHandler(tk2dButton iButton)
 	{
 		GHTool.PlaySound(Sound.soundButtonClick);
-		GameModel instance = GameModel.instance;
+		GameModel model = GameModel.instance;
 		for (int i = 0; i < GHConst.WEAPON_ID_COUNT; i++)
 		{
 			// Random picks for up to WEAPON_ID_COUNT tries. If none lands on a usable weapon,
 			// nothing is selected.
-			int num = UnityEngine.Random.Range(0, GHConst.WEAPON_ID_COUNT);
-			WeaponInfo weaponInfo = instance.GetWeaponInfo((WeaponID)num);
+			int randomIndex = UnityEngine.Random.Range(0, GHConst.WEAPON_ID_COUNT);
+			WeaponInfo weaponInfo = model.GetWeaponInfo((WeaponID)randomIndex);
 			if (weaponInfo != null && (weaponInfo.weaponLevel == WeaponLevel.None || weaponInfo.weaponLevel == WeaponLevel.Maxed))
 			{
-				SelectWeapon((WeaponID)num);
+				SelectWeapon((WeaponID)randomIndex);
 				break;
 			}
 		}
@@ -2089,10 +2088,10 @@ public class HUD : MonoBehaviour
 	private void BossUnlockedHandler(BossID iBossID)
 	{
 		print("unlock the boss " + iBossID);
-		int num = (int)iBossID;
-		if (num < bossMenuItems.Length && bossMenuItems[num] != null)
+		int bossIndex = (int)iBossID;
+		if (bossIndex < bossMenuItems.Length && bossMenuItems[bossIndex] != null)
 		{
-			bossMenuItems[num].UnlockBossMenuIcon();
+			bossMenuItems[bossIndex].UnlockBossMenuIcon();
 		}
 	}
 
@@ -2148,8 +2147,8 @@ public class HUD : MonoBehaviour
 		rankText.Text = playerInfo.GetRankTitle();
 		// The XP bar x scale is a percent of the level's total. For example, 50 XP of 200 gives
 		// 25.
-		float num = iXP / (float)playerInfo.GetCurrentXPTotal() * 100f;
-		XPBar.transform.localScale = new Vector3(num, 1f, 1f);
+		float xpPercent = iXP / (float)playerInfo.GetCurrentXPTotal() * 100f;
+		XPBar.transform.localScale = new Vector3(xpPercent, 1f, 1f);
 		// Reaching level 8 in play adds the custom boss banner that LoadBossTab adds at start.
 		if (!showingBanner && playerInfo.level >= 8 && GameModel.instance.serverVars.canDoPhoto)
 		{
@@ -2160,14 +2159,14 @@ public class HUD : MonoBehaviour
 		if (iHasNewRank)
 		{
 			Vector3 iPos = new Vector3(0f, 0f, 0.975f);
-			GameObject gameObject = GHTool.CreatePanel(prefabLevelUpPanel, iPos);
-			PanelScript component = gameObject.GetComponent<PanelScript>();
-			component.closeButtonDelegate += LevelUpOkayDelegate;
-			component.yesButtonDelegate += LevelUpOkayDelegate;
-			component.noButtonDelegate += LevelUpOkayDelegate;
-			component.backgroundCloseButtonDelegate += LevelUpOkayDelegate;
-			LevelUpPanelScript component2 = gameObject.GetComponent<LevelUpPanelScript>();
-			component2.InitLevelUpPanel(playerInfo.level);
+			GameObject levelUpPanel = GHTool.CreatePanel(prefabLevelUpPanel, iPos);
+			PanelScript panelScript = levelUpPanel.GetComponent<PanelScript>();
+			panelScript.closeButtonDelegate += LevelUpOkayDelegate;
+			panelScript.yesButtonDelegate += LevelUpOkayDelegate;
+			panelScript.noButtonDelegate += LevelUpOkayDelegate;
+			panelScript.backgroundCloseButtonDelegate += LevelUpOkayDelegate;
+			LevelUpPanelScript levelUpPanelScript = levelUpPanel.GetComponent<LevelUpPanelScript>();
+			levelUpPanelScript.InitLevelUpPanel(playerInfo.level);
 		}
 		else if (iHasLeveledUp)
 		{
@@ -2245,9 +2244,9 @@ public class HUD : MonoBehaviour
 				GameObject original = Resources.Load("HUD/IAPPromoPanelPrefab") as GameObject;
 				if (original != null)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-					gameObject.transform.parent = base.transform;
-					iAPPromotionPanel = gameObject.GetComponent<IAPPromotionPanelScript>();
+					GameObject promoPanelGO = UnityEngine.Object.Instantiate(original) as GameObject;
+					promoPanelGO.transform.parent = base.transform;
+					iAPPromotionPanel = promoPanelGO.GetComponent<IAPPromotionPanelScript>();
 					UpdateIAPPromotionPanelPos(iWithAnimation: false);
 				}
 				for (int i = 0; i < bankMenuItems.Length; i++)
