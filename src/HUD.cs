@@ -1912,7 +1912,7 @@ public class HUD : MonoBehaviour
 
 	private void OptionButtonHandler(tk2dButton iButton)
 	{
-		GameObject optionPanel = (UnityEngine.Object.Instantiate(prefabOptionPanel) as GameObject).gameObject;
+		GameObject optionPanel = UnityEngine.Object.Instantiate(prefabOptionPanel) as GameObject;
 		optionPanel.transform.parent = base.gameObject.transform;
 		optionPanel.transform.localPosition = OPTION_PANEL_IN_POS;
 		GHTool.PlaySound(Sound.soundButtonClick);

@@ -392,7 +392,7 @@ public class WeaponManagerHandler : MonoBehaviour
 	//		If you have a default weapon to be in the scene like Chainsaw, use this method; otherwise don't use.
 	public static GameObject InstantiateWeapon(GameObject iPrefab, bool isPermanent)
 	{
-		GameObject instantiatedGO = ((GameObject)Instantiate(iPrefab)) as GameObject;
+		GameObject instantiatedGO = Instantiate(iPrefab) as GameObject;
 		
 		if(instantiatedGO == null)
 		{
@@ -429,7 +429,7 @@ public class WeaponManagerHandler : MonoBehaviour
 			return null;
 		}
 		
-		GameObject instantiatedGO = ((GameObject)Instantiate(iPrefab)) as GameObject;
+		GameObject instantiatedGO = Instantiate(iPrefab) as GameObject;
 		
 		if(instantiatedGO == null)
 		{
@@ -470,7 +470,7 @@ public class WeaponManagerHandler : MonoBehaviour
 			return null;
 		}
 		
-		GameObject instantiatedGO = ((GameObject)Instantiate(iPrefab, iPosition, Quaternion.identity)) as GameObject;
+		GameObject instantiatedGO = Instantiate(iPrefab, iPosition, Quaternion.identity) as GameObject;
 		
 		if(instantiatedGO == null)
 		{
