@@ -37,6 +37,7 @@ public class CrossbowWeaponManagerScript : GunWeaponManager {
 			startShootingTime = Time.time;
 			
 			weaponActive=true;
+			kickStart=-1;
 			Vector3 newPos;
 			
 			Vector3 dirVec = Vector3.zero;
@@ -145,6 +146,14 @@ public class CrossbowWeaponManagerScript : GunWeaponManager {
 			WeaponScript newWeapon = CreateWeapon(iTouchedGO, theTransform.position, iEndedPos, launchForce, iTouchType);
 			if(newWeapon == null) {
 				return; 
+			}
+			if(iTouchType==TouchType.OnEnded)
+			{
+				// A tap fires its bolt at once, since no later drag will launch it.
+				Vector3 tapForce = theTransform.position - iEndedPos;
+				tapForce.z = 0.0f;//do not allow 3d change
+				LaunchWeapon(newWeapon, tapForce, launchForce, tapToAutoAim);
+				arrowBullet = null;
 			}
 			if(pumpDelay.Length > 0)
 			{	

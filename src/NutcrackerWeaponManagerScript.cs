@@ -47,6 +47,7 @@ public class NutcrackerWeaponManagerScript : GunWeaponManager
         if (iTouchType == TouchType.OnBegan)
         {
             weaponActive = true;
+            kickStart = -1;
             Vector3 direction =  Vector3.zero;
             if(boss != null){
                 direction = (boss.head.transform.position - iBeganPos).normalized;
@@ -119,17 +120,15 @@ public class NutcrackerWeaponManagerScript : GunWeaponManager
                 StartCoroutine("resetTrigger");
              }
             WeaponScript weaponScript = CreateWeapon(iTouchedGO, theTransform.position, iEndedPos, launchForce, iTouchType);
-            if (weaponScript == null)
-                return;
-            if (pumpDelay.Length > 0)
+            if (weaponScript != null && pumpDelay.Length > 0)
             {
                 DoPump(pumpDelay[GetWeaponLevel()]);
             }
-            if (kickDist.Length > 0 && kickTime.Length > 0)
+            if (weaponScript != null && kickDist.Length > 0 && kickTime.Length > 0)
             {
                 DoKick(iEndedPos - theTransform.position);
             }
-            if (bulletShellPrefab != null && bulletShellPopTransform != null)
+            if (weaponScript != null && bulletShellPrefab != null && bulletShellPopTransform != null)
             {
                 PopBulletShell(bulletShellPopTransform.position);
             }
