@@ -72,6 +72,7 @@ public class Narrator : MonoBehaviour
 	private bool alreadyCreatedOneWater;
 	private bool hasPressedObjectiveButton;
 	private bool hasOpenedMenuMultiplier;
+	private bool hasStartedChestGameTutorial;
 
 	private void Start()
 	{
@@ -469,9 +470,8 @@ public class Narrator : MonoBehaviour
 		{
 			Debug.LogError("message is empty:" + narratorMessages[0].messageID);
 		}
-		// Earlier typing coroutines are not stopped, so two messages shown in quick succession can
-		// both write to bubbleText.
-		StartCoroutine(SetTextsEnum(narratorMessages[0].message));
+		StopCoroutine("SetTextsEnum");
+		StartCoroutine("SetTextsEnum", narratorMessages[0].message);
 	}
 
 	/// <summary>
@@ -548,7 +548,7 @@ public class Narrator : MonoBehaviour
 
 	protected void showIcon()
 	{
-		if (isShowingIcon)
+		if (isShowingIcon && !doHideThis)
 		{
 			return;
 		}
@@ -574,11 +574,11 @@ public class Narrator : MonoBehaviour
 
 	protected void showSpeechBubble()
 	{
-		if (isShowingBubble)
+		if (isShowingBubble && !doHideThis)
 		{
 			return;
 		}
-		if (!isShowingIcon)
+		if (!isShowingIcon || doHideThis)
 		{
 			showIcon();
 		}
@@ -677,8 +677,8 @@ public class Narrator : MonoBehaviour
 		{
 			DoRandomWeaponButton();
 		}
-		// Uses equality, so this fires on every XP update at exactly that level. canShow inside
-		// DoChestGameTutorialSequence limits repeats.
+		// Uses equality, so this fires on every XP update at exactly that level. The tutorial
+		// starts once a session, and only while canShow allows it.
 		if (_playerInfo.level == GHConst.LEVEL_TO_UNLOCK_CHEST_GAME)
 		{
 			DoChestGameTutorialSequence();
@@ -738,8 +738,9 @@ public class Narrator : MonoBehaviour
 
 	public void DoChestGameTutorialSequence()
 	{
-		if (GameModel.instance.GetNarratorMessageInfo(NarratorMessageID.EnterChestGame).canShow())
+		if (!hasStartedChestGameTutorial && GameModel.instance.GetNarratorMessageInfo(NarratorMessageID.EnterChestGame).canShow())
 		{
+			hasStartedChestGameTutorial = true;
 			StartCoroutine(intoChestGameSequenceHelper());
 		}
 	}

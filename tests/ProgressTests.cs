@@ -309,6 +309,41 @@ public class ProgressTests : GameTestBase
 		AssertNoErrors();
 	}
 
+	// A message closed while it is still being typed stops typing: the next one is shown whole.
+	[Fact]
+	public void AMessageClosedWhileItIsTypedGivesWayToTheNextOne()
+	{
+		Restart();
+		narrator.PlayMessage("A first notification, long enough to be typed out over more than a second of game time.", false);
+		narrator.PlayMessage("Second notification", false);
+		Tap("BubbleButton");
+		Assert.Equal("Second notification", Bubble());
+		AssertNoErrors();
+	}
+
+	// At the chest game's level the narrator points at the map, then at the pirate ship on it, once
+	// however often XP comes in at that level.
+	[Fact]
+	public void AtTheChestGameLevelTheNarratorLeadsToThePirateShipOnce()
+	{
+		Restart();
+		// The tutorials of the levels before are done.
+		model.GetNarratorMessageInfo(NarratorMessageID.IntroObjective).SetTimesHasShownBySaveFile(1);
+		model.GetNarratorMessageInfo(NarratorMessageID.PartsPickUp).SetTimesHasShownBySaveFile(1);
+		ReachLevel(GHConst.LEVEL_TO_UNLOCK_CHEST_GAME);
+		model.AddXP(1f);
+		model.AddXP(1f);
+		Assert.Equal("PirateShip", Bubble());
+
+		Tap("OpenMenuButton");
+		GameStart.Wait(0.5f);
+		Tap("MapButton");
+		Assert.Equal("EnterChestGame", Bubble());
+		Tap("Map Panel/PirateShip");
+		Assert.Equal(1, model.GetNarratorMessageInfo(NarratorMessageID.EnterChestGame).timesHasShown);
+		AssertNoErrors();
+	}
+
 	#endregion
 
 	#region rank, XP, multiplier and combo
