@@ -79,7 +79,7 @@ public class BladeOfChaosWeaponScript : PassThroughWeaponScript {
 	
 	/// <summary>
 	/// The combo runs shinkuHits times 0.2 s, jolting and damaging the boss each hit; shinkuHits is
-	/// used up, so a later combo on this blade skips its loop.
+	/// used up and doShinku cleared, so later hits of this blade are plain hits.
 	/// </summary>
 	private IEnumerator shinku(Collider iCollider)
 	{
@@ -119,7 +119,7 @@ public class BladeOfChaosWeaponScript : PassThroughWeaponScript {
 		} 
 		
 		Destroy ( gameObject.GetComponent<FixedJoint>() );
-		
+		doShinku = false;
 		
 		yield return new WaitForSeconds(0.1f);
 		iTween.Resume(gameObject);

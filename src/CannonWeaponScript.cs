@@ -366,7 +366,7 @@ public class CannonWeaponScript : WeaponScript
 	}
 
 	public void moveIntoPosition () {
-		StartCoroutine(driveIntoPosition());
+		StartCoroutine("driveIntoPosition");
 	}
 
 	protected IEnumerator driveIntoPosition () {
@@ -395,7 +395,9 @@ public class CannonWeaponScript : WeaponScript
 	}
 
 	public void moveOutOfPosition () {
-		StartCoroutine(driveOutOfPosition());
+		StopCoroutine("driveIntoPosition");
+		StopCoroutine("driveOutOfPosition");
+		StartCoroutine("driveOutOfPosition");
 	}
 
 	protected IEnumerator driveOutOfPosition () {

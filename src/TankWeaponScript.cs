@@ -238,7 +238,7 @@ public class TankWeaponScript : WeaponScript
 	}
 
 	public void moveIntoPosition() {
-		StartCoroutine (driveIntoPosition ());
+		StartCoroutine ("driveIntoPosition");
 	}
 
 	private IEnumerator driveIntoPosition()
@@ -259,7 +259,9 @@ public class TankWeaponScript : WeaponScript
 	}
 
 	public void moveOutOfPosition() {
-		StartCoroutine (driveOutOfPosition ());
+		StopCoroutine ("driveIntoPosition");
+		StopCoroutine ("driveOutOfPosition");
+		StartCoroutine ("driveOutOfPosition");
 	}
 
 	/// <summary>

@@ -166,6 +166,42 @@ public class WeaponTests : GameTestBase
 		});
 	}
 
+	// Sent away while it drives in, the tank drives out; picked again, a tap calls it back in.
+	[Fact]
+	public void ATankSentAwayWhileItDrivesInComesBackInWhenPickedAgain()
+	{
+		Select(WeaponID.Cannon);
+		Vector3 head = ScreenPos(boss.headTransform.position);
+		GameStart.Tap(head.x, head.y + 40f);
+		CannonWeaponScript tank = Find<CannonWeaponScript>();
+		Select(WeaponID.Thumbtack);
+		GameStart.Wait(4f);
+
+		Select(WeaponID.Cannon);
+		GameStart.Tap(head.x, head.y + 40f);
+		GameStart.Wait(3f);
+		Assert.Equal(1.1f, Mathf.Abs(tank.transform.position.x - scene.mainCamera.transform.position.x), 1);
+	}
+
+	// A blade whose pause-hit combo is over hits the boss as a plain blade does.
+	[Fact]
+	public void ABladeHitsThePlainWayOnceItsComboIsOver()
+	{
+		WeaponManager manager = Select(WeaponID.BladesOfChaos);
+		BladeOfChaosWeaponScript blade = (Object.Instantiate(manager.weaponPrefab) as GameObject).GetComponent<BladeOfChaosWeaponScript>();
+		// Away from the boss, so that only the hits given here reach him.
+		blade.InitWeaponScript(boss.bodyTransform.position + Vector3.up * 3f, 0);
+		blade.doShinku = true;
+		blade.shinkuHits = 1;
+		blade.registerBladeHit = () => true;
+		blade.OnTriggerEnter(boss.body.collider);
+		EngineHost.RunFor(1f);
+
+		float coins = GameModel.instance.playerInfo.coins;
+		blade.OnTriggerEnter(boss.body.collider);
+		Assert.True(GameModel.instance.playerInfo.coins > coins);
+	}
+
 	// The spinning turret, dragged a little where it stands beside the boss, spins up and shoots him from its
 	// muzzles; the spinning torch, dragged onto him, burns him with its flames.
 	[Fact]
