@@ -72,11 +72,6 @@ public class PlaygroundIceCreamConeScript : StageObjectScript
 			iceCreamWeaponManager.DeselectWeaponManager();
 			isIceCreamWeaponManagerDeselected = true;
 		}
-		else
-		{
-			// manage the weapon's lifetime
-			iceCreamWeaponManager.WeaponManagerAction(null, iBeganPos, iCurrentPos, iTouchType);		
-		}
 	}
 	
 	/// <summary>

@@ -216,6 +216,11 @@ public class StageTests : GameTestBase
 		TapAt(truck.transform.position);
 		Assert.Equal(coins - truck.GetComponent<PlaygroundTruckInsertCoinScript>().coinChargedAmount, player.coins);
 		Assert.True(Find<PlaygroundIceCreamConeScript>().transform.position.y < 0f);
+		// A swipe from the cone throws one ice cream.
+		Vector3 cone = ScreenPos(Find<PlaygroundIceCreamConeScript>().transform.position);
+		Vector3 body = ScreenPos(scene.GetCurrentBoss().bodyTransform.position);
+		GameStart.Swipe(cone.x, cone.y, body.x, body.y);
+		Assert.Single(System.Array.FindAll(Object.FindObjectsOfType(typeof(WeaponScript)), w => ((WeaponScript)w).weaponID == WeaponID.PlaygroundIceCream));
 
 		TapAt(tire.transform.position);
 		EngineHost.RunFor(2f);
