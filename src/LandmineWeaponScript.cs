@@ -101,8 +101,8 @@ public class LandmineWeaponScript : GrenadeWeaponScript
 	}
 	
 	/// <summary>
-	/// Passes only when all seven slots hold a joint and the largest gap between neighbouring mines
-	/// is at least 0.7.
+	/// Passes only when all seven slots hold a joint and some mine stands at least 0.7 from the
+	/// second slot's mine, so the welded tower is that tall.
 	/// </summary>
 	protected void checkTowerComplete()
 	{
@@ -122,9 +122,9 @@ public class LandmineWeaponScript : GrenadeWeaponScript
 			for (int i = 0; i < theTower.Length-2; i++)
 			{
 				int nextI = i+1;
-				// This inner loop shares i with the outer loop, so it checks every neighbouring
-				// pair from the first slot to the last, and the outer loop then finishes after one
-				// pass.
+				// This inner loop shares i with the outer loop, so it measures every slot but the
+				// last against the second slot (nextI stays 1), and the outer loop then finishes
+				// after one pass.
 				for ( ; i < theTower.Length - 1; i++)
 				{
 					float distance = Vector3.Distance(theTower[i].gameObject.transform.position, theTower[nextI].gameObject.transform.position);

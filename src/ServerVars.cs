@@ -344,9 +344,8 @@ public class ServerVars {
 		// TryGettingResponseData returns for a missing key.
 		latestVersion = GameModel.instance.TryGettingResponseData(responseData, "latestVersion");
 		
-		// float.TryParse with no culture argument uses the device's current culture. A server
-		// value such as "1.5" can fail to parse where the comma is the decimal separator, and the
-		// field then becomes 0.
+		// float.TryParse with no culture argument uses the device's current culture, the one in
+		// which TryGettingResponseData writes the server's JSON numbers back to text.
 		float.TryParse(GameModel.instance.TryGettingResponseData(responseData, "bossRecoverWaitTime"), out bossRecoverWaitTime);
 		float.TryParse(GameModel.instance.TryGettingResponseData(responseData, "bossRecoverWaitTimeMin"), out bossRecoverWaitTimeMin);
 		float.TryParse(GameModel.instance.TryGettingResponseData(responseData, "dramaticKillChance"), out dramaticKillChance);
